@@ -1168,8 +1168,8 @@ public class MenuOfficeManager : MonoBehaviour
 
 			//	リストのバックアップを取る
 			List<UserIdol> userBackUp = new List<UserIdol>();
-			foreach (UserIdol userIdol in DataManager.userIdolList) {
-				userBackUp.Add(userIdol);
+			foreach (UserIdol backUpUserIdol in DataManager.userIdolList) {
+				userBackUp.Add(backUpUserIdol);
 			}
 
 

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>Builds objects the way a scene holds them, and resets the engine between tests.</summary>
+	public static class Scene
+	{
+		/// <summary>Creates (or finds) the object at a path "Root/Child/..." and adds the components to it.</summary>
+		public static GameObject Make (string path, params Type[] components)
+		{
+			string[] parts = path.Split ('/');
+			Transform t = Roots ().FirstOrDefault (r => r.name == parts [0])?.transform;
+			if (t == null) t = new GameObject (parts [0]).transform;
+			foreach (string part in parts.Skip (1)) {
+				Transform child = t.Find (part);
+				if (child == null) { child = new GameObject (part).transform; child.parent = t; }
+				t = child;
+			}
+			foreach (Type c in components) if (t.gameObject.GetComponent (c) == null) t.gameObject.AddComponent (c);
+			return t.gameObject;
+		}
+
+		public static T Make<T> (string path) where T : Component { return Make (path, typeof (T)).GetComponent<T> (); }
+
+		static IEnumerable<GameObject> Roots ()
+		{
+			return UnityEngine.Object.FindObjectsOfType (typeof (Transform)).Cast<Transform> ().Where (t => t.parent == null).Select (t => t.gameObject);
+		}
+
+		public static string Text (string name) { return GameObject.Find (name).GetComponent<UILabel> ().text; }
+
+		/// <summary>A clean engine, state and save folder for each test.</summary>
+		public static void Reset ()
+		{
+			Host.Reset ();
+			PlayerPrefs.DeleteAll ();
+			ES2.folder = Path.Combine (Path.GetTempPath (), "es2-" + Guid.NewGuid ().ToString ("N"));
+			AudioSource.oneShots.Clear ();
+			DataManager.isError = false;
+		}
+	}
+
+	/// <summary>An HTTP server on 127.0.0.1 that answers each path with the body the test gives.</summary>
+	public sealed class TestHttp : IDisposable
+	{
+		readonly HttpListener listener = new HttpListener ();
+		public readonly Dictionary<string, byte[]> bodies = new Dictionary<string, byte[]> ();
+		public readonly string url;
+
+		public TestHttp ()
+		{
+			var probe = new System.Net.Sockets.TcpListener (IPAddress.Loopback, 0);
+			probe.Start ();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop ();
+			url = "http://127.0.0.1:" + port;
+			listener.Prefixes.Add (url + "/");
+			listener.Start ();
+			new Thread (Serve) { IsBackground = true }.Start ();
+		}
+
+		public void Text (string path, string body) { bodies [path] = Encoding.UTF8.GetBytes (body); }
+
+		void Serve ()
+		{
+			while (listener.IsListening) {
+				HttpListenerContext c;
+				try { c = listener.GetContext (); } catch { return; }
+				byte[] body;
+				if (bodies.TryGetValue (c.Request.Url.AbsolutePath, out body)) {
+					c.Response.AppendHeader ("Set-Cookie", "JSESSIONID=abc123; Path=/");
+					c.Response.OutputStream.Write (body, 0, body.Length);
+				} else c.Response.StatusCode = 404;
+				c.Response.Close ();
+			}
+		}
+
+		public void Dispose () { listener.Close (); }
+	}
+}
