@@ -444,9 +444,9 @@ public class MenuOfficeManager : MonoBehaviour
 
 			// Only the entry from the main menu shows the list without a remove item.
 			if (selectObj.name == "Menu_power") {
-				selectWindow.SendMessage ("setRemoveItem", false);
+				selectWindow.SendMessage ("setRemoveValue", false);
 			}else {
-				selectWindow.SendMessage ("setRemoveItem", true);
+				selectWindow.SendMessage ("setRemoveValue", true);
 			}
 
 			selectWindow.SendMessage ("setIdolItem", "selectBaseIdol");

@@ -59,7 +59,7 @@ namespace Game.Tests
 		[Fact]
 		public void FailedReplySetsErrorAndShowsTimeOutMessage ()
 		{
-			Scenes.Navi ();
+			Host.Build (Example.Scenes.Persistent);
 			Host.Frame ();
 			DataManager.isError = false;
 			using (var http = new TestHttp ()) {

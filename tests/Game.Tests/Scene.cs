@@ -47,6 +47,7 @@ namespace Game.Tests
 			ES2.folder = Path.Combine (Path.GetTempPath (), "es2-" + Guid.NewGuid ().ToString ("N"));
 			AudioSource.oneShots.Clear ();
 			DataManager.isError = false;
+			TutorialMessageManager.tutorialMessageDic.Clear ();
 		}
 	}
 

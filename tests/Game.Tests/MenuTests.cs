@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using Example;
+using idol.entity;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Records the messages its object receives.</summary>
+	public class Probe : MonoBehaviour
+	{
+		public readonly List<string> received = new List<string> ();
+		void getStageList () { received.Add ("getStageList"); }
+		void connectHomeList () { received.Add ("connectHomeList"); }
+	}
+
+	public class MenuTests
+	{
+		public MenuTests ()
+		{
+			Scene.Reset ();
+			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 3400);
+			PlayerPrefs.SetInt (PlayerPrefsManager.MENU_MESSAGE, 1);
+			DataManager.myUser = new User { name = "Mika", coin = 300, gold = 5, lv = 1, cp = 10, maxCp = 10, selectTeamNo = 1 };
+			DataManager.playerLvList = new List<PlayerLv> { new PlayerLv { lv = 1, nextEx = 100 }, new PlayerLv { lv = 2, nextEx = 200 } };
+			DataManager.setPlayerLvData ();
+			Host.RegisterScene (SceneManager.MENU_HOME, () => Scene.Make ("MenuHomeScene/MenuHomeManager", typeof (Probe)));
+			Host.RegisterScene (SceneManager.MENU_STAGE, () => Scene.Make ("MenuStageScene/MenuStageManager", typeof (Probe)));
+			Host.Build (Scenes.Persistent);
+			GameObject.Find ("SceneManager").GetComponent<AudioSource> ().clip = new AudioClip ();
+		}
+
+		[Fact]
+		public void PushStageTweensTheMenuOutAndAsksTheStageMenuForItsList ()
+		{
+			Host.Build (Scenes.MainScene);
+			Host.Frame ();
+			Assert.Equal (new[] { "connectHomeList" }, GameObject.Find ("MenuHomeManager").GetComponent<Probe> ().received);
+			// The player is in the settings menu when pressing the stage tab.
+			Object.Destroy (GameObject.Find ("MenuHomeScene"));
+			Host.Build (Scenes.MenuEtcScene);
+			SceneManager.nowMenuSceneName = SceneManager.MENU_ETC;
+			Host.Frame ();
+
+			GameObject.Find ("Button1_Stage").GetComponent<UIButtonMessage> ().OnClick ();
+			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuStageManager") != null, 30));
+
+			Assert.Null (GameObject.Find ("MenuEtcScene"));
+			Assert.Equal (SceneManager.MENU_STAGE, SceneManager.nowMenuSceneName);
+			Assert.Equal (new[] { "getStageList" }, GameObject.Find ("MenuStageManager").GetComponent<Probe> ().received);
+			Assert.False (SceneManager.isPlaying);
+			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
+		public void ApCountsDownInTheHeaderAndRefills ()
+		{
+			DataManager.myUser.cp = 5;
+			DataManager.myUser.nextCpSec = 3;
+			DataManager.myUser.nextCpValue = 2;
+			DataManager.myUser.nextMaxCpSec = 300;
+			Host.Build (Scenes.MainScene);
+			Host.Frame ();
+			Assert.Equal ("あと 0:03", Scene.Text ("Label_ap"));
+			Host.Frames (32);
+			Assert.Equal ("あと 0:02", Scene.Text ("Label_ap"));
+			Host.Frames (64);
+			Assert.Equal ("7/10", Scene.Text ("Label_ap_value"));
+			Assert.Equal (0.7f, GameObject.Find ("ApSlider").GetComponent<UISlider> ().sliderValue, 3);
+			Assert.Equal ("あと 0:03", Scene.Text ("Label_ap"));
+		}
+
+		[Fact]
+		public void TutorialShowsTheStoredStepsMessageAndStoresTheNext ()
+		{
+			Host.Frame ();
+			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 200);
+			GameObject.Find ("SceneManager").SendMessage ("startTutorial");
+			Assert.Equal (TutorialMessageManager.tutorialMessageDic [200] [0], GameObject.Find ("NaviManager/fukidashi_multi/Label").GetComponent<UILabel> ().text);
+			Assert.Equal (300, PlayerPrefs.GetInt (PlayerPrefsManager.STORY));
+			Assert.Equal (90f, GameObject.Find ("TutorialArrow").transform.localEulerAngles.z);
+		}
+	}
+}
