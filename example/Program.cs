@@ -1,6 +1,8 @@
-// The host program: builds the start scene, runs frames until the main menu's header shows the
-// user, and prints the header's labels.
+// The host program: launches the player (the start scene), runs frames until the main menu's
+// header shows the user, and prints the header's labels. The game server's URL comes from the
+// setting IDOL_HOST_URL; PlayerPrefs are kept in a file, so a second run logs in again.
 using System;
+using System.IO;
 using UnityEngine;
 
 namespace Example
@@ -9,8 +11,17 @@ namespace Example
 	{
 		public static int Main (string[] args)
 		{
+			PlayerPrefs.Load (Path.Combine (Path.GetTempPath (), "idol-example-prefs.txt"));
 			Scenes.Start ();
-			Host.RunUntil (() => GameObject.Find ("Header") != null && GameObject.Find ("Header/Label_name").GetComponent<UILabel> ().text != "", 3000);
+			bool shown = Host.RunUntil (() => GameObject.Find ("Header/Label_name") != null && GameObject.Find ("Header/Label_name").GetComponent<UILabel> ().text != "", 3000);
+			PlayerPrefs.Save ();
+			if (!shown) {
+				Console.WriteLine ("the main menu was not reached");
+				return 1;
+			}
+			foreach (Transform label in GameObject.Find ("Header").transform) {
+				if (label.GetComponent<UILabel> () != null) Console.WriteLine (label.name + ": " + label.GetComponent<UILabel> ().text);
+			}
 			return 0;
 		}
 	}

@@ -34,9 +34,13 @@ namespace Example
 			button.GetComponent<UIButtonMessage> ().functionName = functionName;
 		}
 
-		/// <summary>Registers every scene's builder and builds the start scene.</summary>
+		/// <summary>Launches the player: registers every scene's builder and builds the start scene.</summary>
 		public static void Start ()
 		{
+			SceneManager.nowSceneName = SceneManager.START;
+			Host.RegisterScene (SceneManager.TITLE, () => Make ("TitleScene/TitleManager", typeof (TitleManager), typeof (idol.util.ConnectManager)));
+			Host.RegisterScene (SceneManager.MOVIE, () => Make ("MovieScene/MovieManager", typeof (MovieManager)));
+			Host.RegisterScene (SceneManager.SETUP, () => Make ("SetupScene/SetupManager", typeof (SetupManager), typeof (idol.util.ConnectManager)));
 			Host.RegisterScene (SceneManager.MAIN, MainScene);
 			Host.RegisterScene (SceneManager.MENU_ETC, MenuEtcScene);
 			Host.Build (StartScene);
@@ -58,6 +62,10 @@ namespace Example
 			Sprite ("TutorialArrow");
 			Make ("Noah", typeof (NoahManager));
 			Make ("AtlasManager", typeof (AtlasManager)).GetComponent<AtlasManager> ().atlasList = new[] { Make ("AtlasManager/Atlas0", typeof (UIAtlas)).GetComponent<UIAtlas> () };
+			Make ("LoadingWindow/Window/LoadingProgressBar", typeof (UISlider), typeof (LoadingManager));
+			Sprite ("LoadingWindow/Window/LoadingProgressBar/Background");
+			Sprite ("LoadingWindow/Window/LoadingProgressBar/Foreground");
+			Label ("LoadingWindow/Window/LoadingProgressBar/Label_count");
 			Make ("LoadingWindow/Window").SetActive (false);
 			foreach (string bubble in new[] { "fukidashi", "fukidashi_multi", "fukidashi_yes_no" }) Label ("NaviManager/" + bubble + "/Label");
 			Make ("NaviManager", typeof (NaviManager), typeof (idol.util.ConnectManager));

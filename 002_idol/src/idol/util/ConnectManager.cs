@@ -14,6 +14,48 @@ namespace idol
 		/// </summary>
 		public class ConnectManager : MonoBehaviour
 		{
+			// マスターのキャッシュ (util.HttpJson が Serializer で保存したもの)
+			private static readonly string[] cacheNames = { "masterResource", "itemList", "idolList", "idolPersonList", "playerLvList", "tipsList" };
+
+			private static WWWForm form (params string[] nameValues)
+			{
+				WWWForm f = new WWWForm ();
+				for (int i = 0; i + 1 < nameValues.Length; i += 2) {
+					f.AddField (nameValues [i], nameValues [i + 1]);
+				}
+				return f;
+			}
+
+			// ログイン [userId, password, masterVersion]
+			private void connectLogin (List<string> param)
+			{
+				StartCoroutine (send<global::idol.response.player.LoginResponse> ("/login", form ("userId", param [0], "password", param [1], "masterVersion", param [2]), "onCompleteLogin"));
+			}
+
+			// 新規アカウント
+			private void connectSetup ()
+			{
+				StartCoroutine (send<global::idol.response.setup.SetupResponse> ("/setup", form (), "onCompleteSetup"));
+			}
+
+			// 引き継ぎ [userCode, password]
+			private void connectRestart (List<string> param)
+			{
+				StartCoroutine (send<global::idol.response.setup.SetupResponse> ("/restart", form ("userCode", param [0], "password", param [1]), "onCompleteRestart"));
+			}
+
+			// キャッシュしたアセットバンドルとマスターを消す
+			private void deleteAllResourceList ()
+			{
+				foreach (string cacheName in cacheNames) {
+					if (ES2.Exists (cacheName)) {
+						ES2.Delete (cacheName);
+					}
+				}
+				DataManager.masterResourceMap.Clear ();
+				Caching.CleanCache ();
+			}
+
 			private IEnumerator send<T> (string path, WWWForm form, string callback)
 			{
 				string url = DataManager.getHostUrl () + path + global::util.HttpJson.getSessionUrlReWriteString ();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace idol
 {
 	namespace response
@@ -5,11 +7,13 @@ namespace idol
 		namespace player
 		{
 			/// <summary>
-			/// The reply to a login; the user and the master data come in its update data.
+			/// The reply to a login: the config the client reads; the user and the master data
+			/// come in its update data.
 			/// </summary>
 			public class LoginResponse
 			{
-				public	bool	success;
+				public	bool							success;
+				public	List<global::idol.entity.Config>	configList;
 			}
 		}
 	}

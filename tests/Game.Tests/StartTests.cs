@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using Example;
+using idol.entity;
+using idol.response.setup;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The game-server stand-in, started once in-process on a free port.</summary>
+	public static class TestServer
+	{
+		public static readonly GameServer.Server server = GameServer.Server.Start (0);
+	}
+
+	public class StartTests
+	{
+		readonly GameServer.Server server = TestServer.server;
+
+		public StartTests ()
+		{
+			Scene.Reset ();
+			DataManager.hostUrl = server.url;
+			DataManager.masterResourceMap.Clear ();
+		}
+
+		/// <summary>Launches the player and runs it until the main menu's header shows the user.</summary>
+		public static void Launch ()
+		{
+			Host.Reset ();
+			Host.RegisterScene (SceneManager.MENU_HOME, () => Scene.Make ("MenuHomeScene/MenuHomeManager", typeof (Probe)));
+			Scenes.Start ();
+			Assert.True (Host.RunUntil (() => GameObject.Find ("Header/Label_name") != null && Scene.Text ("Label_name") != ""));
+		}
+
+		[Fact]
+		public void FirstLaunchCreatesAnAccountAndTheNextLogsIn ()
+		{
+			Launch ();
+			long id = PlayerPrefs.GetInt (PlayerPrefsManager.USER_ID);
+			User user = server.accounts [id].user;
+			Assert.Equal (user.password, PlayerPrefs.GetString (PlayerPrefsManager.PASSWORD));
+			Assert.Equal (new[] { SceneManager.TITLE, SceneManager.MOVIE, SceneManager.SETUP, SceneManager.TITLE, SceneManager.MAIN, SceneManager.MENU_HOME }, Host.loadedScenes);
+			Assert.Equal ("Producer", Scene.Text ("Label_name"));
+			Assert.Equal (user.coin.ToString (), Scene.Text ("Label_coin"));
+			Assert.Equal (user.gold.ToString (), Scene.Text ("Label_gold"));
+			Assert.Equal ("20/20", Scene.Text ("Label_ap_value"));
+			Assert.Equal ("menu", GameObject.Find ("SceneManager").GetComponent<AudioSource> ().clip.name);
+			Assert.True (GameObject.Find ("SceneManager").GetComponent<AudioSource> ().isPlaying);
+			Assert.Equal (3, DataManager.userIdolMap.Count);
+
+			Launch ();
+			Assert.Equal (new[] { SceneManager.TITLE, SceneManager.MAIN, SceneManager.MENU_HOME }, Host.loadedScenes);
+			Assert.Equal (id, DataManager.myUser.id);
+			Assert.Equal ("Producer", Scene.Text ("Label_name"));
+		}
+
+		[Fact]
+		public void LoginSavesTheMasterTablesThatTheCacheReadsBack ()
+		{
+			Launch ();
+			var idolNames = DataManager.idolList.ConvertAll (i => i.name);
+			Assert.Equal (4, idolNames.Count);
+			DataManager.idolList = new List<Idol> ();
+			DataManager.playerLvList = new List<PlayerLv> ();
+			DataManager.setTableList ("idol");
+			DataManager.setTableList ("playerLv");
+			Assert.Equal (idolNames, DataManager.idolList.ConvertAll (i => i.name));
+			Assert.Equal (server.master.playerLvList.Count, DataManager.playerLvList.Count);
+			Assert.Equal ("Aoi", DataManager.getIdolData (1001).name);
+			Assert.Equal (3, DataManager.getIdolData (1001).idolLvList.Count);
+			var resources = (Dictionary<long, MasterResource>)Serializer.loadBinary (ES2.LoadList<byte> ("masterResource"));
+			Assert.Equal ("bgm/menu.assetbundle", resources [80002].resourcePath);
+		}
+
+		[Fact]
+		public void AccountTransferLogsInAsTheOtherUser ()
+		{
+			var www = new WWW (server.url + "/setup", new WWWForm ());
+			SetupResponse other = util.HttpJson.getData<SetupResponse> (www);
+			Launch ();
+			Assert.NotEqual (other.userId, DataManager.myUser.id);
+			Object.Destroy (GameObject.Find ("MenuHomeScene"));
+			Host.Build (Scenes.MenuEtcScene);
+			SceneManager.nowMenuSceneName = SceneManager.MENU_ETC;
+			GameObject.Find ("Input_ID/Label").GetComponent<UILabel> ().text = server.accounts [other.userId].user.userCode;
+			GameObject.Find ("Input_PASS/Label").GetComponent<UILabel> ().text = other.password;
+			Host.loadedScenes.Clear ();
+
+			GameObject.Find ("MenuEtcManager").SendMessage ("selectRestart");
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Contains (SceneManager.MAIN) && Scene.Text ("Label_name") != ""));
+
+			Assert.Equal ((int)other.userId, PlayerPrefs.GetInt (PlayerPrefsManager.USER_ID));
+			Assert.Equal (3400, PlayerPrefs.GetInt (PlayerPrefsManager.STORY));
+			Assert.Equal (other.userId, DataManager.myUser.id);
+			Assert.Null (GameObject.Find ("MenuEtcScene"));
+		}
+
+		[Fact]
+		public void RefusedAndFailedRequestsShowTheirMessages ()
+		{
+			PlayerPrefs.SetInt ("setup", 1);
+			PlayerPrefs.SetInt (PlayerPrefsManager.USER_ID, 1);
+			PlayerPrefs.SetString (PlayerPrefsManager.PASSWORD, "wrong");
+			Scenes.Start ();
+			Assert.True (Host.RunUntil (() => DataManager.isError, 100));
+			Assert.Equal ("しばらく操作が無かったので\nタイトルに戻ります", GameObject.Find ("NaviManager/fukidashi/Label").GetComponent<UILabel> ().text);
+			Assert.Null (GameObject.Find ("Header"));
+
+			Scene.Reset ();
+			DataManager.hostUrl = "http://127.0.0.1:1";
+			PlayerPrefs.SetInt ("setup", 1);
+			Scenes.Start ();
+			Assert.True (Host.RunUntil (() => GameObject.Find ("NaviManager/fukidashi/Label").GetComponent<UILabel> ().text != "", 100));
+			Assert.Equal ("通信エラーが発生しました\n電波状況を確認してリトライして下さい", GameObject.Find ("NaviManager/fukidashi/Label").GetComponent<UILabel> ().text);
+		}
+	}
+}
