@@ -43,6 +43,7 @@ namespace Example
 			Host.RegisterScene (SceneManager.SETUP, () => Make ("SetupScene/SetupManager", typeof (SetupManager), typeof (idol.util.ConnectManager)));
 			Host.RegisterScene (SceneManager.MAIN, MainScene);
 			Host.RegisterScene (SceneManager.MENU_ETC, MenuEtcScene);
+			Host.RegisterScene (SceneManager.GAME, GameScene);
 			Host.Build (StartScene);
 		}
 
@@ -69,9 +70,10 @@ namespace Example
 			Make ("LoadingWindow/Window").SetActive (false);
 			foreach (string bubble in new[] { "fukidashi", "fukidashi_multi", "fukidashi_yes_no" }) Label ("NaviManager/" + bubble + "/Label");
 			Make ("NaviManager", typeof (NaviManager), typeof (idol.util.ConnectManager));
-			Button ("NaviManager/fukidashi/Button", "NaviManager", "nextMessage");
+			Button ("NaviManager/Button_navi", "NaviManager", "nextMessage");
 			Button ("NaviManager/fukidashi_yes_no/Button_yes", null, null);
 			Button ("NaviManager/fukidashi_yes_no/Button_no", null, null);
+			foreach (string bubble in new[] { "fukidashi", "fukidashi_multi", "fukidashi_yes_no" }) Make ("NaviManager/" + bubble).SetActive (false);
 		}
 
 		/// <summary>The main scene: the menu's header, buttons and footer, and its windows.</summary>
@@ -100,6 +102,79 @@ namespace Example
 			Make ("MainScene/IdolDataWindow", typeof (IdolStatusManager));
 			Button ("MainScene/IdolDataWindow/Button_vote", null, null);
 			Make ("MainScene/ModalWindow");
+		}
+
+		/// <summary>An idol card of a list: its button, and the sprites and labels of its face.</summary>
+		static GameObject IdolItem (string path)
+		{
+			GameObject item = Make (path, typeof (IdolStatus), typeof (UIButtonMessage), typeof (teamPosition));
+			foreach (string sprite in new[] { "Sprite_chara", "Sprite_frame", "Sprite_frame_back", "Sprite_rare" }) Sprite (path + "/Button/" + sprite);
+			Label (path + "/Button/Label_lv");
+			return item;
+		}
+
+		/// <summary>A reward tile: its icon and amount.</summary>
+		static GameObject RewardItem (string path)
+		{
+			Sprite (path + "/sprite_item");
+			Label (path + "/Label");
+			return Make (path);
+		}
+
+		/// <summary>The game scene: the live's managers, its GUIs (OnPlayGUI first) and the stage.</summary>
+		public static void GameScene ()
+		{
+			Make ("GameScene/Prefabs").SetActive (false);
+			Make ("GameScene/MusicManager", typeof (MusicManager), typeof (idol.util.ConnectManager));
+			Make ("GameScene/ScoringManager", typeof (ScoringManager));
+			Make ("GameScene/EventManager", typeof (EventManager));
+			Make ("GameScene/Camera", typeof (Camera), typeof (UICamera));
+			Make ("GameScene/CharaArea");
+			Make ("GameScene/CameraManager/Camera_front", typeof (Camera));
+			Make ("GameScene/CameraManager", typeof (CameraManager));
+			Make ("GameScene/ParticleManager/Bubbles", typeof (ParticleSystem));
+			Make ("GameScene/ParticleManager", typeof (ParticleManager));
+			Make ("GameScene/cutInSprite", typeof (UITexture), typeof (CutInManager));
+			Label ("GameScene/Menu/Value_Score").text = "0";
+			Button ("GameScene/Menu/StopButton", "MusicManager", "pushPauseButton");
+			Button ("GameScene/NaviPause/Label_pause/Button_yes", "MusicManager", "pushPlayButton");
+			Button ("GameScene/NaviPause/Label_pause/Button_no", null, null);
+			Sprite ("GameScene/NaviPause/CountDownSprite").enabled = false;
+			Make ("GameScene/NaviPause").transform.localPosition = new Vector3 (1000f, 0f, 0f);
+
+			GameObject onPlay = Make ("GameScene/GUI/OnPlayGUI", typeof (OnPlayGUI));
+			onPlay.GetComponent<OnPlayGUI> ().motionTime = Label ("GameScene/GUI/OnPlayGUI/Label_motion");
+			ShowResultGUI result = Make ("GameScene/GUI/ShowResultGUI", typeof (ShowResultGUI)).GetComponent<ShowResultGUI> ();
+			string labels = "GameScene/GUI/ShowResultGUI/resultWindow/Label/";
+			result.scoreLabel = Label (labels + "result_score");
+			result.maxComboLabel = Label (labels + "Label_maxCombo");
+			result.excellentLabel = Label (labels + "Label_excellent");
+			result.greatLabel = Label (labels + "Label_great");
+			result.goodLabel = Label (labels + "Label_good");
+			result.missLabel = Label (labels + "Label_miss");
+			Label (labels + "Clear_label");
+			Label (labels + "reserve");
+			Sprite (labels + "Sprite_Rank");
+			Make ("GameScene/GUI/ShowResultGUI/resultWindow/Menu/UIGrid", typeof (UIGrid));
+			Button ("GameScene/GUI/ShowResultGUI/resultWindow/Button_next", "ShowResultGUI", "PushReturn");
+			result.idolItem = IdolItem ("GameScene/Prefabs/idolItem");
+			result.rewardItem = RewardItem ("GameScene/Prefabs/rewardItem");
+			Make ("GameScene/GUI/ShowGameOverGUI", typeof (ShowGameOverGUI));
+			Label ("GameScene/GUI/ShowGameOverGUI/Label_gameOver/message");
+			Button ("GameScene/GUI/ShowGameOverGUI/Button_return", "ShowGameOverGUI", "PushReturn");
+			Make ("GameScene/GUI/ShowPauseGUI");
+			Label ("GameScene/GUI/ShowContinueGUI/Title_Continue");
+			Label ("GameScene/GUI/ShowContinueGUI/WarningContinue");
+			Button ("GameScene/GUI/ShowContinueGUI/Button_continue", "MusicManager", "pushContinueButton");
+			Button ("GameScene/GUI/ShowContinueGUI/Button_giveup", "MusicManager", "pushPlayButton");
+			Make ("GameScene/GUI/DevelopmentModeGUI", typeof (DevelopmentModeGUI));
+			Label ("GameScene/GUI/DevelopmentModeGUI/Label_beat");
+			string[] guis = { "OnPlayGUI", "ShowResultGUI", "ShowGameOverGUI", "ShowPauseGUI", "ShowContinueGUI", "DevelopmentModeGUI" };
+			Make ("GameScene/PhaseManager", typeof (PhaseManager)).GetComponent<PhaseManager> ().guiList = guis.Select (g => GameObject.Find ("GameScene/GUI/" + g)).ToArray ();
+			foreach (GameObject gui in Make ("GameScene/PhaseManager").GetComponent<PhaseManager> ().guiList) {
+				gui.GetComponentsInChildren<UIButtonMessage> ().ToList ().ForEach (b => b.enabled = gui.name != "ShowResultGUI" && gui.name != "ShowGameOverGUI");
+				gui.SetActive (false);
+			}
 		}
 
 		/// <summary>A menu window: its title (whose tween-out tells MenuManager), scroll bar and list.</summary>

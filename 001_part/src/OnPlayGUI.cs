@@ -86,6 +86,11 @@ public class OnPlayGUI : MonoBehaviour {
 		musicManager.isGameOver = true;
 		musicManager.pushPauseButton ();
 		GameObject.Find ("PhaseManager").SendMessage ("ActivateGUI", "ShowContinueGUI");
+		GameObject.Find ("Title_Continue").GetComponent<UILabel> ().text = "HPが0になりました" +
+																		 "\nアイドロップを１つ消費して" +
+																		 "\nコンティニューしますか？" +
+																		 "\n（現在の所持数　" + DataManager.myUser.gold + "個）";
+		GameObject.Find ("WarningContinue").GetComponent<UILabel> ().enabled = false;
 	}
 
 	public void Seek (float beatCount)

@@ -2,6 +2,7 @@
 // WAV sounds, 1x1 PNG images, placeholder models and motions; a music bundle adds the chart files
 // of its folder under music/ beside the server), banner images and plain web pages.
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -40,10 +41,27 @@ namespace GameServer
 				case "voice": Entry (archive, name + ".wav", Wav (1f)); break;
 				case "card": case "cut": case "bg": case "banner": Entry (archive, name + ".png", Png); break;
 				case "motion": Entry (archive, name + ".anim", new byte[0]); break;
+				case "music": Music (archive, name); break;
 				default: Entry (archive, name + ".prefab", new byte[0]); break;
 				}
 			}
 			return zip.ToArray ();
+		}
+
+		/// <summary>The song's chart files from music/NAME beside the server, and a silent WAV that lasts
+		/// two seconds past the chart's last note.</summary>
+		static void Music (ZipArchive archive, string name)
+		{
+			string folder = Path.Combine (AppContext.BaseDirectory, "music", name);
+			float beatPerSecond = 2f, lastBeat = 0f;
+			foreach (string file in Directory.GetFiles (folder)) {
+				foreach (string[] line in File.ReadAllLines (file).Select (l => l.Split (','))) {
+					if (line [0] == "beatPerSecond") beatPerSecond = float.Parse (line [1], CultureInfo.InvariantCulture);
+					if (line [0] == "SingleShot") lastBeat = Math.Max (lastBeat, float.Parse (line [1], CultureInfo.InvariantCulture));
+				}
+				Entry (archive, Path.GetFileName (file), File.ReadAllBytes (file));
+			}
+			Entry (archive, name + ".wav", Wav (lastBeat / beatPerSecond + 2f));
 		}
 
 		static void Entry (ZipArchive archive, string name, byte[] data)

@@ -33,6 +33,7 @@ namespace GameServer
 		public User newUser;
 		public List<int> newUserIdolIdList;
 		public List<UserItem> newUserItemList;
+		public List<Stage> stageList;
 	}
 
 	/// <summary>One player's state.</summary>
@@ -42,6 +43,7 @@ namespace GameServer
 		public List<UserIdol> idols = new List<UserIdol> ();
 		public List<UserTeam> teams = new List<UserTeam> ();
 		public List<UserItem> items = new List<UserItem> ();
+		public List<UserLive> lives = new List<UserLive> ();
 		public DateTime cpTime = DateTime.UtcNow;
 		public string sid;
 	}
@@ -87,6 +89,7 @@ namespace GameServer
 			routes ["/setup"] = Setup;
 			routes ["/login"] = Login;
 			routes ["/restart"] = Restart;
+			StageRoutes ();
 			listener.Prefixes.Add (url + "/");
 			listener.Start ();
 			new Thread (Serve) { IsBackground = true }.Start ();

@@ -116,6 +116,7 @@ namespace UnityEngine
 
 		public static GameObject Find (string name)
 		{
+			if (name == null) return null;
 			string[] path = name.TrimStart ('/').Split ('/');
 			foreach (GameObject g in all.ToArray ()) {
 				if (g.name != path [0] || !g.activeInHierarchy) continue;

@@ -67,7 +67,7 @@ namespace Game.Tests
 				util.HttpJson.getData<SetupResponse> (Fetch (http.url + "/home"));
 			}
 			Assert.True (DataManager.isError);
-			Assert.Equal ("しばらく操作が無かったので\nタイトルに戻ります", GameObject.Find ("NaviManager/fukidashi/Label").GetComponent<UILabel> ().text);
+			Assert.Equal ("しばらく操作が無かったので\nタイトルに戻ります", Scene.Bubble ());
 		}
 
 		[Fact]

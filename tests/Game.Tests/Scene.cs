@@ -37,16 +37,35 @@ namespace Game.Tests
 			return UnityEngine.Object.FindObjectsOfType (typeof (Transform)).Cast<Transform> ().Where (t => t.parent == null).Select (t => t.gameObject);
 		}
 
+		/// <summary>Launches the player and runs it until the main menu's header shows the user.</summary>
+		public static void Launch ()
+		{
+			Host.Reset ();
+			Host.RegisterScene (SceneManager.MENU_HOME, () => Make ("MenuHomeScene/MenuHomeManager", typeof (Probe)));
+			Example.Scenes.Start ();
+			Assert.True (Host.RunUntil (() => GameObject.Find ("Header/Label_name") != null && Text ("Label_name") != ""));
+		}
+
+		/// <summary>The guide bubble's message.</summary>
+		public static string Bubble ()
+		{
+			return GameObject.Find ("NaviManager").transform.Find ("fukidashi/Label").GetComponent<UILabel> ().text;
+		}
+
 		public static string Text (string name) { return GameObject.Find (name).GetComponent<UILabel> ().text; }
 
-		/// <summary>A clean engine, state and save folder for each test.</summary>
+		/// <summary>A clean engine, state and save folder for each test, as a new process has.</summary>
 		public static void Reset ()
 		{
 			Host.Reset ();
+			foreach (Type type in new[] { typeof (DataManager), typeof (SceneManager) }) {
+				foreach (var f in type.GetFields (System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsValueType) f.SetValue (null, Activator.CreateInstance (f.FieldType));
+				type.TypeInitializer.Invoke (null, null);
+			}
 			PlayerPrefs.DeleteAll ();
 			ES2.folder = Path.Combine (Path.GetTempPath (), "es2-" + Guid.NewGuid ().ToString ("N"));
 			AudioSource.oneShots.Clear ();
-			DataManager.isError = false;
 			TutorialMessageManager.tutorialMessageDic.Clear ();
 		}
 	}

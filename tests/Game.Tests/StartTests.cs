@@ -24,19 +24,10 @@ namespace Game.Tests
 			DataManager.masterResourceMap.Clear ();
 		}
 
-		/// <summary>Launches the player and runs it until the main menu's header shows the user.</summary>
-		public static void Launch ()
-		{
-			Host.Reset ();
-			Host.RegisterScene (SceneManager.MENU_HOME, () => Scene.Make ("MenuHomeScene/MenuHomeManager", typeof (Probe)));
-			Scenes.Start ();
-			Assert.True (Host.RunUntil (() => GameObject.Find ("Header/Label_name") != null && Scene.Text ("Label_name") != ""));
-		}
-
 		[Fact]
 		public void FirstLaunchCreatesAnAccountAndTheNextLogsIn ()
 		{
-			Launch ();
+			Scene.Launch ();
 			long id = PlayerPrefs.GetInt (PlayerPrefsManager.USER_ID);
 			User user = server.accounts [id].user;
 			Assert.Equal (user.password, PlayerPrefs.GetString (PlayerPrefsManager.PASSWORD));
@@ -49,7 +40,7 @@ namespace Game.Tests
 			Assert.True (GameObject.Find ("SceneManager").GetComponent<AudioSource> ().isPlaying);
 			Assert.Equal (3, DataManager.userIdolMap.Count);
 
-			Launch ();
+			Scene.Launch ();
 			Assert.Equal (new[] { SceneManager.TITLE, SceneManager.MAIN, SceneManager.MENU_HOME }, Host.loadedScenes);
 			Assert.Equal (id, DataManager.myUser.id);
 			Assert.Equal ("Producer", Scene.Text ("Label_name"));
@@ -58,7 +49,7 @@ namespace Game.Tests
 		[Fact]
 		public void LoginSavesTheMasterTablesThatTheCacheReadsBack ()
 		{
-			Launch ();
+			Scene.Launch ();
 			var idolNames = DataManager.idolList.ConvertAll (i => i.name);
 			Assert.Equal (4, idolNames.Count);
 			DataManager.idolList = new List<Idol> ();
@@ -78,7 +69,7 @@ namespace Game.Tests
 		{
 			var www = new WWW (server.url + "/setup", new WWWForm ());
 			SetupResponse other = util.HttpJson.getData<SetupResponse> (www);
-			Launch ();
+			Scene.Launch ();
 			Assert.NotEqual (other.userId, DataManager.myUser.id);
 			Object.Destroy (GameObject.Find ("MenuHomeScene"));
 			Host.Build (Scenes.MenuEtcScene);
@@ -104,15 +95,15 @@ namespace Game.Tests
 			PlayerPrefs.SetString (PlayerPrefsManager.PASSWORD, "wrong");
 			Scenes.Start ();
 			Assert.True (Host.RunUntil (() => DataManager.isError, 100));
-			Assert.Equal ("しばらく操作が無かったので\nタイトルに戻ります", GameObject.Find ("NaviManager/fukidashi/Label").GetComponent<UILabel> ().text);
+			Assert.Equal ("しばらく操作が無かったので\nタイトルに戻ります", Scene.Bubble ());
 			Assert.Null (GameObject.Find ("Header"));
 
 			Scene.Reset ();
 			DataManager.hostUrl = "http://127.0.0.1:1";
 			PlayerPrefs.SetInt ("setup", 1);
 			Scenes.Start ();
-			Assert.True (Host.RunUntil (() => GameObject.Find ("NaviManager/fukidashi/Label").GetComponent<UILabel> ().text != "", 100));
-			Assert.Equal ("通信エラーが発生しました\n電波状況を確認してリトライして下さい", GameObject.Find ("NaviManager/fukidashi/Label").GetComponent<UILabel> ().text);
+			Assert.True (Host.RunUntil (() => Scene.Bubble () != "", 100));
+			Assert.Equal ("通信エラーが発生しました\n電波状況を確認してリトライして下さい", Scene.Bubble ());
 		}
 	}
 }

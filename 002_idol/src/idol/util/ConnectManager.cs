@@ -44,6 +44,41 @@ namespace idol
 				StartCoroutine (send<global::idol.response.setup.SetupResponse> ("/restart", form ("userCode", param [0], "password", param [1]), "onCompleteRestart"));
 			}
 
+			// ライブ開始 [liveId, パートナーのuserMeta id, リーダーのuserIdol id, idolId, lv, skillLv, liveBoost id]
+			private void connectStageStart (long[] param)
+			{
+				StartCoroutine (send<global::idol.response.stage.StageResponse> ("/stage/start", form ("liveId", param [0].ToString (), "partnerUserId", param [1].ToString (),
+					"partnerUserIdolId", param [2].ToString (), "partnerIdolId", param [3].ToString (), "partnerLv", param [4].ToString (),
+					"partnerSkillLv", param [5].ToString (), "liveBoostId", param [6].ToString ()), "onCompleteStageStart"));
+			}
+
+			private WWWForm playForm (params string[] nameValues)
+			{
+				List<string> fields = new List<string> { "userPlayId", DataManager.userPlayId.ToString (), "playKeyNo", DataManager.playKeyNo.ToString () };
+				fields.AddRange (nameValues);
+				return form (fields.ToArray ());
+			}
+
+			private void connectStagePlay ()
+			{
+				StartCoroutine (send<global::idol.response.stage.StageResponse> ("/stage/play", playForm (), "onConnectStagePlay"));
+			}
+
+			private void connectStageContinue ()
+			{
+				StartCoroutine (send<global::idol.response.stage.StageResponse> ("/stage/continue", playForm (), "onCompleteContinue"));
+			}
+
+			private void connectStageFinish (bool cleared)
+			{
+				global::idol.request.stage.StageFinishRequest request = new global::idol.request.stage.StageFinishRequest ();
+				request.userPlayId = DataManager.userPlayId;
+				request.playKeyNo = DataManager.playKeyNo;
+				request.clear = cleared;
+				StartCoroutine (send<global::idol.response.stage.StageResponse> ("/stage/finish", form ("userPlayId", request.userPlayId.ToString (),
+					"playKeyNo", request.playKeyNo.ToString (), "clear", request.clear.ToString ()), "onCompleteStageFinish"));
+			}
+
 			// キャッシュしたアセットバンドルとマスターを消す
 			private void deleteAllResourceList ()
 			{

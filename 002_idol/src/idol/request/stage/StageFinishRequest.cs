@@ -5,16 +5,14 @@ namespace idol
 		namespace stage
 		{
 			/// <summary>
-			/// What the client reports when a live ends: the play it started, whether it was
-			/// cleared, and its score.
+			/// What the client reports when a live ends: the play it started, and whether it was
+			/// cleared.
 			/// </summary>
 			public class StageFinishRequest
 			{
 				public	long	userPlayId;
 				public	int		playKeyNo;
 				public	bool	clear;
-				public	long	score;
-				public	int		maxCombo;
 			}
 		}
 	}
