@@ -44,6 +44,8 @@ namespace Example
 			Host.RegisterScene (SceneManager.MAIN, MainScene);
 			Host.RegisterScene (SceneManager.MENU_ETC, MenuEtcScene);
 			Host.RegisterScene (SceneManager.GAME, GameScene);
+			Host.RegisterScene (SceneManager.MENU_STAGE, MenuStageScene);
+			Host.RegisterScene (SceneManager.STORY, StoryScene);
 			Host.Build (StartScene);
 		}
 
@@ -79,7 +81,25 @@ namespace Example
 		/// <summary>The main scene: the menu's header, buttons and footer, and its windows.</summary>
 		public static void MainScene ()
 		{
-			Make ("MainScene/MenuManager", typeof (MenuManager), typeof (idol.util.ConnectManager));
+			MenuManager menu = Make ("MainScene/MenuManager", typeof (MenuManager), typeof (idol.util.ConnectManager)).GetComponent<MenuManager> ();
+			menu.idolItem = IdolItem ("MainScene/Prefabs/idolItem");
+			menu.rewardItem = RewardItem ("MainScene/Prefabs/rewardItem");
+			Make ("MainScene/Prefabs").SetActive (false);
+			Make ("MainScene/ResultWindow/Menu/UIGrid", typeof (UIGrid));
+			foreach (string label in new[] { "Label_idol", "Label_getcoin", "Label_exp", "Label_vote" }) Label ("MainScene/ResultWindow/Label/" + label);
+			Button ("MainScene/ResultWindow/Button_next", "MenuManager", "pushResultWindow");
+			GuestItem ("MainScene/ResultWindow2/guestItem");
+			Label ("MainScene/ResultWindow2/Label/Label_fp");
+			Label ("MainScene/ResultWindow2/Label/Label_myfp");
+			Button ("MainScene/ResultWindow2/Button_friend", "MenuManager", "pushFriendButton");
+			Button ("MainScene/ResultWindow2/Button_ok", "MenuManager", "pushResultOK");
+			Make ("MainScene/ResultWindow").transform.localPosition = Make ("MainScene/ResultWindow2").transform.localPosition = new Vector3 (-800f, 0f, 0f);
+			Make ("MainScene/LevelUpEffect/Effect").SetActive (false);
+			Make ("MainScene/LevelUpEffect", typeof (EffectManager));
+			Make ("MainScene/LvUpWindow");
+			Label ("MainScene/FriendOfferWindow/Message/Label_friendCode");
+			GuestItem ("MainScene/FriendOfferWindow/friendItem");
+			Label ("MainScene/FriendOfferWindow/friendItem/Button/Label_userId");
 			Make ("MainScene/Camera", typeof (Camera), typeof (UICamera));
 			Make ("MainScene/MenuCamera", typeof (Camera));
 			foreach (string label in new[] { "Label_name", "Label_coin", "Label_gold", "Label_ticket", "Label_lv", "Label_ap_value", "Label_ap", "Label_exp" })
@@ -110,6 +130,17 @@ namespace Example
 			GameObject item = Make (path, typeof (IdolStatus), typeof (UIButtonMessage), typeof (teamPosition));
 			foreach (string sprite in new[] { "Sprite_chara", "Sprite_frame", "Sprite_frame_back", "Sprite_rare" }) Sprite (path + "/Button/" + sprite);
 			Label (path + "/Button/Label_lv");
+			return item;
+		}
+
+		/// <summary>Another player's card: the leader's face, the player's name and rank, and its buttons.</summary>
+		static GameObject GuestItem (string path)
+		{
+			GameObject item = Make (path, typeof (IdolStatus), typeof (UIButtonMessage), typeof (PartnerStatus));
+			foreach (string sprite in new[] { "Sprite", "Sprite_lv", "Sprite_rank" }) Sprite (path + "/" + sprite);
+			foreach (string label in new[] { "Label_lastPlay", "Label_centerSkill", "Label_name", "Label_rank", "Label_lv" }) Label (path + "/Button/" + label);
+			foreach (string sprite in new[] { "Sprite_chara", "Sprite_frame", "Sprite_frame_back", "Sprite_rare" }) Sprite (path + "/Button/" + sprite);
+			foreach (string button in new[] { "Button_accept", "Button_cancel", "Button_status" }) Button (path + "/Button/" + button, null, null);
 			return item;
 		}
 
@@ -186,6 +217,102 @@ namespace Example
 			Make (path + "/ScrollBar");
 			Make (path + "/Menu/UIGrid");
 			return Make (path);
+		}
+
+		/// <summary>The stage menu: stages, lives, a live's battles and rewards, guests and the final check.</summary>
+		public static void MenuStageScene ()
+		{
+			const string root = "MenuStageScene/";
+			MenuStageManager stage = Make (root + "MenuStageManager", typeof (MenuStageManager), typeof (idol.util.ConnectManager)).GetComponent<MenuStageManager> ();
+			stage.topWindow = MenuWindow (root + "Stage");
+			Make (root + "Stage/Menu/UIGrid", typeof (UIGrid));
+			Button (root + "Stage/Title/Button_back", "MenuStageManager", "pushBack");
+			Button (root + "Stage/Etc/Button_special", "MenuStageManager", "PushSpecial");
+			Button (root + "Stage/Etc/Button_episode", "MenuStageManager", "PushEpisode");
+			Button (root + "Stage/Etc/Button_debug", "MenuStageManager", "PushDebugSelect");
+			Button (root + "Stage/Etc/Button_edit", "MenuStageManager", "PushEditSelect");
+			stage.specialWindow = MenuWindow (root + "Special");
+			Make (root + "Special/Menu/UIGrid", typeof (UIGrid));
+			stage.episodeWindow = MenuWindow (root + "Episode");
+			Make (root + "Episode/Menu/UIGrid", typeof (UIGrid));
+			stage.liveWindow = MenuWindow (root + "Live");
+			Make (root + "Live/Menu", typeof (UIDraggablePanel));
+			Make (root + "Live/Menu/UIGrid", typeof (UIGrid));
+			Button (root + "Live/Title/Button_back", "MenuStageManager", "pushBack");
+			Make (root + "Live/Title/block", typeof (BoxCollider));
+			stage.liveStatusWindow = MenuWindow (root + "LiveStatus");
+			Label (root + "LiveStatus/Title/Label_liveTitle");
+			Make (root + "LiveStatus/Menu_battle/UIGrid", typeof (UIGrid));
+			Make (root + "LiveStatus/Menu_battle", typeof (UIPanel));
+			Make (root + "LiveStatus/Menu/UIGrid", typeof (UIGrid));
+			BattleItem (root + "LiveStatus/BossItem/BattleItem");
+			foreach (string arrow in new[] { "Sprite_arrow_2", "Sprite_arrow_3", "Sprite_arrow_4" }) Sprite (root + "LiveStatus/BossItem/" + arrow);
+			Label (root + "LiveStatus/BossItem/Label_idolname");
+			Label (root + "LiveStatus/BossItem/Label_song");
+			Button (root + "LiveStatus/Button_start", "MenuStageManager", "PushLiveStatus");
+			stage.guestWindow = MenuWindow (root + "Guest");
+			Make (root + "Guest/Menu/UIGrid", typeof (UIGrid));
+			Button (root + "Guest/Title/Button_back", "MenuStageManager", "pushBack");
+			Make (root + "Guest/Title/block", typeof (BoxCollider));
+			Label (root + "Guest/Title/Label_stageTitle");
+			stage.stageWindow = MenuWindow (root + "Checkwindow");
+			Button (root + "Checkwindow/Button_start", "MenuStageManager", "PushStart");
+			Button (root + "Checkwindow/Title/Button_back", "MenuStageManager", "pushBack");
+			Label (root + "Checkwindow/Label_stageWarning").enabled = false;
+			for (int i = 0; i < 5; i++) {
+				string member = root + "Checkwindow/TeamItem0/Member" + i;
+				Make (member + "/Back", typeof (UISprite), typeof (IdolStatus));
+				foreach (string sprite in new[] { "Sprite_frame", "Sprite_frame_back", "Sprite_rare" }) Sprite (member + "/Back/" + sprite);
+				Label (member + "/Label_lv");
+			}
+			foreach (string label in new[] { "Label_centerSkill", "Label_centerSkillSummary", "Label_guestCenterSkill", "Label_guestCenterSkillSummary" })
+				Label (root + "Checkwindow/TeamItem0/TeamSkill/" + label);
+			stage.selectUnitWindow = MenuWindow (root + "SelectUnit");
+			stage.debugWindow = MenuWindow (root + "Debug");
+			foreach (string label in new[] { "Label_music", "Label_model", "Label_motion", "Label_stageSelect", "Label_stageLevel", "Button_auto", "Button_edit2", "Button_motionNum" })
+				Label (root + "Debug/" + label + "/Label");
+
+			const string prefabs = root + "Prefabs/";
+			GameObject stageItem = Make (prefabs + "stageItem");
+			Make (prefabs + "stageItem/Button", typeof (StageItem), typeof (UIButtonMessage)).GetComponent<UIButtonMessage> ().functionName = "setLiveList";
+			Sprite (prefabs + "stageItem/Button/sprite_label").enabled = false;
+			Label (prefabs + "stageItem/Label");
+			Sprite (prefabs + "stageItem/sprite_label").enabled = false;
+			Label (prefabs + "stageItem/Label_date");
+			stage.stageItem = stageItem;
+			GameObject liveItem = Make (prefabs + "liveItem", typeof (LiveItem), typeof (UIButtonMessage));
+			Label (prefabs + "liveItem/Label_name");
+			Button (prefabs + "liveItem/Button", null, "PushLive");
+			Button (prefabs + "liveItem/Button_select", null, "PushLiveStatus");
+			Sprite (prefabs + "liveItem/sprite_label").enabled = false;
+			Label (prefabs + "liveItem/Label_boost");
+			Label (prefabs + "liveItem/Label_cp");
+			stage.liveItem = liveItem;
+			stage.battleItem = BattleItem (prefabs + "battleItem");
+			stage.idolItem = IdolItem (prefabs + "idolItem");
+			stage.rewardItem = RewardItem (prefabs + "rewardItem");
+			stage.friendItem = GuestItem (prefabs + "guestItem");
+			Make (root + "Prefabs").SetActive (false);
+		}
+
+		static GameObject BattleItem (string path)
+		{
+			foreach (string sprite in new[] { "Sprite_level", "Sprite_chara", "Sprite_frame", "Sprite_frame_back", "Sprite_rare" }) Sprite (path + "/" + sprite);
+			return Make (path);
+		}
+
+		/// <summary>The story scene: the card, background, name and text, a tap to go on and a skip button.</summary>
+		public static void StoryScene ()
+		{
+			Make ("StoryScene/StoryManager", typeof (StoryManager));
+			Make ("StoryScene/StoryCamera", typeof (Camera), typeof (UICamera));
+			Label ("StoryScene/messageLabel");
+			Label ("StoryScene/nameLabel");
+			Make ("StoryScene/CharaCard_story", typeof (UITexture));
+			Make ("StoryScene/backScene", typeof (UITexture));
+			Sprite ("StoryScene/BlackBack");
+			Button ("StoryScene/Button_next", "StoryManager", "nextMessage");
+			Button ("StoryScene/Button_skip", "StoryManager", "pushSkip");
 		}
 
 		/// <summary>The settings menu.</summary>

@@ -34,6 +34,14 @@ namespace GameServer
 		public List<int> newUserIdolIdList;
 		public List<UserItem> newUserItemList;
 		public List<Stage> stageList;
+		public List<GuestUser> guestUserList;
+	}
+
+	/// <summary>An account that the server holds from its start, a guest to play with.</summary>
+	public class GuestUser
+	{
+		public User user;
+		public List<int> idolIdList;
 	}
 
 	/// <summary>One player's state.</summary>
@@ -90,6 +98,8 @@ namespace GameServer
 			routes ["/login"] = Login;
 			routes ["/restart"] = Restart;
 			StageRoutes ();
+			FriendRoutes ();
+			foreach (GuestUser guest in master.guestUserList) NewAccount (guest.user, guest.idolIdList);
 			listener.Prefixes.Add (url + "/");
 			listener.Start ();
 			new Thread (Serve) { IsBackground = true }.Start ();
@@ -200,20 +210,27 @@ namespace GameServer
 
 		string Digits (int count) { return string.Concat (Enumerable.Range (0, count).Select (i => random.Next (10))); }
 
-		object Setup (Request r)
+		Account NewAccount (User template, List<int> idolIds)
 		{
 			var a = new Account ();
-			a.user = JsonSerializer.Deserialize<User> (JsonSerializer.Serialize (master.newUser, json), json);
+			a.user = JsonSerializer.Deserialize<User> (JsonSerializer.Serialize (template, json), json);
 			a.user.id = 100000 + accounts.Count + 1;
 			a.user.userCode = Digits (9);
 			a.user.password = Digits (8);
 			a.user.friendCode = Digits (9);
-			foreach (int idolId in master.newUserIdolIdList) NewIdol (a, idolId, 1);
-			for (int no = 1; no <= 5; no++) a.teams.Add (new UserTeam { id = a.user.id * 10 + no });
-			a.teams [0].userIdolId1 = a.idols.Count > 0 ? a.idols [0].id : 0;
+			foreach (int idolId in idolIds) NewIdol (a, idolId, 1);
+			// Every team has a leader (slot 1); the first team also takes the second idol.
+			for (int no = 1; no <= 5; no++) a.teams.Add (new UserTeam { id = a.user.id * 10 + no, userIdolId1 = a.idols [0].id });
 			a.teams [0].userIdolId2 = a.idols.Count > 1 ? a.idols [1].id : 0;
-			a.items = master.newUserItemList.Select (i => new UserItem { itemId = i.itemId, quantity = i.quantity }).ToList ();
 			accounts [a.user.id] = a;
+			UserUpdate (a);
+			return a;
+		}
+
+		object Setup (Request r)
+		{
+			Account a = NewAccount (master.newUser, master.newUserIdolIdList);
+			a.items = master.newUserItemList.Select (i => new UserItem { itemId = i.itemId, quantity = i.quantity }).ToList ();
 			return Reply (new idol.response.setup.SetupResponse { userId = a.user.id, password = a.user.password });
 		}
 

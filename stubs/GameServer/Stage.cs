@@ -21,12 +21,15 @@ namespace GameServer
 			public Live live;
 			public List<Reward> rewards;
 			public bool played;
+			public PartnerData partner;
 		}
 
 		readonly Dictionary<long, Play> plays = new Dictionary<long, Play> ();
+		long nextPlayId = 1;
 
 		void StageRoutes ()
 		{
+			routes ["/stage/list"] = LoggedIn (StageList);
 			routes ["/stage/start"] = LoggedIn (StageStart);
 			routes ["/stage/play"] = LoggedIn (StagePlay);
 			routes ["/stage/continue"] = LoggedIn (StageContinue);
@@ -47,18 +50,38 @@ namespace GameServer
 			return plays.TryGetValue (long.Parse (r.Field ("userPlayId")), out play) && play.account == r.account && play.keyNo.ToString () == r.Field ("playKeyNo") ? play : null;
 		}
 
+		/// <summary>What another player shows of themselves, with their leader.</summary>
+		UserMeta Meta (Account a)
+		{
+			UserIdol leader = a.idols.First (i => i.id == a.teams [a.user.selectTeamNo - 1].userIdolId1);
+			return new UserMeta { id = a.user.id, name = a.user.name, lv = a.user.lv, friendCode = a.user.friendCode, selectLeaderUserIdol = leader, selectLeaderUserIdolId = leader.id };
+		}
+
+		/// <summary>The guests to play with: the user's friends first, then other players.</summary>
+		List<PartnerData> Partners (Account a)
+		{
+			return accounts.Values.Where (o => o != a).Select (o => new PartnerData { friend = IsFriend (a, o), userMeta = Meta (o) })
+				.OrderBy (p => p.friend ? 0 : 1).Take (10).ToList ();
+		}
+
+		object StageList (Request r)
+		{
+			return Reply (new StageResponse { stageList = master.stageList, partnerList = Partners (r.account), userLiveList = r.account.lives }, UserUpdate (r.account));
+		}
+
 		object StageStart (Request r)
 		{
 			Live live = FindLive (int.Parse (r.Field ("liveId")));
 			Stage stage = master.stageList.First (s => s.liveList.Contains (live));
 			UpdateData update = UserUpdate (r.account);
-			var res = new StageResponse ();
+			var res = new StageResponse { userLiveList = r.account.lives };
 			if (stage.endDate < DateTime.Now) {
 				res.startResult = StageResponse.START_RESULT_EXPIRE;
 			} else if (r.account.user.cp < live.cpCost) {
 				res.startResult = StageResponse.START_RESULT_NO_CP;
 			} else {
-				var play = new Play { id = plays.Count + 1, keyNo = random.Next (1, 10000), account = r.account, live = live, rewards = live.rewardList };
+				var play = new Play { id = nextPlayId++, keyNo = random.Next (1, 10000), account = r.account, live = live, rewards = live.rewardList };
+				play.partner = Partners (r.account).FirstOrDefault (p => p.userMeta.id.ToString () == r.Field ("partnerUserId"));
 				plays [play.id] = play;
 				res.startResult = StageResponse.START_RESULT_OK;
 				res.userPlayId = play.id;
@@ -114,6 +137,7 @@ namespace GameServer
 					AddEx (u, reward.ex);
 					if (reward.idolId > 0) (update.pulsUserIdolList = update.pulsUserIdolList ?? new List<UserIdol> ()).Add (NewIdol (r.account, reward.idolId, Math.Max (1, reward.lv)));
 				}
+				if (play.partner != null) u.friendPoint += int.Parse (Config (play.partner.friend ? "LIVE_CLEAR_FP_FRIEND" : "LIVE_CLEAR_FP_GUEST"));
 				res.clearStorySceneList = play.live.clearStorySceneList;
 				update = UserUpdate (r.account);
 			}

@@ -61,13 +61,13 @@ namespace Game.Tests
 			DataManager.myUser.nextMaxCpSec = 300;
 			Host.Build (Scenes.MainScene);
 			Host.Frame ();
-			Assert.Equal ("あと 0:03", Scene.Text ("Label_ap"));
+			Assert.Equal ("あと 0:03", Scene.Text ("Header/Label_ap"));
 			Host.Frames (32);
-			Assert.Equal ("あと 0:02", Scene.Text ("Label_ap"));
+			Assert.Equal ("あと 0:02", Scene.Text ("Header/Label_ap"));
 			Host.Frames (64);
-			Assert.Equal ("7/10", Scene.Text ("Label_ap_value"));
+			Assert.Equal ("7/10", Scene.Text ("Header/Label_ap_value"));
 			Assert.Equal (0.7f, GameObject.Find ("ApSlider").GetComponent<UISlider> ().sliderValue, 3);
-			Assert.Equal ("あと 0:03", Scene.Text ("Label_ap"));
+			Assert.Equal ("あと 0:03", Scene.Text ("Header/Label_ap"));
 		}
 
 		[Fact]

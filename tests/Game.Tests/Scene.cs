@@ -41,9 +41,10 @@ namespace Game.Tests
 		public static void Launch ()
 		{
 			Host.Reset ();
+			TutorialMessageManager.tutorialMessageDic.Clear ();
 			Host.RegisterScene (SceneManager.MENU_HOME, () => Make ("MenuHomeScene/MenuHomeManager", typeof (Probe)));
 			Example.Scenes.Start ();
-			Assert.True (Host.RunUntil (() => GameObject.Find ("Header/Label_name") != null && Text ("Label_name") != ""));
+			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuHomeManager") != null && GameObject.Find ("MenuHomeManager").GetComponent<Probe> ().received.Count > 0));
 		}
 
 		/// <summary>The guide bubble's message.</summary>

@@ -32,10 +32,10 @@ namespace Game.Tests
 			User user = server.accounts [id].user;
 			Assert.Equal (user.password, PlayerPrefs.GetString (PlayerPrefsManager.PASSWORD));
 			Assert.Equal (new[] { SceneManager.TITLE, SceneManager.MOVIE, SceneManager.SETUP, SceneManager.TITLE, SceneManager.MAIN, SceneManager.MENU_HOME }, Host.loadedScenes);
-			Assert.Equal ("Producer", Scene.Text ("Label_name"));
-			Assert.Equal (user.coin.ToString (), Scene.Text ("Label_coin"));
-			Assert.Equal (user.gold.ToString (), Scene.Text ("Label_gold"));
-			Assert.Equal ("20/20", Scene.Text ("Label_ap_value"));
+			Assert.Equal ("Producer", Scene.Text ("Header/Label_name"));
+			Assert.Equal (user.coin.ToString (), Scene.Text ("Header/Label_coin"));
+			Assert.Equal (user.gold.ToString (), Scene.Text ("Header/Label_gold"));
+			Assert.Equal ("20/20", Scene.Text ("Header/Label_ap_value"));
 			Assert.Equal ("menu", GameObject.Find ("SceneManager").GetComponent<AudioSource> ().clip.name);
 			Assert.True (GameObject.Find ("SceneManager").GetComponent<AudioSource> ().isPlaying);
 			Assert.Equal (3, DataManager.userIdolMap.Count);
@@ -43,7 +43,7 @@ namespace Game.Tests
 			Scene.Launch ();
 			Assert.Equal (new[] { SceneManager.TITLE, SceneManager.MAIN, SceneManager.MENU_HOME }, Host.loadedScenes);
 			Assert.Equal (id, DataManager.myUser.id);
-			Assert.Equal ("Producer", Scene.Text ("Label_name"));
+			Assert.Equal ("Producer", Scene.Text ("Header/Label_name"));
 		}
 
 		[Fact]
@@ -79,7 +79,7 @@ namespace Game.Tests
 			Host.loadedScenes.Clear ();
 
 			GameObject.Find ("MenuEtcManager").SendMessage ("selectRestart");
-			Assert.True (Host.RunUntil (() => Host.loadedScenes.Contains (SceneManager.MAIN) && Scene.Text ("Label_name") != ""));
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Contains (SceneManager.MAIN) && Scene.Text ("Header/Label_name") != ""));
 
 			Assert.Equal ((int)other.userId, PlayerPrefs.GetInt (PlayerPrefsManager.USER_ID));
 			Assert.Equal (3400, PlayerPrefs.GetInt (PlayerPrefsManager.STORY));

@@ -44,6 +44,11 @@ namespace idol
 				StartCoroutine (send<global::idol.response.setup.SetupResponse> ("/restart", form ("userCode", param [0], "password", param [1]), "onCompleteRestart"));
 			}
 
+			private void getStageList ()
+			{
+				StartCoroutine (send<global::idol.response.stage.StageResponse> ("/stage/list", form (), "setStageList"));
+			}
+
 			// ライブ開始 [liveId, パートナーのuserMeta id, リーダーのuserIdol id, idolId, lv, skillLv, liveBoost id]
 			private void connectStageStart (long[] param)
 			{
@@ -77,6 +82,38 @@ namespace idol
 				request.clear = cleared;
 				StartCoroutine (send<global::idol.response.stage.StageResponse> ("/stage/finish", form ("userPlayId", request.userPlayId.ToString (),
 					"playKeyNo", request.playKeyNo.ToString (), "clear", request.clear.ToString ()), "onCompleteStageFinish"));
+			}
+
+			private void connectFriendList ()
+			{
+				StartCoroutine (send<global::idol.response.friend.FriendResponse> ("/friend/list", form (), "setFriendList"));
+			}
+
+			private void connectFriendSearch (string friendCode)
+			{
+				StartCoroutine (send<global::idol.response.friend.FriendResponse> ("/friend/search", form ("friendCode", friendCode), "setSearchFriend"));
+			}
+
+			private void connectFriendOffer (string userId)
+			{
+				StartCoroutine (send<global::idol.response.friend.FriendResponse> ("/friend/offer", form ("userId", userId), "completeOfferFriend"));
+			}
+
+			// [userFriend id, "true" 承認 / "false" 拒否]
+			private void connectFriendAccept (List<string> param)
+			{
+				StartCoroutine (send<global::idol.response.friend.FriendResponse> ("/friend/accept", form ("userFriendId", param [0], "accept", param [1]), "completeAcceptFriend"));
+			}
+
+			private void connectFriendRemove (string userFriendId)
+			{
+				StartCoroutine (send<global::idol.response.friend.FriendResponse> ("/friend/remove", form ("userFriendId", userFriendId), "completeRemoveFriend"));
+			}
+
+			// [userFriend id, "true"/"false" お気に入り]
+			private void connectFriendCheck (List<string> param)
+			{
+				StartCoroutine (send<global::idol.response.friend.FriendResponse> ("/friend/check", form ("userFriendId", param [0], "check", param [1]), "completeCheckFriend"));
 			}
 
 			// キャッシュしたアセットバンドルとマスターを消す

@@ -1,0 +1,197 @@
+using System.Collections.Generic;
+using System.Linq;
+using idol.entity;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class StageTests
+	{
+		readonly GameServer.Server server = TestServer.server;
+		GameServer.Account account;
+
+		public StageTests ()
+		{
+			Scene.Reset ();
+			DataManager.hostUrl = server.url;
+			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 3400);
+			PlayerPrefs.SetInt (PlayerPrefsManager.SPECIAL_STAGE_MESSAGE, 1);
+			Scene.Launch ();
+			account = server.accounts [DataManager.myUser.id];
+		}
+
+		static void Click (string path) { GameObject.Find (path).GetComponent<UIButtonMessage> ().OnClick (); }
+
+		/// <summary>Opens the stage menu the way the menu tab does once the old menu has slid out.</summary>
+		static void OpenStageMenu ()
+		{
+			SceneManager.newSceneName = SceneManager.MENU_STAGE;
+			GameObject.Find ("SceneManager").SendMessage ("readyMenuTweenIn");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("Stage/Menu/UIGrid") != null && GameObject.Find ("Stage/Menu/UIGrid").transform.childCount > 0, 10));
+			Host.Frames (2);
+		}
+
+		/// <summary>Chooses a stage and a live from it, then the first guest, up to the final check.</summary>
+		static void ChooseLive (string stageWindow, int live)
+		{
+			if (stageWindow == "Special") Click ("Etc/Button_special");
+			Click (stageWindow + "/Menu/UIGrid/stageItem(Clone)/Button");
+			Host.Frames (2);
+			Transform item = GameObject.Find ("Live/Menu/UIGrid").transform.GetChild (live);
+			item.Find ("Button").GetComponent<UIButtonMessage> ().OnClick ();
+			Host.Frames (2);
+			Click ("LiveStatus/Button_start");
+			Host.Frames (2);
+			Click ("Guest/Menu/UIGrid/guestItem(Clone)");
+			Host.Frames (2);
+		}
+
+		[Fact]
+		public void StartingALiveLoadsItsSceneOrRefuses ()
+		{
+			OpenStageMenu ();
+			Assert.Equal ("First stage", GameObject.Find ("Stage/Menu/UIGrid/stageItem(Clone)/Label").GetComponent<UILabel> ().text);
+			ChooseLive ("Stage", 0);
+			Assert.Equal ("Debut live", Scene.Text ("Label_liveTitle"));
+			Assert.Equal ("Mio", DataManager.selectPartnerData.userMeta.name);
+			Assert.Same (DataManager.selectPartnerData.userMeta.selectLeaderUserIdol, GameObject.Find ("Member4").GetComponentInChildren<IdolStatus> ().userIdol);
+			Assert.Equal ("LV 1/3", GameObject.Find ("Member0/Label_lv").GetComponent<UILabel> ().text);
+			Click ("Checkwindow/Button_start");
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.GAME, 20));
+			Assert.Equal (101, DataManager.selectedLive.id);
+			Assert.Equal (10101, DataManager.selectedLive.battleList [DataManager.playingBattleCount].id);
+			Assert.Single (DataManager.rewardList);
+			Assert.NotEqual (0, DataManager.userPlayId);
+		}
+
+		[Fact]
+		public void ALiveWithScenesBeforeItStartsWithTheStory ()
+		{
+			OpenStageMenu ();
+			ChooseLive ("Stage", 1);
+			Click ("Checkwindow/Button_start");
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.STORY, 20));
+			Assert.Equal (102, DataManager.selectedLive.id);
+		}
+
+		[Fact]
+		public void AClearedLiveShowsItsRewardsCoinAndLevelUpOnTheResultScreen ()
+		{
+			int coin = account.user.coin;
+			OpenStageMenu ();
+			DataManager.isAutoPlay = true;
+			ChooseLive ("Stage", 0);
+			Click ("Checkwindow/Button_start");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowResultGUI") != null, 900));
+			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));
+			DataManager.isAutoPlay = false;
+			Click ("Button_next");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
+			Click ("StoryScene/Button_next");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
+			Host.Frames (200);
+
+			Assert.Equal (coin + 300, DataManager.myUser.coin);
+			Assert.Equal ((coin + 300).ToString (), Scene.Text ("Header/Label_coin"));
+			Assert.Equal ("300", Scene.Text ("ResultWindow/Label/Label_getcoin"));
+			Assert.Equal ("120", Scene.Text ("ResultWindow/Label/Label_exp"));
+			Assert.Equal ("2", Scene.Text ("Header/Label_lv"));
+			Assert.Equal ("x 120", GameObject.Find ("ResultWindow/Menu/UIGrid").transform.GetChild (0).Find ("Label").GetComponent<UILabel> ().text);
+			Assert.Equal ("loginRewardIcon_1", GameObject.Find ("ResultWindow/Menu/UIGrid").transform.GetChild (0).Find ("sprite_item").GetComponent<UISprite> ().spriteName);
+			Assert.Equal (2, account.user.lv);
+
+			Click ("ResultWindow/Button_next");
+			Host.Frames (10);
+			Assert.Equal ("獲得　10", Scene.Text ("ResultWindow2/Label/Label_fp"));
+			Assert.Equal ("Mio", GameObject.Find ("ResultWindow2/guestItem/Button/Label_name").GetComponent<UILabel> ().text);
+			Assert.Equal (10, account.user.friendPoint);
+			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
+		public void OfferingFriendshipToTheGuestGivesEachOutcomesMessage ()
+		{
+			GameServer.Account mio = server.accounts.Values.First (a => a.user.name == "Mio"), sora = server.accounts.Values.First (a => a.user.name == "Sora");
+			DataManager.selectPartnerData = new PartnerData { userMeta = new UserMeta { id = mio.user.id } };
+			GameObject.Find ("ResultWindow2").transform.localPosition = Vector3.zero;
+			System.Action offer = () => {
+				Click ("ResultWindow2/Button_friend");
+				Click ("fukidashi_yes_no/Button_yes");
+				Assert.True (Host.RunUntil (() => GameObject.Find ("fukidashi") != null, 20));
+			};
+			offer ();
+			Assert.Equal ("申請しました", Scene.Bubble ());
+			Assert.False (GameObject.Find ("Button_friend").GetComponent<UIButton> ().isEnabled);
+			offer ();
+			Assert.Equal ("申請済みです", Scene.Bubble ());
+
+			List<PlayerLv> levels = server.master.playerLvList;
+			DataManager.selectPartnerData.userMeta.id = sora.user.id;
+			levels [1].maxFriendSize = 0;
+			offer ();
+			Assert.Equal ("相手のフレンド数が一杯です", Scene.Bubble ());
+			levels [1].maxFriendSize = 12;
+			levels [0].maxFriendSize = 1;
+			offer ();
+			levels [0].maxFriendSize = 11;
+			Assert.Equal ("自分のフレンド数が一杯です", Scene.Bubble ());
+		}
+
+		[Fact]
+		public void AStoryPlaysThroughByTapsAndThenLoadsTheGame ()
+		{
+			OpenStageMenu ();
+			ChooseLive ("Stage", 1);
+			Click ("Checkwindow/Button_start");
+			string[] texts = { "Are you ready?", "Let's go!", "The curtain rises." };
+			Color[] tints = { Color.white, Color.black, Color.gray };
+			for (int page = 0; page < 3; page++) {
+				Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text.Length > 0, 200));
+				Assert.NotEqual (texts [page], Scene.Text ("messageLabel"));
+				Click ("StoryScene/Button_next");
+				Assert.Equal (texts [page], Scene.Text ("messageLabel"));
+				Assert.Equal (tints [page], GameObject.Find ("CharaCard_story").GetComponent<UITexture> ().color);
+				Assert.Equal ("story", GameObject.Find ("SceneManager").GetComponent<AudioSource> ().clip.name);
+				Host.Frames (2);
+				Click ("StoryScene/Button_next");
+			}
+			Assert.False (GameObject.Find ("CharaCard_story") != null && GameObject.Find ("CharaCard_story").GetComponent<UITexture> ().enabled);
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.GAME, 10));
+			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
+		public void SkippingTheStoryGoesStraightToTheGame ()
+		{
+			DataManager.storySceneList = server.master.stageList [0].liveList [1].beforeStorySceneList;
+			SceneManager.changeScene (SceneManager.STORY);
+			Assert.True (Host.RunUntil (() => GameObject.Find ("StoryScene/Button_skip") != null, 10));
+			Host.Frame ();
+			Click ("StoryScene/Button_skip");
+			Assert.Equal (SceneManager.GAME, Host.loadedScenes.Last ());
+		}
+
+		[Fact]
+		public void WithoutApTheApWindowOpensAndAnExpiredLiveIsRefused ()
+		{
+			account.user.cp = 0;
+			OpenStageMenu ();
+			ChooseLive ("Stage", 0);
+			Click ("Checkwindow/Button_start");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("fukidashi_yes_no") != null, 20));
+			Assert.StartsWith ("APが不足しています", GameObject.Find ("fukidashi_yes_no/Label").GetComponent<UILabel> ().text);
+			Assert.DoesNotContain (SceneManager.GAME, Host.loadedScenes);
+
+			account.user.cp = 20;
+			Click ("Checkwindow/Title/Button_back");
+			Click ("Guest/Title/Button_back");
+			Click ("Live/Title/Button_back");
+			Host.Frames (2);
+			ChooseLive ("Special", 0);
+			Click ("Checkwindow/Button_start");
+			Assert.True (Host.RunUntil (() => Scene.Bubble () == "ライブの期限切れです", 20));
+			Assert.DoesNotContain (SceneManager.GAME, Host.loadedScenes);
+		}
+	}
+}
