@@ -46,6 +46,7 @@ namespace Example
 			Host.RegisterScene (SceneManager.GAME, GameScene);
 			Host.RegisterScene (SceneManager.MENU_STAGE, MenuStageScene);
 			Host.RegisterScene (SceneManager.STORY, StoryScene);
+			Host.RegisterScene (SceneManager.MENU_FRIEND, MenuFriendScene);
 			Host.Build (StartScene);
 		}
 
@@ -100,6 +101,15 @@ namespace Example
 			Label ("MainScene/FriendOfferWindow/Message/Label_friendCode");
 			GuestItem ("MainScene/FriendOfferWindow/friendItem");
 			Label ("MainScene/FriendOfferWindow/friendItem/Button/Label_userId");
+			Button ("MainScene/FriendOfferWindow/Button_offer", "SceneManager", "setFriendOffer");
+			Make ("MainScene/FriendOfferWindow").transform.localPosition = new Vector3 (-800f, 0f, 0f);
+			SetSelectUnitWindow unit = Make ("MainScene/SelectUnitWindow", typeof (SetSelectUnitWindow)).GetComponent<SetSelectUnitWindow> ();
+			Label ("MainScene/SelectUnitWindow/Label_title");
+			IdolStatusWindow ("MainScene/SelectUnitWindow/IdolStatusWindow");
+			Button ("MainScene/SelectUnitWindow/Button_select", "SelectUnitWindow", "PushSelect");
+			Label ("MainScene/SelectUnitWindow/Button_select/Label");
+			Button ("MainScene/SelectUnitWindow/Button_return", "SelectUnitWindow", "PushReturn");
+			Button ("MainScene/SelectUnitWindow/Button_data", "SelectUnitWindow", "PushIdolData");
 			Make ("MainScene/Camera", typeof (Camera), typeof (UICamera));
 			Make ("MainScene/MenuCamera", typeof (Camera));
 			foreach (string label in new[] { "Label_name", "Label_coin", "Label_gold", "Label_ticket", "Label_lv", "Label_ap_value", "Label_ap", "Label_exp" })
@@ -142,6 +152,18 @@ namespace Example
 			foreach (string sprite in new[] { "Sprite_chara", "Sprite_frame", "Sprite_frame_back", "Sprite_rare" }) Sprite (path + "/Button/" + sprite);
 			foreach (string button in new[] { "Button_accept", "Button_cancel", "Button_status" }) Button (path + "/Button/" + button, null, null);
 			return item;
+		}
+
+		/// <summary>An idol's status panel: the card and its level, HP, appeal, mental, skill and cost.</summary>
+		static GameObject IdolStatusWindow (string path)
+		{
+			Make (path + "/Back/Chara_status", typeof (UISprite), typeof (IdolStatus));
+			foreach (string sprite in new[] { "Sprite_frame", "Sprite_frame_back", "Sprite_rare" }) Sprite (path + "/Back/" + sprite);
+			foreach (string label in new[] { "Label_appeal", "Label_cost", "Label_cost_header", "Label_hp", "Label_hp_header", "Label_lv", "Label_lv_header", "Label_mental", "Label_skillLv", "Label_skillLv_header" })
+				Label (path + "/" + label);
+			Sprite (path + "/sprite_appeal");
+			Sprite (path + "/sprite_mental");
+			return Make (path);
 		}
 
 		/// <summary>A reward tile: its icon and amount.</summary>
@@ -313,6 +335,39 @@ namespace Example
 			Sprite ("StoryScene/BlackBack");
 			Button ("StoryScene/Button_next", "StoryManager", "nextMessage");
 			Button ("StoryScene/Button_skip", "StoryManager", "pushSkip");
+		}
+
+		/// <summary>The friend menu: the friend list, the search by friend code and the offers received.</summary>
+		public static void MenuFriendScene ()
+		{
+			const string root = "MenuFriendScene/";
+			MenuFriendManager friend = Make (root + "MenuFriendManager", typeof (MenuFriendManager), typeof (idol.util.ConnectManager)).GetComponent<MenuFriendManager> ();
+			friend.topWindow = MenuWindow (root + "TopWindow");
+			Button (root + "TopWindow/Menu/UIGrid/Button_list", "MenuFriendManager", "PushFriendList");
+			Button (root + "TopWindow/Menu/UIGrid/Button_search", "MenuFriendManager", "PushFriendIdSearch");
+			Button (root + "TopWindow/Menu/UIGrid/Button_accept", "MenuFriendManager", "PushAccept");
+			friend.friendListWindow = MenuWindow (root + "FriendList");
+			Make (root + "FriendList/Menu/UIGrid", typeof (UIGrid));
+			friend.friendAcceptWindow = MenuWindow (root + "FriendAccept");
+			Make (root + "FriendAccept/Menu/UIGrid", typeof (UIGrid));
+			friend.friendIdSearchWindow = MenuWindow (root + "FriendSearch");
+			Label (root + "FriendSearch/InputID/Label");
+			Label (root + "FriendSearch/MyID");
+			Button (root + "FriendSearch/Button_search", "MenuFriendManager", "sarchID");
+			Make (root + "SelectFriendWindow");
+			GameObject item = GuestItem (root + "Prefabs/friendItem");
+			item.AddComponent<BoxCollider> ();
+			item.GetComponent<UIButtonMessage> ().functionName = "pushIdolMenu";
+			Make (root + "Prefabs/friendItem/Button", typeof (BoxCollider));
+			Button (root + "Prefabs/friendItem/Button/Button_accept", null, "pushAcccept");
+			Button (root + "Prefabs/friendItem/Button/Button_cancel", null, "pushCancel");
+			Button (root + "Prefabs/friendItem/Button/Button_fav", "MenuFriendManager", "pushFav");
+			Button (root + "Prefabs/friendItem/Button/Button_favRemove", "MenuFriendManager", "pushFavRemove");
+			Label (root + "Prefabs/friendItem/Button/Label_userId");
+			Label (root + "Prefabs/friendItem/Button/Label_userFriendId");
+			Sprite (root + "Prefabs/friendItem/Button/Sprite_fav").enabled = false;
+			friend.friendItem = item;
+			Make (root + "Prefabs").SetActive (false);
 		}
 
 		/// <summary>The settings menu.</summary>

@@ -52,24 +52,18 @@ namespace GameServer
 				checkFriend = a == f.from ? f.fromCheck : f.toCheck,
 				targetUser = Meta (f.Other (a)),
 			}).ToList ();
-			UpdateData update = UserUpdate (a);
-			update.friendNotifyCount = friendships.Count (f => !f.friend && f.to == a);
-			a.user.friendReceiveOfferCount = update.friendNotifyCount;
-			return Reply (res, update);
+			return Reply (res, UserUpdate (a));
 		}
 
 		object FriendList (Request r) { return FriendReply (r.account, new FriendResponse { success = true }); }
 
 		object FriendSearch (Request r)
 		{
-			var res = new FriendResponse ();
+			var res = new FriendResponse { success = true };
 			Account found = accounts.Values.FirstOrDefault (a => a.user.friendCode == r.Field ("friendCode"));
 			res.myFriendCode = found == r.account;
 			res.noUser = found == null;
-			if (found != null && found != r.account) {
-				res.success = true;
-				res.userMeta = Meta (found);
-			}
+			if (found != null && found != r.account) res.userMeta = Meta (found);
 			return FriendReply (r.account, res);
 		}
 

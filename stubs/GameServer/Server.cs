@@ -186,7 +186,8 @@ namespace GameServer
 			}
 			u.nextCpValue = 1;
 			u.nextMaxCpSec = sec;
-			return new UpdateData { myUser = u };
+			u.friendReceiveOfferCount = friendships.Count (f => !f.friend && f.to == a);
+			return new UpdateData { myUser = u, friendNotifyCount = u.friendReceiveOfferCount };
 		}
 
 		/// <summary>The teams with their members, as the client reads them.</summary>

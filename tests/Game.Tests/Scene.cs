@@ -47,6 +47,28 @@ namespace Game.Tests
 			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuHomeManager") != null && GameObject.Find ("MenuHomeManager").GetComponent<Probe> ().received.Count > 0));
 		}
 
+		/// <summary>Launches the player logged in as this account.</summary>
+		public static void LoginAs (GameServer.Account account)
+		{
+			PlayerPrefs.SetInt ("setup", 1);
+			PlayerPrefs.SetInt (PlayerPrefsManager.USER_ID, (int)account.user.id);
+			PlayerPrefs.SetString (PlayerPrefsManager.PASSWORD, account.user.password);
+			Launch ();
+		}
+
+		/// <summary>Opens a menu the way a menu tab does once the old menu has slid out.</summary>
+		public static void OpenMenu (string sceneName)
+		{
+			SceneManager.newSceneName = sceneName;
+			GameObject.Find ("SceneManager").SendMessage ("readyMenuTweenIn");
+			Host.Frames (3);
+		}
+
+		public static void Click (string path) { GameObject.Find (path).GetComponent<UIButtonMessage> ().OnClick (); }
+
+		/// <summary>Taps the guide bubble's "yes".</summary>
+		public static void Yes () { Click ("fukidashi_yes_no/Button_yes"); }
+
 		/// <summary>The guide bubble's message.</summary>
 		public static string Bubble ()
 		{

@@ -21,7 +21,7 @@ namespace Game.Tests
 			account = server.accounts [DataManager.myUser.id];
 		}
 
-		static void Click (string path) { GameObject.Find (path).GetComponent<UIButtonMessage> ().OnClick (); }
+		static void Click (string path) { Scene.Click (path); }
 
 		/// <summary>Opens the stage menu the way the menu tab does once the old menu has slid out.</summary>
 		static void OpenStageMenu ()
