@@ -47,6 +47,8 @@ namespace Example
 			Host.RegisterScene (SceneManager.MENU_STAGE, MenuStageScene);
 			Host.RegisterScene (SceneManager.STORY, StoryScene);
 			Host.RegisterScene (SceneManager.MENU_FRIEND, MenuFriendScene);
+			Host.RegisterScene (SceneManager.MENU_HOME, MenuHomeScene);
+			Host.RegisterScene (SceneManager.MENU_SHOP, MenuShopScene);
 			Host.Build (StartScene);
 		}
 
@@ -55,6 +57,14 @@ namespace Example
 		{
 			Persistent ();
 			Make ("StartScene/StartManager", typeof (StartManager));
+		}
+
+		/// <summary>The character-generator scene: its camera, the download label and the generator's user.</summary>
+		public static void CharacterScene ()
+		{
+			Make ("CharacterScene/CharaCamera", typeof (Camera));
+			AddCharacter add = Make ("CharacterScene/AddCharacter", typeof (AddCharacter)).GetComponent<AddCharacter> ();
+			add.download = Make ("CharacterScene/Label_download", typeof (UILabel), typeof (DownloadLabel));
 		}
 
 		/// <summary>The objects that live through every scene.</summary>
@@ -73,6 +83,7 @@ namespace Example
 			Make ("LoadingWindow/Window").SetActive (false);
 			foreach (string bubble in new[] { "fukidashi", "fukidashi_multi", "fukidashi_yes_no" }) Label ("NaviManager/" + bubble + "/Label");
 			Make ("NaviManager", typeof (NaviManager), typeof (idol.util.ConnectManager));
+			Make ("GUI", typeof (idol.util.ConnectManager));
 			Button ("NaviManager/Button_navi", "NaviManager", "nextMessage");
 			Button ("NaviManager/fukidashi_yes_no/Button_yes", null, null);
 			Button ("NaviManager/fukidashi_yes_no/Button_no", null, null);
@@ -110,6 +121,11 @@ namespace Example
 			Label ("MainScene/SelectUnitWindow/Button_select/Label");
 			Button ("MainScene/SelectUnitWindow/Button_return", "SelectUnitWindow", "PushReturn");
 			Button ("MainScene/SelectUnitWindow/Button_data", "SelectUnitWindow", "PushIdolData");
+			Make ("MainScene/WebView/Info");
+			Make ("MainScene/WebView", typeof (WebViewManager), typeof (WebViewObject));
+			Label ("MainScene/GetWindow/Window/Title");
+			Sprite ("MainScene/GetWindow/Window/Sprite_chara");
+			Make ("MainScene/GetWindow", typeof (MessageManager));
 			Make ("MainScene/Camera", typeof (Camera), typeof (UICamera));
 			Make ("MainScene/MenuCamera", typeof (Camera));
 			foreach (string label in new[] { "Label_name", "Label_coin", "Label_gold", "Label_ticket", "Label_lv", "Label_ap_value", "Label_ap", "Label_exp" })
@@ -335,6 +351,71 @@ namespace Example
 			Sprite ("StoryScene/BlackBack");
 			Button ("StoryScene/Button_next", "StoryManager", "nextMessage");
 			Button ("StoryScene/Button_skip", "StoryManager", "pushSkip");
+		}
+
+		/// <summary>The home menu: the team's cards, comment and voice, banners, news and the present box.</summary>
+		public static void MenuHomeScene ()
+		{
+			const string root = "MenuHomeScene/";
+			MenuHomeManager home = Make (root + "MenuHomeManager", typeof (MenuHomeManager), typeof (idol.util.ConnectManager)).GetComponent<MenuHomeManager> ();
+			home.topWindow = MenuWindow (root + "Top");
+			Make (root + "Top/ScrollBar/UIPanel (Clipped View)/UIGrid", typeof (UIGrid)).GetComponent<UIGrid> ().cellWidth = 300f;
+			Make (root + "Top/ScrollBar/UIPanel (Clipped View)", typeof (UIPanel));
+			Sprite (root + "Top/banner_sprite_right");
+			Sprite (root + "Top/banner_sprite_left");
+			Make (root + "Top/Charas/chara_0/chara", typeof (UITexture));
+			Make (root + "Top/Charas/chara_0", typeof (UIButtonMessage));
+			Sprite (root + "Top/Charas/chara_0_name/Sprite").enabled = false;
+			Label (root + "Top/Charas/chara_0_name/Label").enabled = false;
+			for (int i = 1; i < 4; i++) {
+				Make (root + "Top/Member" + i + "/chara_" + i + "/chara", typeof (UITexture));
+				Sprite (root + "Top/Member" + i + "/Sprite_hex1").enabled = false;
+			}
+			Label (root + "Top/Label_comment_home");
+			Button (root + "Top/Button_Home_vote", null, null);
+			Button (root + "Top/Button_stage", "MenuHomeManager", "pushStage");
+			Button (root + "Top/Button_present/Button", "MenuHomeManager", "PushBoxList");
+			Label (root + "Top/Button_present/Label_presentCount");
+			Sprite (root + "Top/Button_present/sprite_presentCount");
+			Button (root + "Top/Button_news", "MenuHomeManager", "pushNews");
+			Make (root + "Top/Button_news", typeof (UIButtonSound));
+			Label (root + "Top/Label_unreadInfoCount");
+			Sprite (root + "Top/sprite_count");
+			Make (root + "Prefabs/bannerItem/Button", typeof (UIButtonMessage), typeof (BoxCollider)).GetComponent<UIButtonMessage> ().functionName = "pushBanner";
+			Make (root + "Prefabs/bannerItem/Button/Texture", typeof (UITexture));
+			home.bannerItem = Make (root + "Prefabs/bannerItem");
+
+			UserBoxManager box = Make (root + "UserBox", typeof (UserBoxManager), typeof (idol.util.ConnectManager)).GetComponent<UserBoxManager> ();
+			MenuWindow (root + "UserBox");
+			Button (root + "UserBox/Title/Button_return", null, "PushTop");
+			Make (root + "UserBox/Menu/UIGrid", typeof (UIGrid));
+			Make (root + "UserBox").transform.localPosition = new Vector3 (800f, 0f, 0f);
+			Make (root + "Prefabs/userBoxItem", typeof (UserBoxStatus));
+			Button (root + "Prefabs/userBoxItem/Button/Button_accept", null, "pushOpen");
+			foreach (string label in new[] { "Label_id", "Label_title", "Label_text" }) Label (root + "Prefabs/userBoxItem/Button/" + label);
+			Sprite (root + "Prefabs/userBoxItem/Button/Sprite_chara");
+			box.userBoxItem = Make (root + "Prefabs/userBoxItem");
+			Make (root + "Prefabs").SetActive (false);
+		}
+
+		/// <summary>The shop menu: idrop packs, AP refill and idol-slot extension for gold.</summary>
+		public static void MenuShopScene ()
+		{
+			const string root = "MenuShopScene/";
+			MenuShopManager shop = Make (root + "MenuShopManager", typeof (MenuShopManager), typeof (idol.util.ConnectManager)).GetComponent<MenuShopManager> ();
+			shop.topWindow = MenuWindow (root + "TopWindow");
+			Button (root + "TopWindow/Menu/UIGrid/1_menuItem", "MenuShopManager", "PushIdropMenu");
+			Button (root + "TopWindow/Menu/UIGrid/2_menuItem", "MenuShopManager", "PushAP");
+			Button (root + "TopWindow/Menu/UIGrid/3_menuItem", "MenuShopManager", "PushIdol");
+			Button (root + "TopWindow/Menu/UIGrid/4_menuItem", "MenuShopManager", "PushGetIdop");
+			shop.idropWindow = MenuWindow (root + "Idrop");
+			Make (root + "Idrop/Menu/UIGrid", typeof (UIGrid));
+			shop.verifiWindow = MenuWindow (root + "Verifi");
+			GameObject item = Make (root + "Prefabs/shopItem", typeof (PurchaseStatus), typeof (UIButtonMessage));
+			item.GetComponent<UIButtonMessage> ().functionName = "PushIdrop";
+			foreach (string label in new[] { "Label_name", "Label_count", "Label_money", "Label_comment" }) Label (root + "Prefabs/shopItem/" + label);
+			shop.shopItem = item;
+			Make (root + "Prefabs").SetActive (false);
 		}
 
 		/// <summary>The friend menu: the friend list, the search by friend code and the offers received.</summary>

@@ -27,12 +27,14 @@ public static class AssetBundleManager {
 		if (getAssetBundle (url, version) != null) {
 			yield break;
 		}
-		www = WWW.LoadFromCacheOrDownload (url, version);
-		yield return www;
-		if (www.error != null) {
-			Debug.Log ("downloadAssetBundle error:" + www.error + " url:" + url);
+		// www は進捗表示用に最新のダウンロードを指す。並行するダウンロードはそれぞれ自分のものを読む
+		WWW download = WWW.LoadFromCacheOrDownload (url, version);
+		www = download;
+		yield return download;
+		if (download.error != null) {
+			Debug.Log ("downloadAssetBundle error:" + download.error + " url:" + url);
 		} else {
-			bundleDic [keyName (url, version)] = www.assetBundle;
+			bundleDic [keyName (url, version)] = download.assetBundle;
 		}
 	}
 

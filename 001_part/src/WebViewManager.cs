@@ -52,7 +52,7 @@ public class WebViewManager : MonoBehaviour
 				string rewriteSesion = util.HttpJson.getSessionUrlReWriteString ();
 
 				if (flag) {
-					url.Insert(questIndex - 1, rewriteSesion);
+					url = url.Insert(questIndex, rewriteSesion);
 				} else {
 					url = url + rewriteSesion;
 				}

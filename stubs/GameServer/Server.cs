@@ -35,6 +35,10 @@ namespace GameServer
 		public List<UserItem> newUserItemList;
 		public List<Stage> stageList;
 		public List<GuestUser> guestUserList;
+		public List<idol.entity.Event> eventList;
+		public List<Information> informationList;
+		public List<Purchase> purchaseList;
+		public List<UserBox> newUserBoxList;
 	}
 
 	/// <summary>An account that the server holds from its start, a guest to play with.</summary>
@@ -52,6 +56,8 @@ namespace GameServer
 		public List<UserTeam> teams = new List<UserTeam> ();
 		public List<UserItem> items = new List<UserItem> ();
 		public List<UserLive> lives = new List<UserLive> ();
+		public List<UserBox> boxes = new List<UserBox> ();
+		public bool infoRead;
 		public DateTime cpTime = DateTime.UtcNow;
 		public string sid;
 	}
@@ -99,6 +105,7 @@ namespace GameServer
 			routes ["/restart"] = Restart;
 			StageRoutes ();
 			FriendRoutes ();
+			HomeRoutes ();
 			foreach (GuestUser guest in master.guestUserList) NewAccount (guest.user, guest.idolIdList);
 			listener.Prefixes.Add (url + "/");
 			listener.Start ();
@@ -133,6 +140,8 @@ namespace GameServer
 				data = Png;
 			} else if (path.StartsWith ("/static_page/") || path.StartsWith ("/web")) {
 				data = Page (path);
+				Account reader = accounts.Values.FirstOrDefault (a => a.sid != null && a.sid == c.Request.QueryString ["sid"]);
+				if (reader != null && path == "/web/information") reader.infoRead = true;
 			} else if (routes.TryGetValue (path, out route)) {
 				Account account;
 				sessions.TryGetValue (session ?? "", out account);
@@ -232,6 +241,7 @@ namespace GameServer
 		{
 			Account a = NewAccount (master.newUser, master.newUserIdolIdList);
 			a.items = master.newUserItemList.Select (i => new UserItem { itemId = i.itemId, quantity = i.quantity }).ToList ();
+			a.boxes = master.newUserBoxList.Select ((b, i) => new UserBox { id = i + 1, title = b.title, text = b.text, coin = b.coin, gold = b.gold, ticket = b.ticket, friendPoint = b.friendPoint, itemId = b.itemId, idolId = b.idolId }).ToList ();
 			return Reply (new idol.response.setup.SetupResponse { userId = a.user.id, password = a.user.password });
 		}
 

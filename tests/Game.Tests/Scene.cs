@@ -42,9 +42,9 @@ namespace Game.Tests
 		{
 			Host.Reset ();
 			TutorialMessageManager.tutorialMessageDic.Clear ();
-			Host.RegisterScene (SceneManager.MENU_HOME, () => Make ("MenuHomeScene/MenuHomeManager", typeof (Probe)));
 			Example.Scenes.Start ();
-			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuHomeManager") != null && GameObject.Find ("MenuHomeManager").GetComponent<Probe> ().received.Count > 0));
+			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuHomeManager") != null));
+			Host.Frames (10);
 		}
 
 		/// <summary>Launches the player logged in as this account.</summary>

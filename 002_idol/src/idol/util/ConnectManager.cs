@@ -116,6 +116,51 @@ namespace idol
 				StartCoroutine (send<global::idol.response.friend.FriendResponse> ("/friend/check", form ("userFriendId", param [0], "check", param [1]), "completeCheckFriend"));
 			}
 
+			private void connectHomeList ()
+			{
+				StartCoroutine (send<global::idol.response.home.HomeResponse> ("/home/list", form (), "setHomeList"));
+			}
+
+			private void connectUserBoxList ()
+			{
+				StartCoroutine (send<global::idol.response.userBox.UserBoxResponse> ("/userbox/list", form (), "onCompleteConnectUserBoxList"));
+			}
+
+			private void connectUserBoxOpen (string userBoxId)
+			{
+				StartCoroutine (send<global::idol.response.userBox.UserBoxResponse> ("/userbox/open", form ("userBoxId", userBoxId), "onCompleteConnectUserBoxOpen"));
+			}
+
+			private void connectShopList ()
+			{
+				StartCoroutine (send<global::idol.response.shop.ShopResponse> ("/shop/list", form (), "setShopItem"));
+			}
+
+			// アイドロップの使用 [AP回復 "true"/"false", 所持枠拡張 "true"/"false", 成功時のメッセージ]
+			private void connectUseGold (List<string> param)
+			{
+				StartCoroutine (send<global::idol.response.shop.ShopResponse> ("/shop/useGold", form ("useForCp", param [0], "useForIdolExtend", param [1]), null, res => {
+					NaviManager navi = GameObject.Find ("NaviManager").GetComponent<NaviManager> ();
+					if (res.success) {
+						navi.SetNaviWindow (param [2]);
+					} else if (res.limitOver) {
+						navi.SetNaviWindow ("これ以上枠を増やすことができません");
+					} else {
+						navi.SetNaviWindow ("アイドロップが足りません");
+					}
+					SendMessage ("oncompleteConnectUseGold", res, SendMessageOptions.DontRequireReceiver);
+				}));
+			}
+
+			// ストアの購入 [userId, レシート]
+			private void connectPurchase (List<string> param)
+			{
+				StartCoroutine (send<global::idol.response.shop.ShopResponse> ("/shop/purchase", form ("userId", param [0], "receipt", param [1]), null, res => {
+					GameObject.Find ("MenuManager").SendMessage ("setModalWindow", false);
+					GameObject.Find ("NaviManager").GetComponent<NaviManager> ().SetNaviWindow (res.success ? "購入しました" : "購入できませんでした");
+				}));
+			}
+
 			// キャッシュしたアセットバンドルとマスターを消す
 			private void deleteAllResourceList ()
 			{
@@ -128,7 +173,7 @@ namespace idol
 				Caching.CleanCache ();
 			}
 
-			private IEnumerator send<T> (string path, WWWForm form, string callback)
+			private IEnumerator send<T> (string path, WWWForm form, string callback, System.Action<T> done = null)
 			{
 				string url = DataManager.getHostUrl () + path + global::util.HttpJson.getSessionUrlReWriteString ();
 				WWW www = form == null ? new WWW (url) : new WWW (url, form);
@@ -139,6 +184,9 @@ namespace idol
 					yield break;
 				}
 				T response = global::util.HttpJson.getData<T> (www);
+				if (done != null) {
+					done (response);
+				}
 				if (callback != null) {
 					SendMessage (callback, response);
 				}
