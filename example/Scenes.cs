@@ -49,6 +49,7 @@ namespace Example
 			Host.RegisterScene (SceneManager.MENU_FRIEND, MenuFriendScene);
 			Host.RegisterScene (SceneManager.MENU_HOME, MenuHomeScene);
 			Host.RegisterScene (SceneManager.MENU_SHOP, MenuShopScene);
+			Host.RegisterScene (SceneManager.MENU_OFFICE, MenuOfficeScene);
 			Host.Build (StartScene);
 		}
 
@@ -93,7 +94,7 @@ namespace Example
 		/// <summary>The main scene: the menu's header, buttons and footer, and its windows.</summary>
 		public static void MainScene ()
 		{
-			MenuManager menu = Make ("MainScene/MenuManager", typeof (MenuManager), typeof (idol.util.ConnectManager)).GetComponent<MenuManager> ();
+			MenuManager menu = Make ("MainScene/MenuManager", typeof (MenuManager), typeof (AudioSource), typeof (idol.util.ConnectManager)).GetComponent<MenuManager> ();
 			menu.idolItem = IdolItem ("MainScene/Prefabs/idolItem");
 			menu.rewardItem = RewardItem ("MainScene/Prefabs/rewardItem");
 			Make ("MainScene/Prefabs").SetActive (false);
@@ -145,8 +146,7 @@ namespace Example
 			Sprite ("MainScene/MainMenu/Footer/background");
 			Sprite ("MainScene/MainMenu/Footer/backticker");
 			Make ("MainScene/MainMenu/Footer/Menu/Label_news", typeof (UILabel), typeof (NewsTicker));
-			Make ("MainScene/IdolDataWindow", typeof (IdolStatusManager));
-			Button ("MainScene/IdolDataWindow/Button_vote", null, null);
+			IdolDataWindow ("MainScene/IdolDataWindow");
 			Make ("MainScene/ModalWindow");
 		}
 
@@ -168,6 +168,38 @@ namespace Example
 			foreach (string sprite in new[] { "Sprite_chara", "Sprite_frame", "Sprite_frame_back", "Sprite_rare" }) Sprite (path + "/Button/" + sprite);
 			foreach (string button in new[] { "Button_accept", "Button_cancel", "Button_status" }) Button (path + "/Button/" + button, null, null);
 			return item;
+		}
+
+		/// <summary>The idol status window: status, skill and profile pages, voice, episodes.</summary>
+		static void IdolDataWindow (string path)
+		{
+			IdolStatusManager data = Make (path, typeof (IdolStatusManager), typeof (idol.util.ConnectManager)).GetComponent<IdolStatusManager> ();
+			data.uIPanel = Make (path + "/UIPanel").transform;
+			Button (path + "/Button_vote", null, null);
+			Button (path + "/Button_voice", "IdolDataWindow", "loadVoice");
+			Sprite (path + "/Button_voice/Sprite");
+			Button (path + "/Button_episode", "IdolDataWindow", "pushEpisode");
+			Button (path + "/Button_back", "IdolDataWindow", "PushIdolDataBack");
+			Make (path + "/CharaCard", typeof (UITexture), typeof (BoxCollider));
+			Sprite (path + "/sprite_right");
+			Sprite (path + "/sprite_left");
+			Make (path + "/EpisodeWindow/Menu/UIGrid", typeof (UIGrid));
+			Make (path + "/profileWindow", typeof (UIPanel));
+			string pages = path + "/profileWindow/UIGrid/";
+			foreach (string label in new[] { "Label_name", "Label_lv", "Label_appeal", "Label_mental", "Label_hp", "Label_cost", "Label_type", "Label_rare" }) Label (pages + "1_Status_window/" + label);
+			Sprite (pages + "1_Status_window/Label_element");
+			foreach (string label in new[] { "Label_skill", "Label_skillLv", "Label_skill_text", "Label_centerskill", "Label_centerskill_text" }) Label (pages + "2_Skill_window/" + label);
+			foreach (string label in new[] { "Label_profile", "Label_age", "Label_hometown", "Label_bloodtype", "Label_office", "Label_birthday" }) Label (pages + "3_Profile_window/" + label);
+			GameObject episode = Make (path + "/Prefabs/episodeItem", typeof (LiveItem), typeof (UIButtonMessage));
+			Label (path + "/Prefabs/episodeItem/Label_name");
+			Button (path + "/Prefabs/episodeItem/Button", null, "PushEpispdeItem");
+			Button (path + "/Prefabs/episodeItem/Button_select", null, "PushEpispdeItem");
+			foreach (string label in new[] { "Label_cp", "Label_lv", "Label_play" }) Label (path + "/Prefabs/episodeItem/Button_select/" + label);
+			Label (path + "/Prefabs/episodeItem/Button_select/Label_play").enabled = false;
+			Sprite (path + "/Prefabs/episodeItem/Button_select/sprite_label");
+			data.epispdeItem = episode;
+			Make (path + "/Prefabs").SetActive (false);
+			Make (path).transform.localPosition = new Vector3 (0f, -1000f, 0f);
 		}
 
 		/// <summary>An idol's status panel: the card and its level, HP, appeal, mental, skill and cost.</summary>
@@ -260,8 +292,8 @@ namespace Example
 		/// <summary>The stage menu: stages, lives, a live's battles and rewards, guests and the final check.</summary>
 		public static void MenuStageScene ()
 		{
-			const string root = "MenuStageScene/";
-			MenuStageManager stage = Make (root + "MenuStageManager", typeof (MenuStageManager), typeof (idol.util.ConnectManager)).GetComponent<MenuStageManager> ();
+			const string root = "MenuStageScene/UI Root (2D)/";
+			MenuStageManager stage = Make ("MenuStageScene/MenuStageManager", typeof (MenuStageManager), typeof (idol.util.ConnectManager)).GetComponent<MenuStageManager> ();
 			stage.topWindow = MenuWindow (root + "Stage");
 			Make (root + "Stage/Menu/UIGrid", typeof (UIGrid));
 			Button (root + "Stage/Title/Button_back", "MenuStageManager", "pushBack");
@@ -356,8 +388,8 @@ namespace Example
 		/// <summary>The home menu: the team's cards, comment and voice, banners, news and the present box.</summary>
 		public static void MenuHomeScene ()
 		{
-			const string root = "MenuHomeScene/";
-			MenuHomeManager home = Make (root + "MenuHomeManager", typeof (MenuHomeManager), typeof (idol.util.ConnectManager)).GetComponent<MenuHomeManager> ();
+			const string root = "MenuHomeScene/UI Root (2D)/";
+			MenuHomeManager home = Make ("MenuHomeScene/MenuHomeManager", typeof (MenuHomeManager), typeof (idol.util.ConnectManager)).GetComponent<MenuHomeManager> ();
 			home.topWindow = MenuWindow (root + "Top");
 			Make (root + "Top/ScrollBar/UIPanel (Clipped View)/UIGrid", typeof (UIGrid)).GetComponent<UIGrid> ().cellWidth = 300f;
 			Make (root + "Top/ScrollBar/UIPanel (Clipped View)", typeof (UIPanel));
@@ -401,8 +433,8 @@ namespace Example
 		/// <summary>The shop menu: idrop packs, AP refill and idol-slot extension for gold.</summary>
 		public static void MenuShopScene ()
 		{
-			const string root = "MenuShopScene/";
-			MenuShopManager shop = Make (root + "MenuShopManager", typeof (MenuShopManager), typeof (idol.util.ConnectManager)).GetComponent<MenuShopManager> ();
+			const string root = "MenuShopScene/UI Root (2D)/";
+			MenuShopManager shop = Make ("MenuShopScene/MenuShopManager", typeof (MenuShopManager), typeof (idol.util.ConnectManager)).GetComponent<MenuShopManager> ();
 			shop.topWindow = MenuWindow (root + "TopWindow");
 			Button (root + "TopWindow/Menu/UIGrid/1_menuItem", "MenuShopManager", "PushIdropMenu");
 			Button (root + "TopWindow/Menu/UIGrid/2_menuItem", "MenuShopManager", "PushAP");
@@ -418,11 +450,109 @@ namespace Example
 			Make (root + "Prefabs").SetActive (false);
 		}
 
+		/// <summary>The office menu: teams, merge training, upgrade, sale and the member list.</summary>
+		public static void MenuOfficeScene ()
+		{
+			const string root = "MenuOfficeScene/UI Root (2D)/";
+			MenuOfficeManager office = Make ("MenuOfficeScene/MenuOfficeManager", typeof (MenuOfficeManager), typeof (idol.util.ConnectManager)).GetComponent<MenuOfficeManager> ();
+			office.topWindow = MenuWindow (root + "Top");
+			Make (root + "Top/Menu", typeof (UIPanel), typeof (UIDraggablePanel));
+			string[] menus = { "Menu_team:PushTeam", "2_Menu_Traning/Menu_power:PushPowerUp", "Menu_upgrade:PushUpGrade", "Menu_sell:PushSell", "Menu_view:PushIdolView" };
+			foreach (string m in menus) Button (root + "Top/Menu/UIGrid/" + m.Split (':') [0], "MenuOfficeManager", m.Split (':') [1]);
+
+			office.teamWindow = MenuWindow (root + "Team");
+			Button (root + "Team/Title/Button_return", "MenuOfficeManager", "PushTopFromTeam");
+			Make (root + "Team/UIPanel (Clipped View)", typeof (UIPanel));
+			for (int t = 0; t < 5; t++) {
+				string team = root + "Team/UIPanel (Clipped View)/TeamItem" + t + "/";
+				for (int m = 0; m < 4; m++) {
+					IdolStatusWindow (team + "Member" + m);
+					teamPosition position = Make (team + "Member" + m + "/Back/Chara_status", typeof (teamPosition)).GetComponent<teamPosition> ();
+					position.team_id = t;
+					position.member_id = m;
+					Button (team + "Member" + m + "/Back/Chara_status", "MenuOfficeManager", "PushMemberSelect");
+				}
+				Label (team + "TeamSkill/Label_name");
+				Label (team + "TeamSkill/Label_summary");
+				foreach (string label in new[] { "Label_appeal_cool", "Label_appeal_lovely", "Label_appeal_mysterious", "Label_appeal_pure", "Label_appeal_star", "Label_appeal_power", "Label_mental", "Label_hp", "Label_cost" })
+					Label (team + "TeamData/" + label);
+			}
+			office.rightArrow = Sprite (root + "Team/sprite_right").gameObject;
+			office.leftArrow = Sprite (root + "Team/sprite_left").gameObject;
+
+			MemberListManager list = Make (root + "MemberList", typeof (MemberListManager)).GetComponent<MemberListManager> ();
+			office.selectWindow = MenuWindow (root + "MemberList");
+			Button (root + "MemberList/Title/Button_return", "MenuOfficeManager", "PushTop");
+			Label (root + "MemberList/Title/Label");
+			Make (root + "MemberList/Menu", typeof (UIPanel));
+			Make (root + "MemberList/Menu/UIGrid_IdolList", typeof (UIGrid));
+			Label (root + "MemberList/Label_SellCount");
+			Label (root + "MemberList/Label_sort");
+			Label (root + "MemberList/MemberCount/Label");
+			Button (root + "SelectButtonWindow/Button_enter", "MenuOfficeManager", "PushEnterButton");
+			Button (root + "SelectButtonWindow/Button_resetList", "MenuOfficeManager", "PushResetList");
+			Make (root + "SortWindow");
+			GameObject listItem = IdolItem (root + "Prefabs/listItem");
+			listItem.AddComponent<BoxCollider> ();
+			listItem.GetComponent<UIButtonMessage> ().functionName = "selectIdolItem";
+			Sprite (root + "Prefabs/listItem/Button/Sprite_new").enabled = false;
+			Label (root + "Prefabs/listItem/Button/SelectNumber").enabled = false;
+			Sprite (root + "Prefabs/listItem/Button/SelectNumber").enabled = false;
+			list.idolItem = listItem;
+
+			office.powerUpWindow = MenuWindow (root + "PowerUp");
+			GameObject powerBase = IdolStatusWindow (root + "PowerUp/member_powerUp/Member0");
+			powerBase.AddComponent<IdolStatus> ();
+			Label (root + "PowerUp/member_powerUp/Member0/Label_getExp");
+			Label (root + "PowerUp/member_powerUp/Member0/Label_exp");
+			Label (root + "PowerUp/member_powerUp/Member0/Label_nextExp");
+			Make (root + "PowerUp/member_powerUp/Member0/Slider_exp", typeof (UISlider));
+			Label (root + "PowerUp/member_powerUp/Label_coin");
+			Button (root + "PowerUp/member_powerUp/Button_selectBase", "MenuOfficeManager", "PushPowerUp");
+			Button (root + "PowerUp/member_powerUp/Button", "MenuOfficeManager", "pushIdolComp");
+			Button (root + "PowerUp/member_powerUp/Button_partner", "MenuOfficeManager", "PushPowerUp");
+			Make (root + "PowerUp/Menu/UIGrid", typeof (UIGrid));
+			Make (root + "PowerUp/Slider_getExp", typeof (UISlider));
+			office.upGradeWindow = MenuWindow (root + "UpGrade");
+			Button (root + "UpGrade/member_upGrade/Button", "MenuOfficeManager", "pushIdolGradeUp");
+			Label (root + "UpGrade/member_upGrade/Button/Label2");
+			Label (root + "UpGrade/Label_coin");
+			IdolStatusWindow (root + "UpGrade/member_upGrade/Member0");
+			IdolStatusWindow (root + "UpGrade/member_upGrade/MemberUpGrade");
+			for (int m = 1; m < 6; m++) {
+				IdolItem (root + "UpGrade/member_upGrade/Member" + m);
+				Sprite (root + "UpGrade/member_upGrade/Member" + m + "/Button/Sprite_new").enabled = false;
+			}
+			office.trainingWindow = MenuWindow (root + "Training");
+			office.rankingWindow = MenuWindow (root + "Ranking");
+			office.boxListWindow = MenuWindow (root + "BoxList");
+			office.idolItem = listItem;
+
+			MenuOfficeAnimation movie = Make ("MenuOfficeScene/Movie", typeof (MenuOfficeAnimation)).GetComponent<MenuOfficeAnimation> ();
+			movie.back_1 = Make ("MenuOfficeScene/Movie/back_1");
+			movie.back_2 = Make ("MenuOfficeScene/Movie/back_2");
+			Make ("MenuOfficeScene/Movie/CharaCardList");
+			Make ("MenuOfficeScene/Movie/CharaCardList2/Card", typeof (UITexture));
+			Make ("MenuOfficeScene/Movie/Stars", typeof (ParticleSystem));
+			Make ("MenuOfficeScene/Movie/Lightbeam", typeof (MeshRenderer));
+			Make ("MenuOfficeScene/Movie/gachaCamera", typeof (Camera));
+			WhiteOut white = Make ("MenuOfficeScene/Movie/White", typeof (UISprite), typeof (WhiteOut)).GetComponent<WhiteOut> ();
+			movie.charaCard = white.charaCard = Make ("MenuOfficeScene/Prefabs/charaCard", typeof (UITexture));
+			movie.rainbow = Make ("MenuOfficeScene/Prefabs/rainbow");
+			Make ("MenuOfficeScene/Prefabs").SetActive (false);
+			Make ("MenuOfficeScene/GetLabel", typeof (UISprite));
+			Make ("MenuOfficeScene/LevelUpEffect_office/Effect").SetActive (false);
+			Make ("MenuOfficeScene/LevelUpEffect_office", typeof (EffectManager));
+			Make ("MenuOfficeScene/SkillLevelUpEffect_office/Effect").SetActive (false);
+			Make ("MenuOfficeScene/SkillLevelUpEffect_office", typeof (EffectManager));
+			Make (root + "Prefabs").SetActive (false);
+		}
+
 		/// <summary>The friend menu: the friend list, the search by friend code and the offers received.</summary>
 		public static void MenuFriendScene ()
 		{
-			const string root = "MenuFriendScene/";
-			MenuFriendManager friend = Make (root + "MenuFriendManager", typeof (MenuFriendManager), typeof (idol.util.ConnectManager)).GetComponent<MenuFriendManager> ();
+			const string root = "MenuFriendScene/UI Root (2D)/";
+			MenuFriendManager friend = Make ("MenuFriendScene/MenuFriendManager", typeof (MenuFriendManager), typeof (idol.util.ConnectManager)).GetComponent<MenuFriendManager> ();
 			friend.topWindow = MenuWindow (root + "TopWindow");
 			Button (root + "TopWindow/Menu/UIGrid/Button_list", "MenuFriendManager", "PushFriendList");
 			Button (root + "TopWindow/Menu/UIGrid/Button_search", "MenuFriendManager", "PushFriendIdSearch");
@@ -455,22 +585,22 @@ namespace Example
 		public static void MenuEtcScene ()
 		{
 			MenuEtcManager etc = Make ("MenuEtcScene/MenuEtcManager", typeof (MenuEtcManager), typeof (idol.util.ConnectManager)).GetComponent<MenuEtcManager> ();
-			etc.topWindow = MenuWindow ("MenuEtcScene/TopWindow");
-			Button ("MenuEtcScene/TopWindow/Menu/UIGrid/Button_option", "MenuEtcManager", "pushOption");
-			Button ("MenuEtcScene/TopWindow/Menu/UIGrid/Button_cache", "MenuEtcManager", "resetEasySave");
-			Button ("MenuEtcScene/TopWindow/Menu/UIGrid/Button_easySave", "MenuEtcManager", "resetSetup");
-			etc.optionWindow = MenuWindow ("MenuEtcScene/OptionWindow");
-			Label ("MenuEtcScene/OptionWindow/ID/Label_id");
-			Label ("MenuEtcScene/OptionWindow/ID/Label_pass");
-			etc.supportWindow = MenuWindow ("MenuEtcScene/SupportWindow");
-			Label ("MenuEtcScene/SupportWindow/ID/Label_id");
-			etc.policyWindow = MenuWindow ("MenuEtcScene/PolicyWindow");
-			etc.transferWindow = MenuWindow ("MenuEtcScene/TransferWindow");
-			Label ("MenuEtcScene/TransferWindow/Input_ID/Label");
-			Label ("MenuEtcScene/TransferWindow/Input_PASS/Label");
-			etc.MessageWindow = Make ("MenuEtcScene/MessageWindow");
-			Label ("MenuEtcScene/MessageWindow/UIPanel_Window/Title");
-			Label ("MenuEtcScene/MessageWindow/UIPanel_Window/MessageLabel");
+			etc.topWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/TopWindow");
+			Button ("MenuEtcScene/UI Root (2D)/TopWindow/Menu/UIGrid/Button_option", "MenuEtcManager", "pushOption");
+			Button ("MenuEtcScene/UI Root (2D)/TopWindow/Menu/UIGrid/Button_cache", "MenuEtcManager", "resetEasySave");
+			Button ("MenuEtcScene/UI Root (2D)/TopWindow/Menu/UIGrid/Button_easySave", "MenuEtcManager", "resetSetup");
+			etc.optionWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/OptionWindow");
+			Label ("MenuEtcScene/UI Root (2D)/OptionWindow/ID/Label_id");
+			Label ("MenuEtcScene/UI Root (2D)/OptionWindow/ID/Label_pass");
+			etc.supportWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/SupportWindow");
+			Label ("MenuEtcScene/UI Root (2D)/SupportWindow/ID/Label_id");
+			etc.policyWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/PolicyWindow");
+			etc.transferWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/TransferWindow");
+			Label ("MenuEtcScene/UI Root (2D)/TransferWindow/Input_ID/Label");
+			Label ("MenuEtcScene/UI Root (2D)/TransferWindow/Input_PASS/Label");
+			etc.MessageWindow = Make ("MenuEtcScene/UI Root (2D)/MessageWindow");
+			Label ("MenuEtcScene/UI Root (2D)/MessageWindow/UIPanel_Window/Title");
+			Label ("MenuEtcScene/UI Root (2D)/MessageWindow/UIPanel_Window/MessageLabel");
 		}
 	}
 }

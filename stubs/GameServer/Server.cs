@@ -39,6 +39,14 @@ namespace GameServer
 		public List<Information> informationList;
 		public List<Purchase> purchaseList;
 		public List<UserBox> newUserBoxList;
+		public List<Episode> episodeList;
+	}
+
+	/// <summary>The stage of an idol's episodes.</summary>
+	public class Episode
+	{
+		public int idolId;
+		public int stageId;
 	}
 
 	/// <summary>An account that the server holds from its start, a guest to play with.</summary>
@@ -106,6 +114,7 @@ namespace GameServer
 			StageRoutes ();
 			FriendRoutes ();
 			HomeRoutes ();
+			OfficeRoutes ();
 			foreach (GuestUser guest in master.guestUserList) NewAccount (guest.user, guest.idolIdList);
 			listener.Prefixes.Add (url + "/");
 			listener.Start ();
@@ -199,9 +208,10 @@ namespace GameServer
 			return new UpdateData { myUser = u, friendNotifyCount = u.friendReceiveOfferCount };
 		}
 
-		/// <summary>The teams with their members, as the client reads them.</summary>
+		/// <summary>The teams with their members, as the client reads them; an idol in a team is selected.</summary>
 		List<UserTeam> Teams (Account a)
 		{
+			foreach (UserIdol i in a.idols) i.selected = a.teams.Any (t => new[] { t.userIdolId1, t.userIdolId2, t.userIdolId3, t.userIdolId4 }.Contains (i.id));
 			foreach (UserTeam t in a.teams) {
 				t.userIdol1 = a.idols.FirstOrDefault (i => i.id == t.userIdolId1);
 				t.userIdol2 = a.idols.FirstOrDefault (i => i.id == t.userIdolId2);
@@ -256,9 +266,9 @@ namespace GameServer
 		object LoginReply (Account a, Dictionary<string, string> form)
 		{
 			UpdateData update = UserUpdate (a);
+			update.userTeamList = Teams (a);
 			update.userIdolList = a.idols;
 			update.userItemList = a.items;
-			update.userTeamList = Teams (a);
 			bool changed = form ["masterVersion"] != master.groupVersion.ToString ();
 			update.masterData = new idol.master.MasterData {
 				groupVersion = master.groupVersion,

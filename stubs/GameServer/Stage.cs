@@ -75,7 +75,7 @@ namespace GameServer
 			Stage stage = master.stageList.First (s => s.liveList.Contains (live));
 			UpdateData update = UserUpdate (r.account);
 			var res = new StageResponse { userLiveList = r.account.lives };
-			if (stage.endDate < DateTime.Now) {
+			if (stage.endDate.Year >= 2001 && stage.endDate < DateTime.Now) {
 				res.startResult = StageResponse.START_RESULT_EXPIRE;
 			} else if (r.account.user.cp < live.cpCost) {
 				res.startResult = StageResponse.START_RESULT_NO_CP;

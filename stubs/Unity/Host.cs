@@ -25,12 +25,30 @@ namespace UnityEngine
 		/// <summary>Registers what the scene would hold: run when the code loads that scene.</summary>
 		public static void RegisterScene (string sceneName, Action builder) { scenes [sceneName] = builder; }
 
-		/// <summary>Builds objects the way a loaded scene holds them: Awake runs once all exist.</summary>
+		/// <summary>Builds objects the way a loaded scene holds them: Awake runs once all exist, and
+		/// the fields that the editor serializes come out of the scene filled in.</summary>
 		public static void Build (Action builder)
 		{
 			building++;
 			try { builder (); } finally { building--; }
-			if (building == 0) AwakePending ();
+			if (building == 0) {
+				foreach (MonoBehaviour b in unawakened.ToArray ()) Deserialize (b);
+				AwakePending ();
+			}
+		}
+
+		/// <summary>As the engine loads a scene: a public field of a serializable class, a list or a
+		/// string is never null, but a new instance, an empty list or an empty string.</summary>
+		static void Deserialize (MonoBehaviour b)
+		{
+			foreach (FieldInfo f in b.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public)) {
+				if (f.GetValue (b) != null || f.DeclaringType.Assembly == typeof (Host).Assembly) continue;
+				Type t = f.FieldType;
+				if (t == typeof (string)) f.SetValue (b, "");
+				else if (t.IsArray) f.SetValue (b, Array.CreateInstance (t.GetElementType (), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition () == typeof (List<>)) f.SetValue (b, Activator.CreateInstance (t));
+				else if (t.IsClass && !typeof (Object).IsAssignableFrom (t) && t.IsSerializable && t.GetConstructor (Type.EmptyTypes) != null) f.SetValue (b, Activator.CreateInstance (t));
+			}
 		}
 
 		internal static void LoadScene (string sceneName)

@@ -38,7 +38,7 @@ namespace Game.Tests
 			Assert.Equal ("20/20", Scene.Text ("Header/Label_ap_value"));
 			Assert.Equal ("menu", GameObject.Find ("SceneManager").GetComponent<AudioSource> ().clip.name);
 			Assert.True (GameObject.Find ("SceneManager").GetComponent<AudioSource> ().isPlaying);
-			Assert.Equal (3, DataManager.userIdolMap.Count);
+			Assert.Equal (5, DataManager.userIdolMap.Count);
 
 			Scene.Launch ();
 			Assert.Equal (new[] { SceneManager.TITLE, SceneManager.MAIN, SceneManager.MENU_HOME }, Host.loadedScenes);

@@ -161,6 +161,50 @@ namespace idol
 				}));
 			}
 
+			private void connectTeamList ()
+			{
+				StartCoroutine (send<global::idol.response.team.TeamResponse> ("/team/list", form (), "onCompleteTeamlist"));
+			}
+
+			// DataManager.userTeamList と選択中のチームを保存する
+			private void setTeamList (bool backToTop)
+			{
+				List<string> fields = new List<string> { "selectTeamNo", DataManager.myUser.selectTeamNo.ToString () };
+				for (int i = 0; i < DataManager.userTeamList.Count; i++) {
+					global::idol.entity.UserTeam team = DataManager.userTeamList [i];
+					fields.Add ("team" + (i + 1));
+					fields.Add (team.userIdolId1 + "," + team.userIdolId2 + "," + team.userIdolId3 + "," + team.userIdolId4);
+				}
+				StartCoroutine (send<global::idol.response.team.TeamResponse> ("/team/set", form (fields.ToArray ()), backToTop ? "onCompleteSetTeamlistTop" : "onCompleteSetTeamlist"));
+			}
+
+			// [ベース, パートナー...]
+			private void connectIdolComp (List<long> ids)
+			{
+				StartCoroutine (send<global::idol.response.idol.IdolResponse> ("/idol/comp", form ("ids", string.Join (",", ids)), "onCompleteIdolComp"));
+			}
+
+			// [ベース, IdolUpgrade id, 素材...]
+			private void connectIdolUpGrade (List<long> ids)
+			{
+				StartCoroutine (send<global::idol.response.idol.IdolResponse> ("/idol/upgrade", form ("ids", string.Join (",", ids)), "completeUpGradeFriend"));
+			}
+
+			private void connectIdolSell (List<long> ids)
+			{
+				StartCoroutine (send<global::idol.response.idol.IdolResponse> ("/idol/sell", form ("ids", string.Join (",", ids)), "completeIdolSell"));
+			}
+
+			private void connectEpisode (int idolId)
+			{
+				StartCoroutine (send<global::idol.response.stage.StageResponse> ("/idol/episode", form ("idolId", idolId.ToString ()), "onCompleteEpisode"));
+			}
+
+			private void connectEpisodeStory (int liveId)
+			{
+				StartCoroutine (send<global::idol.response.stage.StageResponse> ("/idol/episodeStory", form ("liveId", liveId.ToString ()), "onCompleteEpisodeStory"));
+			}
+
 			// キャッシュしたアセットバンドルとマスターを消す
 			private void deleteAllResourceList ()
 			{

@@ -1,0 +1,190 @@
+using System.Collections.Generic;
+using System.Linq;
+using idol.entity;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class OfficeTests
+	{
+		readonly GameServer.Server server = TestServer.server;
+		GameServer.Account account;
+
+		public OfficeTests ()
+		{
+			Scene.Reset ();
+			DataManager.hostUrl = server.url;
+			foreach (string seen in new[] { PlayerPrefsManager.OFFICE_MESSAGE, PlayerPrefsManager.OFFICE_POWERUP_MESSAGE, PlayerPrefsManager.OFFICE_POWERUP_MESSAGE2,
+				PlayerPrefsManager.OFFICE_GRADEUP_MESSAGE, PlayerPrefsManager.OFFICE_GRADEUP_MESSAGE2, PlayerPrefsManager.OFFICE_MEMBER_MESSAGE, PlayerPrefsManager.OFFICE_SELL_MESSAGE })
+				PlayerPrefs.SetInt (seen, 1);
+			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 3400);
+			Scene.Launch ();
+			account = server.accounts [DataManager.myUser.id];
+			Scene.OpenMenu (SceneManager.MENU_OFFICE);
+		}
+
+		/// <summary>The member list's card of this user idol.</summary>
+		static UIButtonMessage ListItem (long userIdolId)
+		{
+			return GameObject.Find ("UIGrid_IdolList").transform.Cast<Transform> ().First (i => i.GetComponent<IdolStatus> ().userIdol != null && i.GetComponent<IdolStatus> ().userIdol.id == userIdolId).GetComponent<UIButtonMessage> ();
+		}
+
+		[Fact]
+		public void ATeamIsEditedAndSavedOrRefusedOverCost ()
+		{
+			UserIdol rin = account.idols.First (i => i.idolId == 1003);
+			Scene.Click ("Menu_team");
+			Host.Frames (10);
+			Scene.Click ("TeamItem0/Member2/Back/Chara_status");
+			Host.Frames (10);
+			ListItem (rin.id).OnClick ();
+			Scene.Click ("SelectUnitWindow/Button_select");
+			Host.Frames (10);
+			Assert.Equal ("合計コスト 18 / 25", Scene.Text ("TeamItem0/TeamData/Label_cost"));
+			Scene.Click ("Team/Title/Button_return");
+			Host.Frames (10);
+			Assert.Equal (rin.id, account.teams [0].userIdolId3);
+
+			server.master.playerLvList [0].maxTeamCost = 10;
+			try {
+				Scene.Click ("Menu_team");
+				Host.Frames (10);
+				Scene.Click ("Team/Title/Button_return");
+				Host.Frames (10);
+			} finally {
+				server.master.playerLvList [0].maxTeamCost = 25;
+			}
+			Assert.Equal ("コストオーバーしているグループがいるので\nライブに出演することができません", Scene.Bubble ());
+			Assert.Equal (rin.id, account.teams [0].userIdolId3);
+			Assert.Empty (Debug.errors);
+		}
+
+		/// <summary>Chooses the base for a menu of the office in the member list.</summary>
+		static void ChooseBase (string menu, long baseId)
+		{
+			Scene.Click (menu);
+			Host.Frames (5);
+			ListItem (baseId).OnClick ();
+			Scene.Click ("SelectUnitWindow/Button_select");
+			Host.Frames (5);
+		}
+
+		[Fact]
+		public void MergingTwoIdolsRaisesTheBaseAndTakesCoinsAndPartners ()
+		{
+			UserIdol rin = account.idols [2], rin2 = account.idols [3], mei = account.idols [4];
+			int coin = account.user.coin;
+			ChooseBase ("Menu_power", rin.id);
+			Scene.Click ("PowerUp/member_powerUp/Button_partner");
+			Host.Frames (5);
+			ListItem (rin2.id).OnClick ();
+			ListItem (mei.id).OnClick ();
+			Scene.Click ("SelectButtonWindow/Button_enter");
+			Host.Frames (5);
+			Assert.Equal ("必要なコイン 200", Scene.Text ("member_powerUp/Label_coin"));
+			Assert.Equal ("得られるEXP 125", Scene.Text ("member_powerUp/Member0/Label_getExp"));
+			Scene.Click ("member_powerUp/Button");
+			Assert.True (Host.RunUntil (() => account.idols.Count == 3, 20));
+			Assert.Equal (2, rin.lv);
+			Assert.Equal (25, rin.ex);
+			Assert.Equal (coin - 200, account.user.coin);
+			Assert.Equal (2, DataManager.getUseridolData (rin.id).lv);
+			Assert.Null (DataManager.getUseridolData (rin2.id));
+			Assert.Null (DataManager.getUseridolData (mei.id));
+			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
+		public void UpgradingReplacesTheIdolInItsTeamSlot ()
+		{
+			UserIdol aoi = account.idols [0];
+			int coin = account.user.coin;
+			ChooseBase ("Menu_upgrade", aoi.id);
+			Assert.Equal ("必要なコイン 300", Scene.Text ("UpGrade/Label_coin"));
+			Assert.True (GameObject.Find ("member_upGrade/Button").GetComponent<UIButton> ().isEnabled);
+			Scene.Click ("member_upGrade/Button");
+			Assert.True (Host.RunUntil (() => aoi.idolId == 1004, 20));
+			Assert.Equal (coin - 300, account.user.coin);
+			Assert.Equal (4, account.idols.Count);
+			Assert.Equal (aoi.id, account.teams [0].userIdolId1);
+			Assert.Equal (1004, DataManager.getUseridolData (DataManager.userTeamList [0].userIdolId1).idolId);
+			Assert.Equal (1004, DataManager.userTeamList [0].userIdol1.idolId);
+			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
+		public void SellingTwoIdolsAddsCoinsButAnIdolInATeamCannotBeChosen ()
+		{
+			UserIdol aoi = account.idols [0], rin = account.idols [2], mei = account.idols [4];
+			int coin = account.user.coin;
+			Scene.Click ("Menu_sell");
+			Host.Frames (5);
+			ListItem (aoi.id).OnClick ();
+			ListItem (rin.id).OnClick ();
+			ListItem (mei.id).OnClick ();
+			Assert.Equal ("合計移籍金\n200", Scene.Text ("Label_SellCount"));
+			Scene.Click ("SelectButtonWindow/Button_enter");
+			Scene.Yes ();
+			Assert.True (Host.RunUntil (() => account.idols.Count == 3, 20));
+			Host.Frames (60);
+			Assert.Equal (coin + 200, account.user.coin);
+			Assert.Equal ((coin + 200).ToString (), Scene.Text ("Header/Label_coin"));
+			Assert.Contains (aoi, account.idols);
+			Assert.Equal (3, GameObject.Find ("UIGrid_IdolList").transform.childCount);
+			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
+		public void MemberListSortsByEachKeyWithTheTieBreak ()
+		{
+			long aoi = account.idols [0].id, hina = account.idols [1].id, rin = account.idols [2].id, rin2 = account.idols [3].id, mei = account.idols [4].id;
+			DataManager.getUseridolData (rin2).lv = 3;
+			var expected = new Dictionary<MemberListManager.SortTypeEnum, long[]> {
+				{ MemberListManager.SortTypeEnum.Level, new[] { rin2, aoi, hina, rin, mei } },
+				{ MemberListManager.SortTypeEnum.HP, new[] { rin2, rin, hina, mei, aoi } },
+				{ MemberListManager.SortTypeEnum.Appeal, new[] { rin2, rin, hina, mei, aoi } },
+				{ MemberListManager.SortTypeEnum.Mental, new[] { rin2, rin, hina, mei, aoi } },
+				{ MemberListManager.SortTypeEnum.Rare, new[] { rin2, rin, hina, mei, aoi } },
+				{ MemberListManager.SortTypeEnum.Element, new[] { aoi, hina, rin2, rin, mei } },
+			};
+			foreach (var sort in expected) {
+				MemberListManager.sortUserIdolList (sort.Key);
+				Assert.Equal (sort.Value, DataManager.userIdolList.Select (u => u.id));
+			}
+		}
+
+		[Fact]
+		public void StatusWindowShowsTheIdolAndItsEpisodes ()
+		{
+			UserIdol aoi = account.idols [0];
+			SceneManager.viewIdolData (DataManager.getUseridolData (aoi.id));
+			Host.Frames (3);
+			Assert.Equal ("Aoi", Scene.Text ("1_Status_window/Label_name"));
+			Assert.Equal ("1/3", Scene.Text ("1_Status_window/Label_lv"));
+			Assert.Equal ("220", Scene.Text ("1_Status_window/Label_appeal"));
+			Assert.Equal ("★", Scene.Text ("1_Status_window/Label_rare"));
+			Assert.Equal ("Center Aoi", Scene.Text ("2_Skill_window/Label_centerskill"));
+			Assert.Equal ("17", Scene.Text ("3_Profile_window/Label_age"));
+			Assert.Null (GameObject.Find ("MenuOfficeScene/UI Root (2D)"));
+			Assert.True (GameObject.Find ("IdolDataWindow/CharaCard").GetComponent<UITexture> ().enabled);
+			Scene.Click ("IdolDataWindow/Button_voice");
+			Host.Frames (2);
+			Assert.Contains (AudioSource.oneShots, c => c.name == "voice_1001_5");
+
+			server.accounts [aoi.userId].lives.Add (new UserLive { liveId = 301 });
+			Scene.Click ("IdolDataWindow/Button_episode");
+			Host.Frames (3);
+			Transform[] lives = GameObject.Find ("EpisodeWindow/Menu/UIGrid").transform.Cast<Transform> ().ToArray ();
+			Assert.Equal (new[] { "Aoi's first day", "Aoi's rival", "Aoi's future" }, lives.Select (l => l.Find ("Label_name").GetComponent<UILabel> ().text));
+			Assert.True (lives [0].Find ("Button_select/Label_play").GetComponent<UILabel> ().enabled);
+			Assert.False (lives [1].Find ("Button_select").GetComponent<UIButton> ().isEnabled);
+			Assert.Equal ("COMING SOON!", lives [2].Find ("Button_select/Label_cp").GetComponent<UILabel> ().text);
+
+			lives [0].Find ("Button_select").GetComponent<UIButtonMessage> ().OnClick ();
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.STORY, 10));
+			Assert.Equal (new[] { "My first day.", "I made it!" }, DataManager.storySceneList.Select (s => s.text));
+			Assert.Empty (Debug.errors);
+		}
+	}
+}
