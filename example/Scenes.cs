@@ -50,6 +50,7 @@ namespace Example
 			Host.RegisterScene (SceneManager.MENU_HOME, MenuHomeScene);
 			Host.RegisterScene (SceneManager.MENU_SHOP, MenuShopScene);
 			Host.RegisterScene (SceneManager.MENU_OFFICE, MenuOfficeScene);
+			Host.RegisterScene (SceneManager.MENU_GACHA, MenuGachaScene);
 			Host.Build (StartScene);
 		}
 
@@ -545,6 +546,61 @@ namespace Example
 			Make ("MenuOfficeScene/LevelUpEffect_office", typeof (EffectManager));
 			Make ("MenuOfficeScene/SkillLevelUpEffect_office/Effect").SetActive (false);
 			Make ("MenuOfficeScene/SkillLevelUpEffect_office", typeof (EffectManager));
+			Make (root + "Prefabs").SetActive (false);
+		}
+
+		/// <summary>A scout offer: price, count, expiry, its banner and its draw buttons.</summary>
+		static GameObject GachaItem (string path)
+		{
+			foreach (string label in new[] { "Label_value_1", "Label_item", "Label_date" }) Label (path + "/" + label);
+			foreach (string sprite in new[] { "Mark_1", "sprite_frame", "Background_kigen" }) Sprite (path + "/" + sprite);
+			Make (path + "/texture", typeof (UITexture));
+			Button (path + "/Button_nomal", null, "PushGachaNomal");
+			Button (path + "/Button_10", null, "PushGachaContinuous");
+			Label (path + "/Button_10/Label");
+			return Make (path, typeof (GachaStatus));
+		}
+
+		/// <summary>The scout menu: the offers, the draw's reveal and the result list.</summary>
+		public static void MenuGachaScene ()
+		{
+			const string root = "MenuGachaScene/UI Root (2D)/";
+			MenuGachaManager gacha = Make ("MenuGachaScene/MenuGachaManager", typeof (MenuGachaManager), typeof (idol.util.ConnectManager)).GetComponent<MenuGachaManager> ();
+			gacha.topWindow = MenuWindow (root + "Top");
+			Make (root + "Top/Title/UIPanel_banner/UIGrid", typeof (UIGrid));
+			Make (root + "Top/Title/UIPanel_banner", typeof (UIPanel));
+			Make (root + "Top/Etc/Menu/UIGrid", typeof (UIGrid));
+			GachaItem (root + "Top/Etc/GachaItem_nomal");
+			Sprite (root + "Top/sprite_right_gacha");
+			Sprite (root + "Top/sprite_left_gacha");
+			gacha.resultWindow = MenuWindow (root + "Result");
+			Make (root + "Result/Menu/UIGrid", typeof (UIGrid));
+			Button (root + "Result/Title/Button_return", "MenuGachaManager", "reloadTop");
+			gacha.gachaItem = GachaItem (root + "Prefabs/gachaItem");
+			GameObject idolItem = IdolItem (root + "Prefabs/idolItem");
+			idolItem.AddComponent<BoxCollider> ();
+			idolItem.GetComponent<UIButtonMessage> ().functionName = "selectIdolItem";
+			Sprite (root + "Prefabs/idolItem/Button/Sprite_new").enabled = false;
+			gacha.idolItem = idolItem;
+			gacha.bannerItem = Make (root + "Prefabs/bannerItem/Button/Texture", typeof (UITexture)).transform.parent.parent.gameObject;
+
+			const string movie = "MenuGachaScene/Movie/";
+			MenuGachaAnimation animation = Make ("MenuGachaScene/Movie", typeof (MenuGachaAnimation)).GetComponent<MenuGachaAnimation> ();
+			Make (movie + "CharaCardList2");
+			Make (movie + "CharaCardList");
+			Make (movie + "gachaCamera", typeof (Camera));
+			Make (movie + "Stars", typeof (ParticleSystem));
+			Make (movie + "GetLabel", typeof (UILabel));
+			Make (movie + "loading_fx/Effect").SetActive (false);
+			Make (movie + "loading_fx", typeof (EffectManager));
+			WhiteOutGacha white = Make (movie + "White", typeof (UISprite), typeof (WhiteOutGacha)).GetComponent<WhiteOutGacha> ();
+			Make ("MenuGachaScene/Prefabs/gachaGetItem/back");
+			Make ("MenuGachaScene/Prefabs/gachaGetItem/Chara/CharaCard", typeof (UITexture));
+			white.gachaGetItem = Make ("MenuGachaScene/Prefabs/gachaGetItem");
+			Sprite ("MenuGachaScene/Prefabs/personalItem/back/backProfile");
+			Sprite ("MenuGachaScene/Prefabs/personalItem/back/backSprite");
+			animation.gachaPersonalItem = Make ("MenuGachaScene/Prefabs/personalItem");
+			Make ("MenuGachaScene/Prefabs").SetActive (false);
 			Make (root + "Prefabs").SetActive (false);
 		}
 

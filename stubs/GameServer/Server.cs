@@ -40,6 +40,7 @@ namespace GameServer
 		public List<Purchase> purchaseList;
 		public List<UserBox> newUserBoxList;
 		public List<Episode> episodeList;
+		public List<Gacha> gachaList;
 	}
 
 	/// <summary>The stage of an idol's episodes.</summary>
@@ -66,6 +67,7 @@ namespace GameServer
 		public List<UserLive> lives = new List<UserLive> ();
 		public List<UserBox> boxes = new List<UserBox> ();
 		public bool infoRead;
+		public List<int> boughtGachaIdList = new List<int> ();
 		public DateTime cpTime = DateTime.UtcNow;
 		public string sid;
 	}
@@ -115,6 +117,8 @@ namespace GameServer
 			FriendRoutes ();
 			HomeRoutes ();
 			OfficeRoutes ();
+			routes ["/gacha/list"] = LoggedIn (r => Reply (new idol.response.gacha.GachaResponse { success = true, gachaList = master.gachaList }, UserUpdate (r.account)));
+			routes ["/gacha/buy"] = LoggedIn (BuyGacha);
 			foreach (GuestUser guest in master.guestUserList) NewAccount (guest.user, guest.idolIdList);
 			listener.Prefixes.Add (url + "/");
 			listener.Start ();

@@ -86,6 +86,7 @@ namespace Game.Tests
 			Assert.Equal ("得られるEXP 125", Scene.Text ("member_powerUp/Member0/Label_getExp"));
 			Scene.Click ("member_powerUp/Button");
 			Assert.True (Host.RunUntil (() => account.idols.Count == 3, 20));
+			Host.Frames (3);
 			Assert.Equal (2, rin.lv);
 			Assert.Equal (25, rin.ex);
 			Assert.Equal (coin - 200, account.user.coin);
@@ -105,6 +106,7 @@ namespace Game.Tests
 			Assert.True (GameObject.Find ("member_upGrade/Button").GetComponent<UIButton> ().isEnabled);
 			Scene.Click ("member_upGrade/Button");
 			Assert.True (Host.RunUntil (() => aoi.idolId == 1004, 20));
+			Host.Frames (3);
 			Assert.Equal (coin - 300, account.user.coin);
 			Assert.Equal (4, account.idols.Count);
 			Assert.Equal (aoi.id, account.teams [0].userIdolId1);
@@ -127,6 +129,7 @@ namespace Game.Tests
 			Scene.Click ("SelectButtonWindow/Button_enter");
 			Scene.Yes ();
 			Assert.True (Host.RunUntil (() => account.idols.Count == 3, 20));
+			Host.Frames (3);
 			Host.Frames (60);
 			Assert.Equal (coin + 200, account.user.coin);
 			Assert.Equal ((coin + 200).ToString (), Scene.Text ("Header/Label_coin"));

@@ -205,6 +205,17 @@ namespace idol
 				StartCoroutine (send<global::idol.response.stage.StageResponse> ("/idol/episodeStory", form ("liveId", liveId.ToString ()), "onCompleteEpisodeStory"));
 			}
 
+			private void getGachaList ()
+			{
+				StartCoroutine (send<global::idol.response.gacha.GachaResponse> ("/gacha/list", form (), "setgachaItem"));
+			}
+
+			// [gacha id, 回数, itemPriceId, itemPriceNumber, goldPrice, friendPointPrice]
+			private void buyGacha (int[] param)
+			{
+				StartCoroutine (send<global::idol.response.gacha.GachaResponse> ("/gacha/buy", form ("gachaId", param [0].ToString (), "count", param [1].ToString ()), "onGachaResult"));
+			}
+
 			// キャッシュしたアセットバンドルとマスターを消す
 			private void deleteAllResourceList ()
 			{
