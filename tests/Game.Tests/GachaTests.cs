@@ -12,11 +12,7 @@ namespace Game.Tests
 
 		public GachaTests ()
 		{
-			Scene.Reset ();
-			DataManager.hostUrl = server.url;
-			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 3400);
-			Scene.Launch ();
-			account = server.accounts [DataManager.myUser.id];
+			account = Scene.LaunchNewAccount ();
 		}
 
 		void OpenScout (int friendPoint, int gold)

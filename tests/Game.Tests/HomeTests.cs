@@ -11,12 +11,7 @@ namespace Game.Tests
 
 		public HomeTests ()
 		{
-			Scene.Reset ();
-			DataManager.hostUrl = server.url;
-			foreach (string seen in new[] { PlayerPrefsManager.MENU_MESSAGE, PlayerPrefsManager.USERBOX_MESSAGE, PlayerPrefsManager.SHOP_MESSAGE }) PlayerPrefs.SetInt (seen, 1);
-			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 3400);
-			Scene.Launch ();
-			account = server.accounts [DataManager.myUser.id];
+			account = Scene.LaunchNewAccount (PlayerPrefsManager.MENU_MESSAGE, PlayerPrefsManager.USERBOX_MESSAGE, PlayerPrefsManager.SHOP_MESSAGE);
 		}
 
 		static UILabel Label (string path) { return GameObject.Find (path).GetComponent<UILabel> (); }

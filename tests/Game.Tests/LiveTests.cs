@@ -21,12 +21,7 @@ namespace Game.Tests
 
 		public LiveTests ()
 		{
-			Scene.Reset ();
-			DataManager.hostUrl = server.url;
-			DataManager.isAutoPlay = false;
-			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 3400);
-			Scene.Launch ();
-			account = server.accounts [DataManager.myUser.id];
+			account = Scene.LaunchNewAccount ();
 		}
 
 		/// <summary>Starts the debut live through the network component, as the stage menu does, and loads the game scene.</summary>

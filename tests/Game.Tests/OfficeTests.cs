@@ -13,14 +13,8 @@ namespace Game.Tests
 
 		public OfficeTests ()
 		{
-			Scene.Reset ();
-			DataManager.hostUrl = server.url;
-			foreach (string seen in new[] { PlayerPrefsManager.OFFICE_MESSAGE, PlayerPrefsManager.OFFICE_POWERUP_MESSAGE, PlayerPrefsManager.OFFICE_POWERUP_MESSAGE2,
-				PlayerPrefsManager.OFFICE_GRADEUP_MESSAGE, PlayerPrefsManager.OFFICE_GRADEUP_MESSAGE2, PlayerPrefsManager.OFFICE_MEMBER_MESSAGE, PlayerPrefsManager.OFFICE_SELL_MESSAGE })
-				PlayerPrefs.SetInt (seen, 1);
-			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 3400);
-			Scene.Launch ();
-			account = server.accounts [DataManager.myUser.id];
+			account = Scene.LaunchNewAccount (PlayerPrefsManager.OFFICE_MESSAGE, PlayerPrefsManager.OFFICE_POWERUP_MESSAGE, PlayerPrefsManager.OFFICE_POWERUP_MESSAGE2,
+				PlayerPrefsManager.OFFICE_GRADEUP_MESSAGE, PlayerPrefsManager.OFFICE_GRADEUP_MESSAGE2, PlayerPrefsManager.OFFICE_MEMBER_MESSAGE, PlayerPrefsManager.OFFICE_SELL_MESSAGE);
 			Scene.OpenMenu (SceneManager.MENU_OFFICE);
 		}
 

@@ -47,6 +47,18 @@ namespace Game.Tests
 			Host.Frames (10);
 		}
 
+		/// <summary>A clean start past the tutorial, with the given hints already seen: the player
+		/// launches with a new account on the server stand-in, which this returns.</summary>
+		public static GameServer.Account LaunchNewAccount (params string[] seenHints)
+		{
+			Reset ();
+			DataManager.hostUrl = TestServer.server.url;
+			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 3400);
+			foreach (string seen in seenHints) PlayerPrefs.SetInt (seen, 1);
+			Launch ();
+			return TestServer.server.accounts [DataManager.myUser.id];
+		}
+
 		/// <summary>Launches the player logged in as this account.</summary>
 		public static void LoginAs (GameServer.Account account)
 		{

@@ -13,12 +13,7 @@ namespace Game.Tests
 
 		public StageTests ()
 		{
-			Scene.Reset ();
-			DataManager.hostUrl = server.url;
-			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 3400);
-			PlayerPrefs.SetInt (PlayerPrefsManager.SPECIAL_STAGE_MESSAGE, 1);
-			Scene.Launch ();
-			account = server.accounts [DataManager.myUser.id];
+			account = Scene.LaunchNewAccount (PlayerPrefsManager.SPECIAL_STAGE_MESSAGE);
 		}
 
 		static void Click (string path) { Scene.Click (path); }
