@@ -136,6 +136,9 @@ namespace Game.Tests
 			Assert.False (web.visible);
 			Assert.False (GameObject.Find ("WebView").GetComponent<WebViewManager> ().isWebView);
 			Assert.True (GameObject.Find ("Button_stage").GetComponent<UIButton> ().isEnabled);
+
+			GameObject.Find ("UIPanel (Clipped View)/UIGrid").transform.GetChild (1).GetChild (0).GetComponent<UIButtonMessage> ().OnClick ();
+			Assert.Equal (server.url + "/web/detailEvent;jsessionid=" + util.HttpJson.sessionId + "?eventId=2&tab=1&sid=" + util.HttpJson.sid, Application.openedUrls.Last ().Split ('&').Take (3).Aggregate ((a, b) => a + "&" + b));
 		}
 
 		[Fact]
