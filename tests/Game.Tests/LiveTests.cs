@@ -28,7 +28,7 @@ namespace Game.Tests
 		void PlayDebutLive ()
 		{
 			Live live = server.master.stageList [0].liveList [0];
-			StartProbe probe = Scene.Make ("Probe", typeof (StartProbe), typeof (idol.util.ConnectManager)).GetComponent<StartProbe> ();
+			StartProbe probe = Example.Scenes.Make ("Probe", typeof (StartProbe), typeof (idol.util.ConnectManager)).GetComponent<StartProbe> ();
 			probe.SendMessage ("connectStageStart", new long[] { live.id, 0, 0, 0, 0, 0, 0 });
 			Assert.True (Host.RunUntil (() => probe.response != null, 10));
 			Assert.Equal (StageResponse.START_RESULT_OK, probe.response.startResult);

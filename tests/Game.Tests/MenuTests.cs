@@ -24,8 +24,8 @@ namespace Game.Tests
 			DataManager.myUser = new User { name = "Mika", coin = 300, gold = 5, lv = 1, cp = 10, maxCp = 10, selectTeamNo = 1 };
 			DataManager.playerLvList = new List<PlayerLv> { new PlayerLv { lv = 1, nextEx = 100 }, new PlayerLv { lv = 2, nextEx = 200 } };
 			DataManager.setPlayerLvData ();
-			Host.RegisterScene (SceneManager.MENU_HOME, () => Scene.Make ("MenuHomeScene/MenuHomeManager", typeof (Probe)));
-			Host.RegisterScene (SceneManager.MENU_STAGE, () => Scene.Make ("MenuStageScene/MenuStageManager", typeof (Probe)));
+			Host.RegisterScene (SceneManager.MENU_HOME, () => Example.Scenes.Make ("MenuHomeScene/MenuHomeManager", typeof (Probe)));
+			Host.RegisterScene (SceneManager.MENU_STAGE, () => Example.Scenes.Make ("MenuStageScene/MenuStageManager", typeof (Probe)));
 			Host.Build (Scenes.Persistent);
 			GameObject.Find ("SceneManager").GetComponent<AudioSource> ().clip = new AudioClip ();
 		}

@@ -15,29 +15,7 @@ namespace Game.Tests
 	/// <summary>Builds objects the way a scene holds them, and resets the engine between tests.</summary>
 	public static class Scene
 	{
-		/// <summary>Creates (or finds) the object at a path "Root/Child/..." and adds the components to it.</summary>
-		public static GameObject Make (string path, params Type[] components)
-		{
-			string[] parts = path.Split ('/');
-			Transform t = Roots ().FirstOrDefault (r => r.name == parts [0])?.transform;
-			if (t == null) t = new GameObject (parts [0]).transform;
-			foreach (string part in parts.Skip (1)) {
-				Transform child = t.Find (part);
-				if (child == null) { child = new GameObject (part).transform; child.parent = t; }
-				t = child;
-			}
-			foreach (Type c in components) if (t.gameObject.GetComponent (c) == null) t.gameObject.AddComponent (c);
-			return t.gameObject;
-		}
-
-		public static T Make<T> (string path) where T : Component { return Make (path, typeof (T)).GetComponent<T> (); }
-
-		static IEnumerable<GameObject> Roots ()
-		{
-			return UnityEngine.Object.FindObjectsOfType (typeof (Transform)).Cast<Transform> ().Where (t => t.parent == null).Select (t => t.gameObject);
-		}
-
-		/// <summary>Launches the player and runs it until the main menu's header shows the user.</summary>
+		/// <summary>Launches the player and runs it until the home menu is up.</summary>
 		public static void Launch ()
 		{
 			Host.Reset ();
