@@ -14,8 +14,6 @@ namespace Game.Tests
 			account = Scene.LaunchNewAccount (PlayerPrefsManager.MENU_MESSAGE, PlayerPrefsManager.USERBOX_MESSAGE, PlayerPrefsManager.SHOP_MESSAGE);
 		}
 
-		static UILabel Label (string path) { return GameObject.Find (path).GetComponent<UILabel> (); }
-
 		[Fact]
 		public void HomeShowsBadgesNewsBannersAndTheLeader ()
 		{

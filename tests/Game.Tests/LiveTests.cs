@@ -44,7 +44,6 @@ namespace Game.Tests
 
 		static MusicManager Music { get { return GameObject.Find ("MusicManager").GetComponent<MusicManager> (); } }
 		static ScoringManager Scoring { get { return GameObject.Find ("ScoringManager").GetComponent<ScoringManager> (); } }
-		static void Click (string path) { GameObject.Find (path).GetComponent<UIButtonMessage> ().OnClick (); }
 
 		[Fact]
 		public void AutoPlayedLiveIsJudgedRankedAndFinishedAsCleared ()
@@ -65,7 +64,7 @@ namespace Game.Tests
 			Assert.True (GameObject.Find ("Camera_front").GetComponent<Camera> ().enabled);
 
 			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));
-			Click ("Button_next");
+			Scene.Click ("Button_next");
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.STORY, 30));
 			Assert.Equal (coin + 300, account.user.coin);
 			Assert.Equal (1, account.lives.Single (l => l.liveId == 101).reward1Count);
@@ -86,7 +85,7 @@ namespace Game.Tests
 			Assert.False (GameObject.Find ("WarningContinue").GetComponent<UILabel> ().enabled);
 			Assert.EndsWith ("（現在の所持数　1個）", Scene.Text ("Title_Continue"));
 
-			Click ("Button_continue");
+			Scene.Click ("Button_continue");
 			Assert.True (Host.RunUntil (() => !Music.isGameOver, 10));
 			Assert.Equal (0, account.user.gold);
 			Assert.Equal (OnPlayGUI.MAX_STAMINA, onPlay.stamina);
@@ -94,15 +93,15 @@ namespace Game.Tests
 			Assert.Equal (1f, Time.timeScale);
 
 			Assert.True (Host.RunUntil (() => Music.isGameOver, 600));
-			Click ("Button_continue");
+			Scene.Click ("Button_continue");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("WarningContinue").GetComponent<UILabel> ().enabled, 10));
 			Assert.True (Music.isGameOver);
 
-			Click ("Button_giveup");
+			Scene.Click ("Button_giveup");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowGameOverGUI") != null, 10));
 			Assert.Equal ("HPが0になるとライブ失敗！\nスカウトや特訓でグループを強化して\n再挑戦しよう！", GameObject.Find ("Label_gameOver/message").GetComponent<UILabel> ().text);
 			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_return").GetComponent<UIButtonMessage> ().enabled, 200));
-			Click ("Button_return");
+			Scene.Click ("Button_return");
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 30));
 			Assert.DoesNotContain (account.lives, l => l.liveId == 101);
 			Assert.Empty (Debug.errors);
@@ -116,14 +115,14 @@ namespace Game.Tests
 			Assert.True (Host.RunUntil (() => Music.audioSource.isPlaying, 300));
 			Host.Frames (30);
 			float time = Music.audioSource.time;
-			Click ("StopButton");
+			Scene.Click ("StopButton");
 			Assert.True (Music.IsPause ());
 			Assert.Equal (0f, Time.timeScale);
 			Assert.Equal (0f, GameObject.Find ("NaviPause").transform.localPosition.x);
 			Host.Frames (30);
 			Assert.Equal (time, Music.audioSource.time);
 
-			Click ("Label_pause/Button_yes");
+			Scene.Click ("Label_pause/Button_yes");
 			Host.Frames (2);
 			Assert.Equal ("count_001", GameObject.Find ("CountDownSprite").GetComponent<UISprite> ().spriteName);
 			Host.Frames (120);

@@ -16,8 +16,6 @@ namespace Game.Tests
 			account = Scene.LaunchNewAccount (PlayerPrefsManager.SPECIAL_STAGE_MESSAGE);
 		}
 
-		static void Click (string path) { Scene.Click (path); }
-
 		/// <summary>Opens the stage menu the way the menu tab does once the old menu has slid out.</summary>
 		static void OpenStageMenu ()
 		{
@@ -30,15 +28,15 @@ namespace Game.Tests
 		/// <summary>Chooses a stage and a live from it, then the first guest, up to the final check.</summary>
 		static void ChooseLive (string stageWindow, int live)
 		{
-			if (stageWindow == "Special") Click ("Etc/Button_special");
-			Click (stageWindow + "/Menu/UIGrid/stageItem(Clone)/Button");
+			if (stageWindow == "Special") Scene.Click ("Etc/Button_special");
+			Scene.Click (stageWindow + "/Menu/UIGrid/stageItem(Clone)/Button");
 			Host.Frames (2);
 			Transform item = GameObject.Find ("Live/Menu/UIGrid").transform.GetChild (live);
 			item.Find ("Button").GetComponent<UIButtonMessage> ().OnClick ();
 			Host.Frames (2);
-			Click ("LiveStatus/Button_start");
+			Scene.Click ("LiveStatus/Button_start");
 			Host.Frames (2);
-			Click ("Guest/Menu/UIGrid/guestItem(Clone)");
+			Scene.Click ("Guest/Menu/UIGrid/guestItem(Clone)");
 			Host.Frames (2);
 		}
 
@@ -52,7 +50,7 @@ namespace Game.Tests
 			Assert.Equal ("Mio", DataManager.selectPartnerData.userMeta.name);
 			Assert.Same (DataManager.selectPartnerData.userMeta.selectLeaderUserIdol, GameObject.Find ("Member4").GetComponentInChildren<IdolStatus> ().userIdol);
 			Assert.Equal ("LV 1/3", GameObject.Find ("Member0/Label_lv").GetComponent<UILabel> ().text);
-			Click ("Checkwindow/Button_start");
+			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.GAME, 20));
 			Assert.Equal (101, DataManager.selectedLive.id);
 			Assert.Equal (10101, DataManager.selectedLive.battleList [DataManager.playingBattleCount].id);
@@ -65,7 +63,7 @@ namespace Game.Tests
 		{
 			OpenStageMenu ();
 			ChooseLive ("Stage", 1);
-			Click ("Checkwindow/Button_start");
+			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.STORY, 20));
 			Assert.Equal (102, DataManager.selectedLive.id);
 		}
@@ -77,13 +75,13 @@ namespace Game.Tests
 			OpenStageMenu ();
 			DataManager.isAutoPlay = true;
 			ChooseLive ("Stage", 0);
-			Click ("Checkwindow/Button_start");
+			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowResultGUI") != null, 900));
 			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));
 			DataManager.isAutoPlay = false;
-			Click ("Button_next");
+			Scene.Click ("Button_next");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
-			Click ("StoryScene/Button_next");
+			Scene.Click ("StoryScene/Button_next");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
 			Host.Frames (200);
 
@@ -96,7 +94,7 @@ namespace Game.Tests
 			Assert.Equal ("loginRewardIcon_1", GameObject.Find ("ResultWindow/Menu/UIGrid").transform.GetChild (0).Find ("sprite_item").GetComponent<UISprite> ().spriteName);
 			Assert.Equal (2, account.user.lv);
 
-			Click ("ResultWindow/Button_next");
+			Scene.Click ("ResultWindow/Button_next");
 			Host.Frames (10);
 			Assert.Equal ("獲得　10", Scene.Text ("ResultWindow2/Label/Label_fp"));
 			Assert.Equal ("Mio", GameObject.Find ("ResultWindow2/guestItem/Button/Label_name").GetComponent<UILabel> ().text);
@@ -111,8 +109,8 @@ namespace Game.Tests
 			DataManager.selectPartnerData = new PartnerData { userMeta = new UserMeta { id = mio.user.id } };
 			GameObject.Find ("ResultWindow2").transform.localPosition = Vector3.zero;
 			System.Action offer = () => {
-				Click ("ResultWindow2/Button_friend");
-				Click ("fukidashi_yes_no/Button_yes");
+				Scene.Click ("ResultWindow2/Button_friend");
+				Scene.Click ("fukidashi_yes_no/Button_yes");
 				Assert.True (Host.RunUntil (() => GameObject.Find ("fukidashi") != null, 20));
 			};
 			offer ();
@@ -138,18 +136,18 @@ namespace Game.Tests
 		{
 			OpenStageMenu ();
 			ChooseLive ("Stage", 1);
-			Click ("Checkwindow/Button_start");
+			Scene.Click ("Checkwindow/Button_start");
 			string[] texts = { "Are you ready?", "Let's go!", "The curtain rises." };
 			Color[] tints = { Color.white, Color.black, Color.gray };
 			for (int page = 0; page < 3; page++) {
 				Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text.Length > 0, 200));
 				Assert.NotEqual (texts [page], Scene.Text ("messageLabel"));
-				Click ("StoryScene/Button_next");
+				Scene.Click ("StoryScene/Button_next");
 				Assert.Equal (texts [page], Scene.Text ("messageLabel"));
 				Assert.Equal (tints [page], GameObject.Find ("CharaCard_story").GetComponent<UITexture> ().color);
 				Assert.Equal ("story", GameObject.Find ("SceneManager").GetComponent<AudioSource> ().clip.name);
 				Host.Frames (2);
-				Click ("StoryScene/Button_next");
+				Scene.Click ("StoryScene/Button_next");
 			}
 			Assert.False (GameObject.Find ("CharaCard_story") != null && GameObject.Find ("CharaCard_story").GetComponent<UITexture> ().enabled);
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.GAME, 10));
@@ -163,7 +161,7 @@ namespace Game.Tests
 			SceneManager.changeScene (SceneManager.STORY);
 			Assert.True (Host.RunUntil (() => GameObject.Find ("StoryScene/Button_skip") != null, 10));
 			Host.Frame ();
-			Click ("StoryScene/Button_skip");
+			Scene.Click ("StoryScene/Button_skip");
 			Assert.Equal (SceneManager.GAME, Host.loadedScenes.Last ());
 		}
 
@@ -173,18 +171,18 @@ namespace Game.Tests
 			account.user.cp = 0;
 			OpenStageMenu ();
 			ChooseLive ("Stage", 0);
-			Click ("Checkwindow/Button_start");
+			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("fukidashi_yes_no") != null, 20));
 			Assert.StartsWith ("APが不足しています", GameObject.Find ("fukidashi_yes_no/Label").GetComponent<UILabel> ().text);
 			Assert.DoesNotContain (SceneManager.GAME, Host.loadedScenes);
 
 			account.user.cp = 20;
-			Click ("Checkwindow/Title/Button_back");
-			Click ("Guest/Title/Button_back");
-			Click ("Live/Title/Button_back");
+			Scene.Click ("Checkwindow/Title/Button_back");
+			Scene.Click ("Guest/Title/Button_back");
+			Scene.Click ("Live/Title/Button_back");
 			Host.Frames (2);
 			ChooseLive ("Special", 0);
-			Click ("Checkwindow/Button_start");
+			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => Scene.Bubble () == "ライブの期限切れです", 20));
 			Assert.DoesNotContain (SceneManager.GAME, Host.loadedScenes);
 		}
