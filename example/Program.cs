@@ -1,6 +1,6 @@
-// The host program: launches the player (the start scene), runs frames until the main menu's
-// header shows the user, and prints the header's labels. The game server's URL comes from the
-// setting IDOL_HOST_URL; PlayerPrefs are kept in a file, so a second run logs in again.
+// The host program: launches the player (the start scene), taps the title, runs frames until the
+// main menu's header shows the user, and prints the header's labels. The game server's URL comes
+// from the setting IDOL_HOST_URL; PlayerPrefs are kept in a file, so a second run logs in again.
 using System;
 using System.IO;
 using UnityEngine;
@@ -13,7 +13,7 @@ namespace Example
 		{
 			PlayerPrefs.Load (Path.Combine (Path.GetTempPath (), "idol-example-prefs.txt"));
 			Scenes.Start ();
-			bool shown = Host.RunUntil (() => GameObject.Find ("Header/Label_name") != null && GameObject.Find ("Header/Label_name").GetComponent<UILabel> ().text != "", 3000);
+			bool shown = Scenes.RunTappingTitle (() => GameObject.Find ("Header/Label_name") != null && GameObject.Find ("Header/Label_name").GetComponent<UILabel> ().text != "");
 			PlayerPrefs.Save ();
 			if (!shown) {
 				Console.WriteLine ("the main menu was not reached");

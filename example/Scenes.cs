@@ -26,6 +26,7 @@ namespace Example
 
 		static UILabel Label (string path) { return Make (path, typeof (UILabel)).GetComponent<UILabel> (); }
 		static UISprite Sprite (string path) { return Make (path, typeof (UISprite)).GetComponent<UISprite> (); }
+		static AudioClip Clip (string name) { return new AudioClip { name = name }; }
 
 		static void Button (string path, string target, string functionName)
 		{
@@ -38,7 +39,7 @@ namespace Example
 		public static void Start ()
 		{
 			SceneManager.nowSceneName = SceneManager.START;
-			Host.RegisterScene (SceneManager.TITLE, () => Make ("TitleScene/TitleManager", typeof (TitleManager), typeof (idol.util.ConnectManager)));
+			Host.RegisterScene (SceneManager.TITLE, TitleScene);
 			Host.RegisterScene (SceneManager.MOVIE, () => Make ("MovieScene/MovieManager", typeof (MovieManager)));
 			Host.RegisterScene (SceneManager.SETUP, () => Make ("SetupScene/SetupManager", typeof (SetupManager), typeof (idol.util.ConnectManager)));
 			Host.RegisterScene (SceneManager.MAIN, MainScene);
@@ -52,6 +53,29 @@ namespace Example
 			Host.RegisterScene (SceneManager.MENU_OFFICE, MenuOfficeScene);
 			Host.RegisterScene (SceneManager.MENU_GACHA, MenuGachaScene);
 			Host.Build (StartScene);
+		}
+
+		/// <summary>Runs frames as a player who taps the title once each time it has come up, until the
+		/// condition holds.</summary>
+		public static bool RunTappingTitle (Func<bool> condition, int maxFrames = 3000)
+		{
+			GameObject shown = null, tapped = null;
+			return Host.RunUntil (() => {
+				GameObject title = GameObject.Find ("TitleScene/Button_start");
+				if (title != null && title == shown && title != tapped) {
+					tapped = title;
+					title.GetComponent<UIButtonMessage> ().OnClick ();
+				}
+				shown = title;
+				return condition ();
+			}, maxFrames);
+		}
+
+		/// <summary>The title scene: its manager and the title, which is tapped to start.</summary>
+		public static void TitleScene ()
+		{
+			Make ("TitleScene/TitleManager", typeof (TitleManager), typeof (idol.util.ConnectManager));
+			Button ("TitleScene/Button_start", "TitleManager", "pushTitle");
 		}
 
 		/// <summary>The start scene: the objects that live through every scene, and the start manager.</summary>
@@ -83,10 +107,10 @@ namespace Example
 			Sprite ("LoadingWindow/Window/LoadingProgressBar/Foreground");
 			Label ("LoadingWindow/Window/LoadingProgressBar/Label_count");
 			Make ("LoadingWindow/Window").SetActive (false);
-			foreach (string bubble in new[] { "fukidashi", "fukidashi_multi", "fukidashi_yes_no" }) Label ("NaviManager/" + bubble + "/Label");
-			Make ("NaviManager", typeof (NaviManager), typeof (idol.util.ConnectManager));
-			Make ("GUI", typeof (idol.util.ConnectManager));
 			Button ("NaviManager/Button_navi", "NaviManager", "nextMessage");
+			foreach (string bubble in new[] { "fukidashi", "fukidashi_multi", "fukidashi_yes_no" }) Label ("NaviManager/" + bubble + "/Label");
+			Make ("NaviManager", typeof (NaviManager), typeof (idol.util.ConnectManager)).transform.localPosition = new Vector3 (-1000f, 0f, -10f);
+			Make ("GUI", typeof (idol.util.ConnectManager));
 			Button ("NaviManager/fukidashi_yes_no/Button_yes", null, null);
 			Button ("NaviManager/fukidashi_yes_no/Button_no", null, null);
 			foreach (string bubble in new[] { "fukidashi", "fukidashi_multi", "fukidashi_yes_no" }) Make ("NaviManager/" + bubble).SetActive (false);
@@ -96,6 +120,8 @@ namespace Example
 		public static void MainScene ()
 		{
 			MenuManager menu = Make ("MainScene/MenuManager", typeof (MenuManager), typeof (AudioSource), typeof (idol.util.ConnectManager)).GetComponent<MenuManager> ();
+			menu.getSE = Clip ("se_get");
+			menu.rankUpSE = Clip ("se_rankup");
 			menu.idolItem = IdolItem ("MainScene/Prefabs/idolItem");
 			menu.rewardItem = RewardItem ("MainScene/Prefabs/rewardItem");
 			Make ("MainScene/Prefabs").SetActive (false);
@@ -121,12 +147,13 @@ namespace Example
 			IdolStatusWindow ("MainScene/SelectUnitWindow/IdolStatusWindow");
 			Button ("MainScene/SelectUnitWindow/Button_select", "SelectUnitWindow", "PushSelect");
 			Label ("MainScene/SelectUnitWindow/Button_select/Label");
-			Button ("MainScene/SelectUnitWindow/Button_return", "SelectUnitWindow", "PushReturn");
+			Button ("MainScene/SelectUnitWindow/Button_back", "SelectUnitWindow", "PushReturn");
 			Button ("MainScene/SelectUnitWindow/Button_data", "SelectUnitWindow", "PushIdolData");
 			Make ("MainScene/WebView/Info");
 			Make ("MainScene/WebView", typeof (WebViewManager), typeof (WebViewObject));
 			Label ("MainScene/GetWindow/Window/Title");
 			Sprite ("MainScene/GetWindow/Window/Sprite_chara");
+			Button ("MainScene/GetWindow/Window/Button_ok", "GetWindow", "slideOutGetWindow");
 			Make ("MainScene/GetWindow", typeof (MessageManager));
 			Make ("MainScene/Camera", typeof (Camera), typeof (UICamera));
 			Make ("MainScene/MenuCamera", typeof (Camera));
@@ -181,7 +208,8 @@ namespace Example
 			Sprite (path + "/Button_voice/Sprite");
 			Button (path + "/Button_episode", "IdolDataWindow", "pushEpisode");
 			Button (path + "/Button_back", "IdolDataWindow", "PushIdolDataBack");
-			Make (path + "/CharaCard", typeof (UITexture), typeof (BoxCollider));
+			Button (path + "/CharaCard", "IdolDataWindow", "PushIdolDataWindow");
+			Make (path + "/CharaCard", typeof (UITexture));
 			Sprite (path + "/sprite_right");
 			Sprite (path + "/sprite_left");
 			Make (path + "/EpisodeWindow/Menu/UIGrid", typeof (UIGrid));
@@ -257,8 +285,10 @@ namespace Example
 			Label (labels + "Clear_label");
 			Label (labels + "reserve");
 			Sprite (labels + "Sprite_Rank");
-			Make ("GameScene/GUI/ShowResultGUI/resultWindow/Menu/UIGrid", typeof (UIGrid));
 			Button ("GameScene/GUI/ShowResultGUI/resultWindow/Button_next", "ShowResultGUI", "PushReturn");
+			Make ("GameScene/GUI/ShowResultGUI/resultWindow/Menu/UIGrid", typeof (UIGrid));
+			result.scoreSE = Clip ("se_score");
+			result.clearSE = Clip ("se_clear");
 			result.idolItem = IdolItem ("GameScene/Prefabs/idolItem");
 			result.rewardItem = RewardItem ("GameScene/Prefabs/rewardItem");
 			Make ("GameScene/GUI/ShowGameOverGUI", typeof (ShowGameOverGUI));
@@ -282,12 +312,19 @@ namespace Example
 		/// <summary>A menu window: its title (whose tween-out tells MenuManager), scroll bar and list.</summary>
 		static GameObject MenuWindow (string path)
 		{
-			OnCompleteTween relay = Make (path + "/Title", typeof (OnCompleteTween)).GetComponent<OnCompleteTween> ();
-			relay.targetName = "MenuManager";
-			relay.functionName = "onCompleteTweenOut";
+			Relay (Make (path + "/Title"), "MenuManager", "onCompleteTweenOut");
 			Make (path + "/ScrollBar");
 			Make (path + "/Menu/UIGrid");
 			return Make (path);
+		}
+
+		/// <summary>Relays an iTween "onComplete" on this object to the named object's function.</summary>
+		static GameObject Relay (GameObject tweened, string targetName, string functionName)
+		{
+			OnCompleteTween relay = tweened.AddComponent<OnCompleteTween> ();
+			relay.targetName = targetName;
+			relay.functionName = functionName;
+			return tweened;
 		}
 
 		/// <summary>The stage menu: stages, lives, a live's battles and rewards, guests and the final check.</summary>
@@ -306,6 +343,7 @@ namespace Example
 			Make (root + "Special/Menu/UIGrid", typeof (UIGrid));
 			stage.episodeWindow = MenuWindow (root + "Episode");
 			Make (root + "Episode/Menu/UIGrid", typeof (UIGrid));
+			foreach (string window in new[] { "Special", "Episode", "LiveStatus" }) Button (root + window + "/Title/Button_back", "MenuStageManager", "pushBack");
 			stage.liveWindow = MenuWindow (root + "Live");
 			Make (root + "Live/Menu", typeof (UIDraggablePanel));
 			Make (root + "Live/Menu/UIGrid", typeof (UIGrid));
@@ -393,7 +431,7 @@ namespace Example
 			MenuHomeManager home = Make ("MenuHomeScene/MenuHomeManager", typeof (MenuHomeManager), typeof (idol.util.ConnectManager)).GetComponent<MenuHomeManager> ();
 			home.topWindow = MenuWindow (root + "Top");
 			Make (root + "Top/ScrollBar/UIPanel (Clipped View)/UIGrid", typeof (UIGrid)).GetComponent<UIGrid> ().cellWidth = 300f;
-			Make (root + "Top/ScrollBar/UIPanel (Clipped View)", typeof (UIPanel));
+			Relay (Make (root + "Top/ScrollBar/UIPanel (Clipped View)", typeof (UIPanel)), "MenuHomeManager", "onCompleteTweenBanner");
 			Sprite (root + "Top/banner_sprite_right");
 			Sprite (root + "Top/banner_sprite_left");
 			Make (root + "Top/Charas/chara_0/chara", typeof (UITexture));
@@ -417,9 +455,15 @@ namespace Example
 			Make (root + "Prefabs/bannerItem/Button", typeof (UIButtonMessage), typeof (BoxCollider)).GetComponent<UIButtonMessage> ().functionName = "pushBanner";
 			Make (root + "Prefabs/bannerItem/Button/Texture", typeof (UITexture));
 			home.bannerItem = Make (root + "Prefabs/bannerItem");
+			UserBoxWindow (root);
+			Make (root + "Prefabs").SetActive (false);
+		}
 
+		/// <summary>The present box: its list, return button and row prefab; MenuManager tweens the box itself out.</summary>
+		static void UserBoxWindow (string root)
+		{
 			UserBoxManager box = Make (root + "UserBox", typeof (UserBoxManager), typeof (idol.util.ConnectManager)).GetComponent<UserBoxManager> ();
-			MenuWindow (root + "UserBox");
+			Relay (MenuWindow (root + "UserBox"), "MenuManager", "onCompleteTweenOut");
 			Button (root + "UserBox/Title/Button_return", null, "PushTop");
 			Make (root + "UserBox/Menu/UIGrid", typeof (UIGrid));
 			Make (root + "UserBox").transform.localPosition = new Vector3 (800f, 0f, 0f);
@@ -428,7 +472,6 @@ namespace Example
 			foreach (string label in new[] { "Label_id", "Label_title", "Label_text" }) Label (root + "Prefabs/userBoxItem/Button/" + label);
 			Sprite (root + "Prefabs/userBoxItem/Button/Sprite_chara");
 			box.userBoxItem = Make (root + "Prefabs/userBoxItem");
-			Make (root + "Prefabs").SetActive (false);
 		}
 
 		/// <summary>The shop menu: idrop packs, AP refill and idol-slot extension for gold.</summary>
@@ -443,6 +486,7 @@ namespace Example
 			Button (root + "TopWindow/Menu/UIGrid/4_menuItem", "MenuShopManager", "PushGetIdop");
 			shop.idropWindow = MenuWindow (root + "Idrop");
 			Make (root + "Idrop/Menu/UIGrid", typeof (UIGrid));
+			Button (root + "Idrop/Title/Button_return", "MenuShopManager", "PushTop");
 			shop.verifiWindow = MenuWindow (root + "Verifi");
 			GameObject item = Make (root + "Prefabs/shopItem", typeof (PurchaseStatus), typeof (UIButtonMessage));
 			item.GetComponent<UIButtonMessage> ().functionName = "PushIdrop";
@@ -457,8 +501,9 @@ namespace Example
 			const string root = "MenuOfficeScene/UI Root (2D)/";
 			MenuOfficeManager office = Make ("MenuOfficeScene/MenuOfficeManager", typeof (MenuOfficeManager), typeof (idol.util.ConnectManager)).GetComponent<MenuOfficeManager> ();
 			office.topWindow = MenuWindow (root + "Top");
+			office.levelUpSE = Clip ("se_levelup");
 			Make (root + "Top/Menu", typeof (UIPanel), typeof (UIDraggablePanel));
-			string[] menus = { "Menu_team:PushTeam", "2_Menu_Traning/Menu_power:PushPowerUp", "Menu_upgrade:PushUpGrade", "Menu_sell:PushSell", "Menu_view:PushIdolView" };
+			string[] menus = { "1_Menu_Team/Menu_team:PushTeam", "2_Menu_Traning/Menu_power:PushPowerUp", "3_Menu_GradeUp/Menu_upgrade:PushUpGrade", "4_Menu_Member/Menu_view:PushIdolView", "5_Menu_Sell/Menu_sell:PushSell", "6_Menu_UserBox/Menu_box:PushBoxList" };
 			foreach (string m in menus) Button (root + "Top/Menu/UIGrid/" + m.Split (':') [0], "MenuOfficeManager", m.Split (':') [1]);
 
 			office.teamWindow = MenuWindow (root + "Team");
@@ -466,6 +511,7 @@ namespace Example
 			Make (root + "Team/UIPanel (Clipped View)", typeof (UIPanel));
 			for (int t = 0; t < 5; t++) {
 				string team = root + "Team/UIPanel (Clipped View)/TeamItem" + t + "/";
+				Make (team, typeof (BoxCollider));
 				for (int m = 0; m < 4; m++) {
 					IdolStatusWindow (team + "Member" + m);
 					teamPosition position = Make (team + "Member" + m + "/Back/Chara_status", typeof (teamPosition)).GetComponent<teamPosition> ();
@@ -492,18 +538,25 @@ namespace Example
 			Label (root + "MemberList/MemberCount/Label");
 			Button (root + "SelectButtonWindow/Button_enter", "MenuOfficeManager", "PushEnterButton");
 			Button (root + "SelectButtonWindow/Button_resetList", "MenuOfficeManager", "PushResetList");
-			Make (root + "SortWindow");
+			list.target = office.gameObject;
+			Button (root + "MemberList/Button_sort", "MenuOfficeManager", "PushSort");
+			foreach (MemberListManager.SortTypeEnum sort in Enum.GetValues (typeof (MemberListManager.SortTypeEnum))) {
+				Button (root + "SortWindow/Button_" + sort, "MenuOfficeManager", "PushSortItem");
+				Make (root + "SortWindow/Button_" + sort, typeof (TypeStatus)).GetComponent<TypeStatus> ().sortType = sort;
+			}
+			// The selection badge is the card's first label and sprite (MemberListManager.resetAllSelect).
+			Label (root + "Prefabs/listItem/Button/SelectNumber").enabled = false;
+			Sprite (root + "Prefabs/listItem/Button/SelectNumber").enabled = false;
 			GameObject listItem = IdolItem (root + "Prefabs/listItem");
 			listItem.AddComponent<BoxCollider> ();
 			listItem.GetComponent<UIButtonMessage> ().functionName = "selectIdolItem";
 			Sprite (root + "Prefabs/listItem/Button/Sprite_new").enabled = false;
-			Label (root + "Prefabs/listItem/Button/SelectNumber").enabled = false;
-			Sprite (root + "Prefabs/listItem/Button/SelectNumber").enabled = false;
 			list.idolItem = listItem;
 
 			office.powerUpWindow = MenuWindow (root + "PowerUp");
-			GameObject powerBase = IdolStatusWindow (root + "PowerUp/member_powerUp/Member0");
-			powerBase.AddComponent<IdolStatus> ();
+			Button (root + "PowerUp/Title/Button_return", "MenuOfficeManager", "PushTop");
+			IdolStatusWindow (root + "PowerUp/member_powerUp/Member0");
+			Button (root + "PowerUp/member_powerUp/Member0/Back/Chara_status", "MenuOfficeManager", "backLevelUp");
 			Label (root + "PowerUp/member_powerUp/Member0/Label_getExp");
 			Label (root + "PowerUp/member_powerUp/Member0/Label_exp");
 			Label (root + "PowerUp/member_powerUp/Member0/Label_nextExp");
@@ -512,9 +565,13 @@ namespace Example
 			Button (root + "PowerUp/member_powerUp/Button_selectBase", "MenuOfficeManager", "PushPowerUp");
 			Button (root + "PowerUp/member_powerUp/Button", "MenuOfficeManager", "pushIdolComp");
 			Button (root + "PowerUp/member_powerUp/Button_partner", "MenuOfficeManager", "PushPowerUp");
+			// The partner slot that the partner list's remove item clears (MenuOfficeManager.removePartnerIdol).
+			Make (root + "PowerUp/member_powerUp/Button_partner", typeof (teamPosition)).GetComponent<teamPosition> ().member_id = 1;
+			IdolStatusWindow (root + "PowerUp/member_powerUp/Member1");
 			Make (root + "PowerUp/Menu/UIGrid", typeof (UIGrid));
 			Make (root + "PowerUp/Slider_getExp", typeof (UISlider));
 			office.upGradeWindow = MenuWindow (root + "UpGrade");
+			Button (root + "UpGrade/Title/Button_return", "MenuOfficeManager", "PushTop");
 			Button (root + "UpGrade/member_upGrade/Button", "MenuOfficeManager", "pushIdolGradeUp");
 			Label (root + "UpGrade/member_upGrade/Button/Label2");
 			Label (root + "UpGrade/Label_coin");
@@ -526,18 +583,20 @@ namespace Example
 			}
 			office.trainingWindow = MenuWindow (root + "Training");
 			office.rankingWindow = MenuWindow (root + "Ranking");
-			office.boxListWindow = MenuWindow (root + "BoxList");
+			UserBoxWindow (root);
+			office.boxListWindow = Make (root + "UserBox");
 			office.idolItem = listItem;
 
 			MenuOfficeAnimation movie = Make ("MenuOfficeScene/Movie", typeof (MenuOfficeAnimation)).GetComponent<MenuOfficeAnimation> ();
 			movie.back_1 = Make ("MenuOfficeScene/Movie/back_1");
 			movie.back_2 = Make ("MenuOfficeScene/Movie/back_2");
 			Make ("MenuOfficeScene/Movie/CharaCardList");
-			Make ("MenuOfficeScene/Movie/CharaCardList2/Card", typeof (UITexture));
+			Make ("MenuOfficeScene/Movie/CharaCardList2");
 			Make ("MenuOfficeScene/Movie/Stars", typeof (ParticleSystem));
 			Make ("MenuOfficeScene/Movie/Lightbeam", typeof (MeshRenderer));
 			Make ("MenuOfficeScene/Movie/gachaCamera", typeof (Camera));
 			WhiteOut white = Make ("MenuOfficeScene/Movie/White", typeof (UISprite), typeof (WhiteOut)).GetComponent<WhiteOut> ();
+			movie.funfale = white.funfale = white.funfale2 = Clip ("se_fanfare");
 			movie.charaCard = white.charaCard = Make ("MenuOfficeScene/Prefabs/charaCard", typeof (UITexture));
 			movie.rainbow = Make ("MenuOfficeScene/Prefabs/rainbow");
 			Make ("MenuOfficeScene/Prefabs").SetActive (false);
@@ -586,6 +645,7 @@ namespace Example
 
 			const string movie = "MenuGachaScene/Movie/";
 			MenuGachaAnimation animation = Make ("MenuGachaScene/Movie", typeof (MenuGachaAnimation)).GetComponent<MenuGachaAnimation> ();
+			animation.pageSE = Clip ("se_page");
 			Make (movie + "CharaCardList2");
 			Make (movie + "CharaCardList");
 			Make (movie + "gachaCamera", typeof (Camera));
@@ -594,6 +654,7 @@ namespace Example
 			Make (movie + "loading_fx/Effect").SetActive (false);
 			Make (movie + "loading_fx", typeof (EffectManager));
 			WhiteOutGacha white = Make (movie + "White", typeof (UISprite), typeof (WhiteOutGacha)).GetComponent<WhiteOutGacha> ();
+			white.funfale = white.funfale2 = Clip ("se_fanfare");
 			Make ("MenuGachaScene/Prefabs/gachaGetItem/back");
 			Make ("MenuGachaScene/Prefabs/gachaGetItem/Chara/CharaCard", typeof (UITexture));
 			white.gachaGetItem = Make ("MenuGachaScene/Prefabs/gachaGetItem");
@@ -618,6 +679,7 @@ namespace Example
 			friend.friendAcceptWindow = MenuWindow (root + "FriendAccept");
 			Make (root + "FriendAccept/Menu/UIGrid", typeof (UIGrid));
 			friend.friendIdSearchWindow = MenuWindow (root + "FriendSearch");
+			foreach (string window in new[] { "FriendList", "FriendAccept", "FriendSearch" }) Button (root + window + "/Title/Button_return", "MenuFriendManager", "PushTop");
 			Label (root + "FriendSearch/InputID/Label");
 			Label (root + "FriendSearch/MyID");
 			Button (root + "FriendSearch/Button_search", "MenuFriendManager", "sarchID");
@@ -641,22 +703,31 @@ namespace Example
 		public static void MenuEtcScene ()
 		{
 			MenuEtcManager etc = Make ("MenuEtcScene/MenuEtcManager", typeof (MenuEtcManager), typeof (idol.util.ConnectManager)).GetComponent<MenuEtcManager> ();
-			etc.topWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/TopWindow");
-			Button ("MenuEtcScene/UI Root (2D)/TopWindow/Menu/UIGrid/Button_option", "MenuEtcManager", "pushOption");
-			Button ("MenuEtcScene/UI Root (2D)/TopWindow/Menu/UIGrid/Button_cache", "MenuEtcManager", "resetEasySave");
-			Button ("MenuEtcScene/UI Root (2D)/TopWindow/Menu/UIGrid/Button_easySave", "MenuEtcManager", "resetSetup");
-			etc.optionWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/OptionWindow");
-			Label ("MenuEtcScene/UI Root (2D)/OptionWindow/ID/Label_id");
-			Label ("MenuEtcScene/UI Root (2D)/OptionWindow/ID/Label_pass");
-			etc.supportWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/SupportWindow");
-			Label ("MenuEtcScene/UI Root (2D)/SupportWindow/ID/Label_id");
-			etc.policyWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/PolicyWindow");
-			etc.transferWindow = MenuWindow ("MenuEtcScene/UI Root (2D)/TransferWindow");
-			Label ("MenuEtcScene/UI Root (2D)/TransferWindow/Input_ID/Label");
-			Label ("MenuEtcScene/UI Root (2D)/TransferWindow/Input_PASS/Label");
-			etc.MessageWindow = Make ("MenuEtcScene/UI Root (2D)/MessageWindow");
-			Label ("MenuEtcScene/UI Root (2D)/MessageWindow/UIPanel_Window/Title");
-			Label ("MenuEtcScene/UI Root (2D)/MessageWindow/UIPanel_Window/MessageLabel");
+			const string root = "MenuEtcScene/UI Root (2D)/";
+			etc.topWindow = MenuWindow (root + "TopWindow");
+			string[] menus = { "Button_option:pushOption", "Button_policy:pushPolicy", "Button_support:pushSupport", "Button_transfer:pushTransfer", "Button_cache:resetEasySave", "Button_easySave:resetSetup" };
+			foreach (string m in menus) Button (root + "TopWindow/Menu/UIGrid/" + m.Split (':') [0], "MenuEtcManager", m.Split (':') [1]);
+			etc.optionWindow = MenuWindow (root + "OptionWindow");
+			Label (root + "OptionWindow/ID/Label_id");
+			Label (root + "OptionWindow/ID/Label_pass");
+			UICheckbox reverse = Make (root + "OptionWindow/Checkbox_reverse", typeof (UICheckbox), typeof (BoxCollider)).GetComponent<UICheckbox> ();
+			reverse.eventReceiver = GameObject.Find ("MenuEtcManager");
+			reverse.functionName = "reverseCheck";
+			etc.supportWindow = MenuWindow (root + "SupportWindow");
+			Label (root + "SupportWindow/ID/Label_id");
+			Button (root + "SupportWindow/Button_help", "MenuEtcManager", "PushHelp");
+			Button (root + "SupportWindow/Button_support", "MenuEtcManager", "pushSupportWeb");
+			etc.policyWindow = MenuWindow (root + "PolicyWindow");
+			foreach (string page in new[] { "Button_kiyaku:pushKiyaku", "Button_tokutei:pushTokutei", "Button_sikin:pushSikin" })
+				Button (root + "PolicyWindow/" + page.Split (':') [0], "MenuEtcManager", page.Split (':') [1]);
+			etc.transferWindow = MenuWindow (root + "TransferWindow");
+			Label (root + "TransferWindow/Input_ID/Label");
+			Label (root + "TransferWindow/Input_PASS/Label");
+			Button (root + "TransferWindow/Button_restart", "MenuEtcManager", "selectRestart");
+			foreach (string window in new[] { "OptionWindow", "SupportWindow", "PolicyWindow", "TransferWindow" }) Button (root + window + "/Title/Button_return", "MenuEtcManager", "PushTop");
+			etc.MessageWindow = Make (root + "MessageWindow");
+			Label (root + "MessageWindow/UIPanel_Window/Title");
+			Label (root + "MessageWindow/UIPanel_Window/MessageLabel");
 		}
 	}
 }

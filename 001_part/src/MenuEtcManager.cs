@@ -235,11 +235,12 @@ public class MenuEtcManager : MonoBehaviour
 
     /// <summary>
     /// Saves the new credentials and sets the story step to 3400 before going back to the title, so
-    /// the next launch loads the transferred account past the tutorial. res is used without
-    /// checking whether it succeeded.
+    /// the next launch loads the transferred account past the tutorial. A refused transfer changes
+    /// nothing.
     /// </summary>
     private void onCompleteRestart(SetupResponse res)
     {
+        if (res == null) return;
         UnityEngine.GameObject.Find("NaviManager").SendMessage("SetNaviWindow", "引き継ぎに成功しました");
 
         PlayerPrefs.SetInt(PlayerPrefsManager.STORY, 3400);

@@ -663,6 +663,7 @@ public class MenuGachaManager : MonoBehaviour {
 			GameObject.Find("GachaItem0").transform.FindChild("Button_10").GetComponent<UIButton>().isEnabled = true;
 			GameObject.Find("GachaItem0").transform.FindChild("Button_10").GetComponentInChildren<UILabel>().text = gachaCount +"連続";
 			}
+		topGachaPrefab.GetComponent<GachaStatus>().count = gachaCount;
 
 		menuManager.SendMessage ("updateMenuGachaCount");
 		// Each child of the grid must carry a GachaStatus, because every one is read here.

@@ -122,10 +122,10 @@ public class MenuManager : MonoBehaviour {
 				string time = ts.Minutes.ToString()+":" + ts.Seconds.ToString().PadLeft(2,'0');
 				header.FindChild("Label_ap").GetComponent<UILabel>().text = "あと " + time;
 				// When the countdown reaches zero, nextCpValue is added to cp and the count
-				// restarts from nextMaxCpSec. updateAp then overwrites currentAp with nextCpSec.
+				// restarts from nextMaxCpSec, which updateAp reads as nextCpSec.
 				if(currentAp < 1){//回復
 					DataManager.myUser.cp = DataManager.myUser.cp + DataManager.myUser.nextCpValue;
-					currentAp = DataManager.myUser.nextMaxCpSec;
+					DataManager.myUser.nextCpSec = DataManager.myUser.nextMaxCpSec;
 					updateAp();
 				}
 			}

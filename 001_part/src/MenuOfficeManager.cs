@@ -200,6 +200,7 @@ public class MenuOfficeManager : MonoBehaviour
 				setIdolStatus (member, userIdol,teamNo);
 			} else {
 				Transform member = item.transform.FindChild ("Member1");
+				removeStatusWindow (member);
 			}
 
 			//  member3

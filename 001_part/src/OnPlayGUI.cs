@@ -65,12 +65,12 @@ public class OnPlayGUI : MonoBehaviour {
 		if (judgement == ScoringManager.Judgement.None) {
 			return;
 		}
-		float rate = judgement == ScoringManager.Judgement.Excellent ? 1.0f : judgement == ScoringManager.Judgement.Great ? 0.7f : 0.4f;
+		double rate = judgement == ScoringManager.Judgement.Excellent ? 1.0 : judgement == ScoringManager.Judgement.Great ? 0.7 : 0.4;
 		score += (long)(battle.discScore * rate);
 		isBorder = score >= battle.borderScore;
 		stamina = Mathf.Min (MAX_STAMINA, stamina + (float)battle.barUpValue);
 		for (int i = 0; i < skillValueList.Count; i++) {
-			skillValueList [i] += (float)battle.diskCharge * rate;
+			skillValueList [i] += (float)(battle.diskCharge * rate);
 		}
 		showScore ();
 	}

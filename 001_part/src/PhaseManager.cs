@@ -32,8 +32,8 @@ public class PhaseManager : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// Phases with no case here ("Null", "GameOver", "GameClear", "DevelopmentMode") do nothing
-		// per frame; only SetPhase moves them on.
+		// Phases with no case here ("GameOver", "GameClear", "DevelopmentMode") do nothing per
+		// frame; only SetPhase moves them on.
 		switch (currentPhase) 
 		{
 			case "Startup":
@@ -69,9 +69,10 @@ public class PhaseManager : MonoBehaviour
 					// 消費ラベルの消去
 					GameObject.Find("WarningContinue").GetComponent<UILabel>().enabled = false;
 					
-					// Assigned directly, not through SetPhase, which would log "unknown phase".
-					// Play handling stops until the continue screen calls SetPhase.
-					m_currentPhase = "Null";
+					// As at HP 0: giving up goes on to GameOver, continuing restarts the live.
+					m_musicManager.isGameOver = true;
+					m_musicManager.pushPauseButton();
+					SetPhase("Pause");
 				}
 				
 			}
@@ -227,7 +228,7 @@ public class PhaseManager : MonoBehaviour
 				DeactiveateAllGUI();
 				ActivateGUI("ShowGameOverGUI");
 				
-				if(onPlayGUI.isBorder){
+				if(!onPlayGUI.isBorder){
 					GameObject.Find("Label_gameOver").transform.FindChild("message").GetComponent<UILabel>().text = "クリアノルマを達成できないとライブ失敗！" +
 																												"\nスカウトや特訓でグループを強化して" +
 																												"\n再挑戦しよう！";
@@ -259,6 +260,7 @@ public class PhaseManager : MonoBehaviour
 			break;
 			
 		case "Restart":
+			Time.timeScale = 1.0f;
 			SceneManager.changeScene(SceneManager.GAME);
 			break;
 			

@@ -61,6 +61,20 @@ public class UIButtonSound : MonoBehaviour
 	void OnClick () { if (enabled) NGUITools.PlaySound (audioClip, volume); }
 }
 
+/// <summary>Toggles on a click and sends functionName with its state to eventReceiver.</summary>
+public class UICheckbox : MonoBehaviour
+{
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
+	public bool isChecked;
+
+	public void OnClick ()
+	{
+		isChecked = !isChecked;
+		if (eventReceiver != null) eventReceiver.SendMessage (functionName, isChecked, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
 public class UISlider : MonoBehaviour
 {
 	float value = 1f;

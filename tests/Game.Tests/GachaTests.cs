@@ -32,22 +32,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ASingleDrawEndsOnTheStatusWindowOfTheIdolDrawn ()
+		public void ASingleDrawEndsOnTheStatusWindowOfTheIdolDrawnAndTheNextDrawCountsAgain ()
 		{
-			OpenScout (250, 0);
-			Assert.Equal ("x 100 / 250", Scene.Text ("GachaItem0/Label_value_1"));
-			Assert.Equal ("2連続", Scene.Text ("GachaItem0/Button_10/Label"));
+			OpenScout (350, 0);
+			Assert.Equal ("x 100 / 350", Scene.Text ("GachaItem0/Label_value_1"));
+			Assert.Equal ("3連続", Scene.Text ("GachaItem0/Button_10/Label"));
 			Assert.Equal (new[] { "GachaItem1", "GachaItem2" }, GameObject.Find ("Etc/Menu/UIGrid").transform.Cast<Transform> ().Select (t => t.name));
 			Scene.Click ("GachaItem0/Button_nomal");
 			Scene.Yes ();
 			Host.Frames (3);
-			Assert.Equal (150, account.user.friendPoint);
+			Assert.Equal (250, account.user.friendPoint);
 			Assert.Equal (6, account.idols.Count);
 			WatchTheReveal ();
 			UserIdol drawn = account.idols.Last ();
 			Assert.Equal (DataManager.getIdolData (drawn.idolId).name, Scene.Text ("1_Status_window/Label_name"));
 			Scene.Click ("IdolDataWindow/Button_back");
-			Assert.Equal ("x 100 / 150", Scene.Text ("GachaItem0/Label_value_1"));
+			Assert.Equal ("x 100 / 250", Scene.Text ("GachaItem0/Label_value_1"));
+
+			Assert.Equal ("2連続", Scene.Text ("GachaItem0/Button_10/Label"));
+			Scene.Click ("GachaItem0/Button_10");
+			Assert.StartsWith ("スカウトを実行しますか？\n消費フレンドポイント 200P", GameObject.Find ("fukidashi_yes_no/Label").GetComponent<UILabel> ().text);
+			Scene.Yes ();
+			Host.Frames (3);
+			Assert.Equal (50, account.user.friendPoint);
+			Assert.Equal (8, account.idols.Count);
 			Assert.Empty (Debug.errors);
 		}
 

@@ -94,13 +94,25 @@ namespace Game.Tests
 			Assert.Equal (gold, account.user.gold);
 			Assert.Equal (-1000f, GameObject.Find ("ModalWindow").transform.localPosition.x);
 
+			Scene.Click ("Button_navi");
+			// A refill refused with "no", then two yes/no prompts in a row, and the plain bubble after them tapped away.
 			int slots = account.user.maxIdolSize;
+			Scene.Click ("2_menuItem");
+			Scene.Click ("fukidashi_yes_no/Button_no");
 			Scene.Click ("3_menuItem");
 			Scene.Yes ();
 			Host.Frames (3);
 			Assert.Equal (slots + 5, account.user.maxIdolSize);
 			Assert.Equal (slots + 5, DataManager.myUser.maxIdolSize);
 			Assert.Equal (gold - 1, account.user.gold);
+			Scene.Click ("3_menuItem");
+			Scene.Yes ();
+			Host.Frames (3);
+			Assert.Equal ("アイドル所持枠が" + (slots + 10) + "人に\n拡張されました", Scene.Bubble ());
+			Scene.Click ("Button_navi");
+			Host.Frames (5);
+			Assert.Equal (-800f, GameObject.Find ("NaviManager").transform.localPosition.x);
+			Assert.True (GameObject.Find ("CommonCamera").GetComponent<UICamera> ().enabled);
 		}
 
 		[Fact]

@@ -73,12 +73,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WithoutTapsHpRunsOutAndTheContinuePromptDecides ()
+		public void AGreatTapScoresSevenTenthsOfTheDisc ()
+		{
+			PlayDebutLive ();
+			Assert.True (Host.RunUntil (() => Music.beatCount >= 1.81f, 300));
+			Assert.True (Music.beatCount < 1.89f);
+			GameObject.Find ("OnPlayGUI").GetComponent<OnPlayGUI> ().Tap ();
+			Assert.Equal (1, Scoring.count_great);
+			Assert.Equal ("700", Scene.Text ("Value_Score"));
+		}
+
+		[Fact]
+		public void WhenTapsStopHpRunsOutAndTheContinuePromptDecides ()
 		{
 			account.user.gold = 1;
+			DataManager.isAutoPlay = true;
 			PlayDebutLive ();
-			Assert.True (Host.RunUntil (() => Music.isGameOver, 600));
 			OnPlayGUI onPlay = GameObject.Find ("OnPlayGUI").GetComponent<OnPlayGUI> ();
+			Assert.True (Host.RunUntil (() => onPlay.isBorder, 300));
+			DataManager.isAutoPlay = false;
+			Assert.True (Host.RunUntil (() => Music.isGameOver, 600));
 			Assert.Equal (0f, onPlay.stamina);
 			Assert.NotNull (GameObject.Find ("ShowContinueGUI"));
 			Assert.Equal (0f, Time.timeScale);
@@ -105,6 +119,39 @@ namespace Game.Tests
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 30));
 			Assert.DoesNotContain (account.lives, l => l.liveId == 101);
 			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
+		public void BelowTheNormAtTheEndContinuingRestartsTheLiveAndGivingUpFailsIt ()
+		{
+			Battle battle = server.master.stageList [0].liveList [0].battleList [0];
+			battle.borderScore = 20000;
+			try {
+				account.user.gold = 1;
+				DataManager.isAutoPlay = true;
+				PlayDebutLive ();
+				Assert.True (Host.RunUntil (() => GameObject.Find ("ShowContinueGUI") != null, 900));
+				Assert.StartsWith ("クリアノルマ未達成です", Scene.Text ("Title_Continue"));
+				Scene.Click ("Button_continue");
+				Assert.True (Host.RunUntil (() => Host.loadedScenes.Count (s => s == SceneManager.GAME) == 2, 30));
+				Assert.Equal (0, account.user.gold);
+				Assert.True (Host.RunUntil (() => GameObject.Find ("PhaseManager").GetComponent<PhaseManager> ().currentPhase == "Play", 300));
+				Assert.Equal (1f, Time.timeScale);
+
+				Assert.True (Host.RunUntil (() => GameObject.Find ("ShowContinueGUI") != null, 900));
+				Scene.Click ("Button_continue");
+				Assert.True (Host.RunUntil (() => GameObject.Find ("WarningContinue").GetComponent<UILabel> ().enabled, 10));
+				Scene.Click ("Button_giveup");
+				Assert.True (Host.RunUntil (() => GameObject.Find ("ShowGameOverGUI") != null, 10));
+				Assert.Equal ("クリアノルマを達成できないとライブ失敗！\nスカウトや特訓でグループを強化して\n再挑戦しよう！", GameObject.Find ("Label_gameOver/message").GetComponent<UILabel> ().text);
+				Assert.True (Host.RunUntil (() => GameObject.Find ("Button_return").GetComponent<UIButtonMessage> ().enabled, 200));
+				Scene.Click ("Button_return");
+				Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 30));
+				Assert.DoesNotContain (account.lives, l => l.liveId == 101);
+				Assert.Empty (Debug.errors);
+			} finally {
+				battle.borderScore = 3000;
+			}
 		}
 
 		[Fact]

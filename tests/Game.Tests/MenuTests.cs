@@ -58,7 +58,7 @@ namespace Game.Tests
 			DataManager.myUser.cp = 5;
 			DataManager.myUser.nextCpSec = 3;
 			DataManager.myUser.nextCpValue = 2;
-			DataManager.myUser.nextMaxCpSec = 300;
+			DataManager.myUser.nextMaxCpSec = 4;
 			Host.Build (Scenes.MainScene);
 			Host.Frame ();
 			Assert.Equal ("あと 0:03", Scene.Text ("Header/Label_ap"));
@@ -67,7 +67,11 @@ namespace Game.Tests
 			Host.Frames (64);
 			Assert.Equal ("7/10", Scene.Text ("Header/Label_ap_value"));
 			Assert.Equal (0.7f, GameObject.Find ("ApSlider").GetComponent<UISlider> ().sliderValue, 3);
+			Assert.Equal ("あと 0:04", Scene.Text ("Header/Label_ap"));
+			Host.Frames (32);
 			Assert.Equal ("あと 0:03", Scene.Text ("Header/Label_ap"));
+			Host.Frames (96);
+			Assert.Equal ("9/10", Scene.Text ("Header/Label_ap_value"));
 		}
 
 		[Fact]

@@ -15,13 +15,13 @@ namespace Game.Tests
 	/// <summary>Builds objects the way a scene holds them, and resets the engine between tests.</summary>
 	public static class Scene
 	{
-		/// <summary>Launches the player and runs it until the home menu is up.</summary>
+		/// <summary>Launches the player, taps the title and runs it until the home menu is up.</summary>
 		public static void Launch ()
 		{
 			Host.Reset ();
 			TutorialMessageManager.tutorialMessageDic.Clear ();
 			Example.Scenes.Start ();
-			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuHomeManager") != null));
+			Assert.True (Example.Scenes.RunTappingTitle (() => GameObject.Find ("MenuHomeManager") != null));
 			Host.Frames (10);
 		}
 
@@ -54,7 +54,16 @@ namespace Game.Tests
 			Host.Frames (3);
 		}
 
-		public static void Click (string path) { GameObject.Find (path).GetComponent<UIButtonMessage> ().OnClick (); }
+		/// <summary>Presses a button as a player does: it must be enabled to be pressed.</summary>
+		public static void Click (string path) { Press (GameObject.Find (path)); }
+
+		public static void Press (GameObject button)
+		{
+			UIButton state = button.GetComponent<UIButton> ();
+			Collider collider = button.GetComponent<Collider> ();
+			Assert.True (button.GetComponent<UIButtonMessage> ().enabled && (state == null || state.isEnabled) && (collider == null || collider.enabled), button.name + " can't be pressed");
+			button.GetComponent<UIButtonMessage> ().OnClick ();
+		}
 
 		/// <summary>Taps the guide bubble's "yes".</summary>
 		public static void Yes () { Click ("fukidashi_yes_no/Button_yes"); }

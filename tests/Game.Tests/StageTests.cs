@@ -109,6 +109,8 @@ namespace Game.Tests
 			DataManager.selectPartnerData = new PartnerData { userMeta = new UserMeta { id = mio.user.id } };
 			GameObject.Find ("ResultWindow2").transform.localPosition = Vector3.zero;
 			System.Action offer = () => {
+				// Each offer is made from the result screen of another live, where the button is enabled again.
+				GameObject.Find ("Button_friend").GetComponent<UIButton> ().isEnabled = true;
 				Scene.Click ("ResultWindow2/Button_friend");
 				Scene.Click ("fukidashi_yes_no/Button_yes");
 				Assert.True (Host.RunUntil (() => GameObject.Find ("fukidashi") != null, 20));

@@ -75,11 +75,21 @@ namespace Game.Tests
 			Host.Build (Scenes.MenuEtcScene);
 			SceneManager.nowMenuSceneName = SceneManager.MENU_ETC;
 			GameObject.Find ("Input_ID/Label").GetComponent<UILabel> ().text = server.accounts [other.userId].user.userCode;
+			GameObject.Find ("Input_PASS/Label").GetComponent<UILabel> ().text = "wrong";
+			long mine = DataManager.myUser.id;
+			int story = PlayerPrefs.GetInt (PlayerPrefsManager.STORY);
+			Assert.True (story < 3400);
+			Scene.Click ("TransferWindow/Button_restart");
+			Host.Frames (3);
+			Assert.Equal ("しばらく操作が無かったので\nタイトルに戻ります", Scene.Bubble ());
+			Assert.Equal ((int)mine, PlayerPrefs.GetInt (PlayerPrefsManager.USER_ID));
+			Assert.Equal (story, PlayerPrefs.GetInt (PlayerPrefsManager.STORY));
+			Assert.Empty (Debug.errors);
+
 			GameObject.Find ("Input_PASS/Label").GetComponent<UILabel> ().text = other.password;
 			Host.loadedScenes.Clear ();
-
-			GameObject.Find ("MenuEtcManager").SendMessage ("selectRestart");
-			Assert.True (Host.RunUntil (() => Host.loadedScenes.Contains (SceneManager.MAIN) && Scene.Text ("Header/Label_name") != ""));
+			Scene.Click ("TransferWindow/Button_restart");
+			Assert.True (Scenes.RunTappingTitle (() => Host.loadedScenes.Contains (SceneManager.MAIN) && Scene.Text ("Header/Label_name") != ""));
 
 			Assert.Equal ((int)other.userId, PlayerPrefs.GetInt (PlayerPrefsManager.USER_ID));
 			Assert.Equal (3400, PlayerPrefs.GetInt (PlayerPrefsManager.STORY));
@@ -94,7 +104,7 @@ namespace Game.Tests
 			PlayerPrefs.SetInt (PlayerPrefsManager.USER_ID, 1);
 			PlayerPrefs.SetString (PlayerPrefsManager.PASSWORD, "wrong");
 			Scenes.Start ();
-			Assert.True (Host.RunUntil (() => DataManager.isError, 100));
+			Assert.True (Scenes.RunTappingTitle (() => DataManager.isError, 100));
 			Assert.Equal ("しばらく操作が無かったので\nタイトルに戻ります", Scene.Bubble ());
 			Assert.Null (GameObject.Find ("Header"));
 
@@ -102,7 +112,7 @@ namespace Game.Tests
 			DataManager.hostUrl = "http://127.0.0.1:1";
 			PlayerPrefs.SetInt ("setup", 1);
 			Scenes.Start ();
-			Assert.True (Host.RunUntil (() => Scene.Bubble () != "", 100));
+			Assert.True (Scenes.RunTappingTitle (() => Scene.Bubble () != "", 100));
 			Assert.Equal ("通信エラーが発生しました\n電波状況を確認してリトライして下さい", Scene.Bubble ());
 		}
 	}
