@@ -24,21 +24,42 @@ namespace Game.Tests
 			return GameObject.Find ("UIGrid_IdolList").transform.Cast<Transform> ().First (i => i.GetComponent<IdolStatus> ().userIdol != null && i.GetComponent<IdolStatus> ().userIdol.id == userIdolId).GetComponent<UIButtonMessage> ();
 		}
 
+		/// <summary>Chooses this idol for a team slot from the member list.</summary>
+		static void ChooseMember (string slot, long userIdolId)
+		{
+			Scene.Click (slot + "/Back/Chara_status");
+			Host.Frames (10);
+			Scene.Press (ListItem (userIdolId).gameObject);
+			Scene.Click ("SelectUnitWindow/Button_select");
+			Host.Frames (10);
+		}
+
 		[Fact]
 		public void ATeamIsEditedAndSavedOrRefusedOverCost ()
 		{
-			UserIdol rin = account.idols.First (i => i.idolId == 1003);
+			UserIdol hina = account.idols.First (i => i.idolId == 1002), rin = account.idols.First (i => i.idolId == 1003);
 			Scene.Click ("Menu_team");
 			Host.Frames (10);
-			Scene.Click ("TeamItem0/Member2/Back/Chara_status");
-			Host.Frames (10);
-			ListItem (rin.id).OnClick ();
-			Scene.Click ("SelectUnitWindow/Button_select");
-			Host.Frames (10);
+			ChooseMember ("TeamItem0/Member2", rin.id);
 			Assert.Equal ("合計コスト 18 / 25", Scene.Text ("TeamItem0/TeamData/Label_cost"));
+			// The list's first item removes the member from the slot.
+			Scene.Click ("TeamItem0/Member1/Back/Chara_status");
+			Host.Frames (10);
+			Assert.True (GameObject.Find ("UIGrid_IdolList").transform.GetChild (0).GetComponent<teamPosition> ().isRemove);
+			Scene.Press (GameObject.Find ("UIGrid_IdolList").transform.GetChild (0).gameObject);
+			Host.Frames (10);
+			Assert.Equal ("no", GameObject.Find ("TeamItem0/Member1/Back/Chara_status").GetComponent<UISprite> ().spriteName);
+			Assert.Equal ("合計コスト 12 / 25", Scene.Text ("TeamItem0/TeamData/Label_cost"));
+			// The second team, dragged into view, shows its empty slot 2 as empty.
+			GameObject.Find ("Team/UIPanel (Clipped View)").transform.localPosition = new Vector3 (-660f, 0f, 0f);
+			Host.Frames (2);
+			Assert.Equal ("no", GameObject.Find ("TeamItem1/Member1/Back/Chara_status").GetComponent<UISprite> ().spriteName);
+			ChooseMember ("TeamItem1/Member1", hina.id);
+			Assert.Equal ("合計コスト 9 / 25", Scene.Text ("TeamItem1/TeamData/Label_cost"));
 			Scene.Click ("Team/Title/Button_return");
 			Host.Frames (10);
-			Assert.Equal (rin.id, account.teams [0].userIdolId3);
+			Assert.Equal (new[] { account.idols [0].id, 0, rin.id, 0 }, new[] { account.teams [0].userIdolId1, account.teams [0].userIdolId2, account.teams [0].userIdolId3, account.teams [0].userIdolId4 });
+			Assert.Equal (hina.id, account.teams [1].userIdolId2);
 
 			server.master.playerLvList [0].maxTeamCost = 10;
 			try {
@@ -87,6 +108,21 @@ namespace Game.Tests
 			Assert.Equal (2, DataManager.getUseridolData (rin.id).lv);
 			Assert.Null (DataManager.getUseridolData (rin2.id));
 			Assert.Null (DataManager.getUseridolData (mei.id));
+
+			// Taps on the screen close the reveal; the experience then counts up to the new level.
+			GameObject baseCard = GameObject.Find ("member_powerUp/Member0/Back/Chara_status");
+			Input.mouseDown = true;
+			try {
+				Assert.True (Host.RunUntil (() => baseCard.GetComponent<UIButtonMessage> ().enabled && Scene.Text ("member_powerUp/Member0/Label_exp") == "現在の経験値 25", 600));
+			} finally {
+				Input.mouseDown = false;
+			}
+			Assert.Equal ("2/3", Scene.Text ("member_powerUp/Member0/Label_lv"));
+			Assert.Equal (rin.id, baseCard.GetComponent<IdolStatus> ().userIdol.id);
+			Assert.Contains (AudioSource.oneShots, c => c.name == "se_levelup");
+			Scene.Press (baseCard);
+			Host.Frames (10);
+			Assert.Equal (0f, GameObject.Find ("PowerUp").transform.localPosition.x);
 			Assert.Empty (Debug.errors);
 		}
 
@@ -145,9 +181,15 @@ namespace Game.Tests
 				{ MemberListManager.SortTypeEnum.Rare, new[] { rin2, rin, hina, mei, aoi } },
 				{ MemberListManager.SortTypeEnum.Element, new[] { aoi, hina, rin2, rin, mei } },
 			};
+			Scene.Click ("Menu_view");
+			Host.Frames (5);
 			foreach (var sort in expected) {
-				MemberListManager.sortUserIdolList (sort.Key);
-				Assert.Equal (sort.Value, DataManager.userIdolList.Select (u => u.id));
+				Scene.Click ("MemberList/Button_sort");
+				Host.Frames (5);
+				Scene.Click ("SortWindow/Button_" + sort.Key);
+				Host.Frames (5);
+				Assert.Equal (MemberListManager.typeConstDictionary [sort.Key], Scene.Text ("Label_sort"));
+				Assert.Equal (sort.Value, GameObject.Find ("UIGrid_IdolList").transform.Cast<Transform> ().Select (i => i.GetComponent<IdolStatus> ().userIdol.id));
 			}
 		}
 

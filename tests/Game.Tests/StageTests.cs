@@ -28,7 +28,7 @@ namespace Game.Tests
 		/// <summary>Chooses a stage and a live from it, then the first guest, up to the final check.</summary>
 		static void ChooseLive (string stageWindow, int live)
 		{
-			if (stageWindow == "Special") Scene.Click ("Etc/Button_special");
+			if (stageWindow != "Stage") Scene.Click ("Etc/Button_" + stageWindow.ToLower ());
 			Scene.Click (stageWindow + "/Menu/UIGrid/stageItem(Clone)/Button");
 			Host.Frames (2);
 			Transform item = GameObject.Find ("Live/Menu/UIGrid").transform.GetChild (live);
@@ -76,8 +76,7 @@ namespace Game.Tests
 			DataManager.isAutoPlay = true;
 			ChooseLive ("Stage", 0);
 			Scene.Click ("Checkwindow/Button_start");
-			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowResultGUI") != null, 900));
-			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));
+			PlayToTheResult ();
 			DataManager.isAutoPlay = false;
 			Scene.Click ("Button_next");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
@@ -133,26 +132,66 @@ namespace Game.Tests
 			Assert.Equal ("自分のフレンド数が一杯です", Scene.Bubble ());
 		}
 
-		[Fact]
-		public void AStoryPlaysThroughByTapsAndThenLoadsTheGame ()
+		/// <summary>Taps through the story's pages: the first tap shows the whole page, the second goes on.</summary>
+		static void ReadTheStory (string[] texts, System.Action<int> eachPage = null)
 		{
-			OpenStageMenu ();
-			ChooseLive ("Stage", 1);
-			Scene.Click ("Checkwindow/Button_start");
-			string[] texts = { "Are you ready?", "Let's go!", "The curtain rises." };
-			Color[] tints = { Color.white, Color.black, Color.gray };
-			for (int page = 0; page < 3; page++) {
+			for (int page = 0; page < texts.Length; page++) {
 				Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text.Length > 0, 200));
 				Assert.NotEqual (texts [page], Scene.Text ("messageLabel"));
 				Scene.Click ("StoryScene/Button_next");
 				Assert.Equal (texts [page], Scene.Text ("messageLabel"));
-				Assert.Equal (tints [page], GameObject.Find ("CharaCard_story").GetComponent<UITexture> ().color);
-				Assert.Equal ("story", GameObject.Find ("SceneManager").GetComponent<AudioSource> ().clip.name);
+				if (eachPage != null) eachPage (page);
 				Host.Frames (2);
 				Scene.Click ("StoryScene/Button_next");
 			}
+		}
+
+		/// <summary>Plays the live on auto-play to its result and leaves it through the result's button.</summary>
+		static void PlayToTheResult ()
+		{
+			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowResultGUI") != null, 900));
+			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));
+		}
+
+		[Fact]
+		public void AStoryPlaysThroughByTapsThenTheLiveWithItsIdolReward ()
+		{
+			OpenStageMenu ();
+			DataManager.isAutoPlay = true;
+			ChooseLive ("Stage", 1);
+			Scene.Click ("Checkwindow/Button_start");
+			Color[] tints = { Color.white, Color.black, Color.gray };
+			ReadTheStory (new[] { "Are you ready?", "Let's go!", "The curtain rises." }, page => {
+				Assert.Equal (tints [page], GameObject.Find ("CharaCard_story").GetComponent<UITexture> ().color);
+				Assert.Equal ("story", GameObject.Find ("SceneManager").GetComponent<AudioSource> ().clip.name);
+			});
 			Assert.False (GameObject.Find ("CharaCard_story") != null && GameObject.Find ("CharaCard_story").GetComponent<UITexture> ().enabled);
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.GAME, 10));
+			// The hard chart, to the result with the coin and the idol of the rewards.
+			PlayToTheResult ();
+			Assert.Equal (16, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
+			Assert.Equal (2, GameObject.Find ("resultWindow/Menu/UIGrid").transform.childCount);
+			Scene.Click ("Button_next");
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 30));
+			Assert.Equal (2, account.idols.Count (i => i.idolId == 1004));
+			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
+		public void AnEpisodeLivePlaysItsStoryTheLiveAndItsClearStory ()
+		{
+			OpenStageMenu ();
+			DataManager.isAutoPlay = true;
+			ChooseLive ("Episode", 0);
+			Scene.Click ("Checkwindow/Button_start");
+			ReadTheStory (new[] { "My first day." });
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.GAME, 10));
+			PlayToTheResult ();
+			Assert.Equal (6, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
+			Scene.Click ("Button_next");
+			ReadTheStory (new[] { "I made it!" });
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 10));
+			Assert.Contains (account.lives, l => l.liveId == 301);
 			Assert.Empty (Debug.errors);
 		}
 

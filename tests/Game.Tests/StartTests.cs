@@ -107,13 +107,39 @@ namespace Game.Tests
 			Assert.True (Scenes.RunTappingTitle (() => DataManager.isError, 100));
 			Assert.Equal ("しばらく操作が無かったので\nタイトルに戻ります", Scene.Bubble ());
 			Assert.Null (GameObject.Find ("Header"));
+		}
 
-			Scene.Reset ();
+		const string NetworkError = "通信エラーが発生しました\n電波状況を確認してリトライして下さい";
+
+		[Fact]
+		public void WithTheServerDownTheTitleWaitsForATapThatRetries ()
+		{
+			// A first launch with the server down makes no account; the next launch makes it.
 			DataManager.hostUrl = "http://127.0.0.1:1";
-			PlayerPrefs.SetInt ("setup", 1);
 			Scenes.Start ();
 			Assert.True (Scenes.RunTappingTitle (() => Scene.Bubble () != "", 100));
-			Assert.Equal ("通信エラーが発生しました\n電波状況を確認してリトライして下さい", Scene.Bubble ());
+			Assert.Equal (NetworkError, Scene.Bubble ());
+			Assert.Equal (new[] { SceneManager.TITLE, SceneManager.MOVIE, SceneManager.SETUP }, Host.loadedScenes);
+			DataManager.hostUrl = server.url;
+			Scene.Launch ();
+			Assert.Equal (new[] { SceneManager.TITLE, SceneManager.SETUP, SceneManager.TITLE, SceneManager.MAIN, SceneManager.MENU_HOME }, Host.loadedScenes);
+			Assert.Equal (PlayerPrefs.GetInt (PlayerPrefsManager.USER_ID), DataManager.myUser.id);
+
+			// A login that fails brings the title back once, under the error bubble, until a tap retries.
+			Host.Reset ();
+			DataManager.hostUrl = "http://127.0.0.1:1";
+			Scenes.Start ();
+			Assert.True (Host.RunUntil (() => GameObject.Find ("TitleScene/Button_start") != null));
+			Host.Frame ();
+			Scene.Click ("TitleScene/Button_start");
+			Host.Frames (150);
+			Assert.Equal (NetworkError, Scene.Bubble ());
+			Assert.Equal (0f, GameObject.Find ("NaviManager").transform.localPosition.x);
+			Assert.Equal (new[] { SceneManager.TITLE, SceneManager.TITLE }, Host.loadedScenes);
+			DataManager.hostUrl = server.url;
+			Scene.Click ("Button_navi");
+			Scene.Click ("TitleScene/Button_start");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuHomeManager") != null));
 		}
 	}
 }
