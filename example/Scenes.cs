@@ -510,8 +510,9 @@ namespace Example
 			Button (root + "Team/Title/Button_return", "MenuOfficeManager", "PushTopFromTeam");
 			Make (root + "Team/UIPanel (Clipped View)", typeof (UIPanel));
 			for (int t = 0; t < 5; t++) {
-				string team = root + "Team/UIPanel (Clipped View)/TeamItem" + t + "/";
+				string team = root + "Team/UIPanel (Clipped View)/TeamItem" + t;
 				Make (team, typeof (BoxCollider));
+				team += "/";
 				for (int m = 0; m < 4; m++) {
 					IdolStatusWindow (team + "Member" + m);
 					teamPosition position = Make (team + "Member" + m + "/Back/Chara_status", typeof (teamPosition)).GetComponent<teamPosition> ();

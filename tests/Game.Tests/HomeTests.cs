@@ -31,7 +31,8 @@ namespace Game.Tests
 			Assert.Equal ("serif 1001-4", Scene.Text ("Label_comment_home"));
 			Assert.Contains (AudioSource.oneShots, c => c.name == "voice_1001_4");
 
-			GameObject.Find ("UIPanel (Clipped View)/UIGrid").transform.GetChild (1).GetChild (0).GetComponent<UIButtonMessage> ().OnClick ();
+			// The banners have turned once and can be tapped again.
+			Scene.Press (banners.GetChild (1).GetChild (0).gameObject);
 			Assert.True (GameObject.Find ("WebView").GetComponent<WebViewObject> ().visible);
 			Assert.StartsWith (server.url + "/web/detailEvent", GameObject.Find ("WebView").GetComponent<WebViewObject> ().url);
 		}
@@ -55,6 +56,10 @@ namespace Game.Tests
 			Assert.Equal (2, rows.childCount);
 			Assert.Equal ("500 コイン\nを 獲得しました", Scene.Text ("GetWindow/Window/Title"));
 			Assert.Equal (2, account.boxes.Count);
+			Scene.Click ("GetWindow/Window/Button_ok");
+			// A tab pressed with the box open leaves home for the next menu.
+			Scene.Click ("Button1_Stage");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuStageManager") != null, 30));
 		}
 
 		[Fact]

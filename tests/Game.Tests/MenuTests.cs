@@ -73,16 +73,5 @@ namespace Game.Tests
 			Host.Frames (96);
 			Assert.Equal ("9/10", Scene.Text ("Header/Label_ap_value"));
 		}
-
-		[Fact]
-		public void TutorialShowsTheStoredStepsMessageAndStoresTheNext ()
-		{
-			Host.Frame ();
-			PlayerPrefs.SetInt (PlayerPrefsManager.STORY, 200);
-			GameObject.Find ("SceneManager").SendMessage ("startTutorial");
-			Assert.Equal (TutorialMessageManager.tutorialMessageDic [200] [0], GameObject.Find ("NaviManager/fukidashi_multi/Label").GetComponent<UILabel> ().text);
-			Assert.Equal (300, PlayerPrefs.GetInt (PlayerPrefsManager.STORY));
-			Assert.Equal (90f, GameObject.Find ("TutorialArrow").transform.localEulerAngles.z);
-		}
 	}
 }

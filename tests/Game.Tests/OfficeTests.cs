@@ -91,6 +91,12 @@ namespace Game.Tests
 			UserIdol rin = account.idols [2], rin2 = account.idols [3], mei = account.idols [4];
 			int coin = account.user.coin;
 			ChooseBase ("Menu_power", rin.id);
+			// The partner list's first item, the remove item, goes back to the training.
+			Scene.Click ("PowerUp/member_powerUp/Button_partner");
+			Host.Frames (5);
+			Scene.Press (GameObject.Find ("UIGrid_IdolList").transform.GetChild (0).gameObject);
+			Host.Frames (5);
+			Assert.Equal ("1/3", Scene.Text ("member_powerUp/Member0/Label_lv"));
 			Scene.Click ("PowerUp/member_powerUp/Button_partner");
 			Host.Frames (5);
 			ListItem (rin2.id).OnClick ();
@@ -155,6 +161,11 @@ namespace Game.Tests
 			ListItem (aoi.id).OnClick ();
 			ListItem (rin.id).OnClick ();
 			ListItem (mei.id).OnClick ();
+			Assert.Equal ("合計移籍金\n200", Scene.Text ("Label_SellCount"));
+			Scene.Click ("SelectButtonWindow/Button_resetList");
+			Assert.Equal ("合計移籍金\n0", Scene.Text ("Label_SellCount"));
+			Scene.Press (ListItem (rin.id).gameObject);
+			Scene.Press (ListItem (mei.id).gameObject);
 			Assert.Equal ("合計移籍金\n200", Scene.Text ("Label_SellCount"));
 			Scene.Click ("SelectButtonWindow/Button_enter");
 			Scene.Yes ();
