@@ -121,12 +121,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SettingsShowTheAccountAndResetTheSetup ()
+		public void SettingsShowTheAccountThePagesAndResetTheSetup ()
 		{
 			Scene.OpenMenu (SceneManager.MENU_ETC);
 			Scene.Click ("Button_option");
 			Assert.Equal (account.user.userCode, Scene.Text ("OptionWindow/ID/Label_id"));
 			Assert.Equal (account.user.password, Scene.Text ("OptionWindow/ID/Label_pass"));
+			GameObject.Find ("Checkbox_reverse").GetComponent<UICheckbox> ().OnClick ();
+			Assert.Equal (0, PlayerPrefs.GetInt ("Reverse"));
+			Scene.Click ("OptionWindow/Title/Button_return");
+			Scene.Click ("Button_policy");
+			Scene.Click ("PolicyWindow/Button_kiyaku");
+			Assert.Equal (server.url + "/static_page/html/riyou.html", GameObject.Find ("WebView").GetComponent<WebViewObject> ().url);
+			Assert.Equal (200, (int)new System.Net.Http.HttpClient ().GetAsync (GameObject.Find ("WebView").GetComponent<WebViewObject> ().url).Result.StatusCode);
 			GameObject.Find ("MenuEtcManager").SendMessage ("resetSetup");
 			Assert.Equal (0, PlayerPrefs.GetInt ("setup"));
 			Scene.Launch ();

@@ -107,13 +107,19 @@ namespace Game.Tests
 			Assert.Equal (1f, Time.timeScale);
 
 			Assert.True (Host.RunUntil (() => Music.isGameOver, 600));
+			GiveUpWithoutGold ("HPが0になるとライブ失敗！\nスカウトや特訓でグループを強化して\n再挑戦しよう！");
+		}
+
+		/// <summary>At the continue prompt with no gold left: the continue is refused, the player gives
+		/// up, and the game-over screen says why and goes back to the menu with the live not cleared.</summary>
+		void GiveUpWithoutGold (string message)
+		{
 			Scene.Click ("Button_continue");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("WarningContinue").GetComponent<UILabel> ().enabled, 10));
 			Assert.True (Music.isGameOver);
-
 			Scene.Click ("Button_giveup");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowGameOverGUI") != null, 10));
-			Assert.Equal ("HPが0になるとライブ失敗！\nスカウトや特訓でグループを強化して\n再挑戦しよう！", GameObject.Find ("Label_gameOver/message").GetComponent<UILabel> ().text);
+			Assert.Equal (message, GameObject.Find ("Label_gameOver/message").GetComponent<UILabel> ().text);
 			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_return").GetComponent<UIButtonMessage> ().enabled, 200));
 			Scene.Click ("Button_return");
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 30));
@@ -139,16 +145,7 @@ namespace Game.Tests
 				Assert.Equal (1f, Time.timeScale);
 
 				Assert.True (Host.RunUntil (() => GameObject.Find ("ShowContinueGUI") != null, 900));
-				Scene.Click ("Button_continue");
-				Assert.True (Host.RunUntil (() => GameObject.Find ("WarningContinue").GetComponent<UILabel> ().enabled, 10));
-				Scene.Click ("Button_giveup");
-				Assert.True (Host.RunUntil (() => GameObject.Find ("ShowGameOverGUI") != null, 10));
-				Assert.Equal ("クリアノルマを達成できないとライブ失敗！\nスカウトや特訓でグループを強化して\n再挑戦しよう！", GameObject.Find ("Label_gameOver/message").GetComponent<UILabel> ().text);
-				Assert.True (Host.RunUntil (() => GameObject.Find ("Button_return").GetComponent<UIButtonMessage> ().enabled, 200));
-				Scene.Click ("Button_return");
-				Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 30));
-				Assert.DoesNotContain (account.lives, l => l.liveId == 101);
-				Assert.Empty (Debug.errors);
+				GiveUpWithoutGold ("クリアノルマを達成できないとライブ失敗！\nスカウトや特訓でグループを強化して\n再挑戦しよう！");
 			} finally {
 				battle.borderScore = 3000;
 			}
