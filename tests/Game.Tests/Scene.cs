@@ -54,6 +54,13 @@ namespace Game.Tests
 			Host.Frames (3);
 		}
 
+		/// <summary>Runs the live on auto-play to its result, until the result's button can be pressed.</summary>
+		public static void PlayToTheResult ()
+		{
+			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowResultGUI") != null, 900));
+			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));
+		}
+
 		/// <summary>Presses a button as a player does: it must be enabled to be pressed.</summary>
 		public static void Click (string path) { Press (GameObject.Find (path)); }
 

@@ -76,7 +76,7 @@ namespace Game.Tests
 			DataManager.isAutoPlay = true;
 			ChooseLive ("Stage", 0);
 			Scene.Click ("Checkwindow/Button_start");
-			PlayToTheResult ();
+			Scene.PlayToTheResult ();
 			DataManager.isAutoPlay = false;
 			Scene.Click ("Button_next");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
@@ -146,13 +146,6 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Plays the live on auto-play to its result and leaves it through the result's button.</summary>
-		static void PlayToTheResult ()
-		{
-			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowResultGUI") != null, 900));
-			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));
-		}
-
 		[Fact]
 		public void AStoryPlaysThroughByTapsThenTheLiveWithItsIdolReward ()
 		{
@@ -168,7 +161,7 @@ namespace Game.Tests
 			Assert.False (GameObject.Find ("CharaCard_story") != null && GameObject.Find ("CharaCard_story").GetComponent<UITexture> ().enabled);
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.GAME, 10));
 			// The hard chart, to the result with the coin and the idol of the rewards.
-			PlayToTheResult ();
+			Scene.PlayToTheResult ();
 			Assert.Equal (16, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
 			Assert.Equal (2, GameObject.Find ("resultWindow/Menu/UIGrid").transform.childCount);
 			Scene.Click ("Button_next");
@@ -186,7 +179,7 @@ namespace Game.Tests
 			Scene.Click ("Checkwindow/Button_start");
 			ReadTheStory (new[] { "My first day." });
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.GAME, 10));
-			PlayToTheResult ();
+			Scene.PlayToTheResult ();
 			Assert.Equal (6, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
 			Scene.Click ("Button_next");
 			ReadTheStory (new[] { "I made it!" });

@@ -54,8 +54,7 @@ namespace Game.Tests
 			Scene.Click ("Guest/Menu/UIGrid/guestItem(Clone)");
 			Host.Frames (5);
 			Scene.Click ("Checkwindow/Button_start");
-			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowResultGUI") != null, 900));
-			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));
+			Scene.PlayToTheResult ();
 			Scene.Click ("Button_next");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("StoryScene/Button_next") != null, 200));
 			Host.Frames (30);
