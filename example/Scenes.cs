@@ -445,6 +445,7 @@ namespace Example
 			Label (root + "Top/Label_comment_home");
 			Button (root + "Top/Button_Home_vote", null, null);
 			Button (root + "Top/Button_stage", "MenuHomeManager", "pushStage");
+			Button (root + "Top/Button_scout", "MenuHomeManager", "pushScout");
 			Button (root + "Top/Button_present/Button", "MenuHomeManager", "PushBoxList");
 			Label (root + "Top/Button_present/Label_presentCount");
 			Sprite (root + "Top/Button_present/sprite_presentCount");
@@ -503,7 +504,7 @@ namespace Example
 			office.topWindow = MenuWindow (root + "Top");
 			office.levelUpSE = Clip ("se_levelup");
 			Make (root + "Top/Menu", typeof (UIPanel), typeof (UIDraggablePanel));
-			string[] menus = { "1_Menu_Team/Menu_team:PushTeam", "2_Menu_Traning/Menu_power:PushPowerUp", "3_Menu_GradeUp/Menu_upgrade:PushUpGrade", "4_Menu_Member/Menu_view:PushIdolView", "5_Menu_Sell/Menu_sell:PushSell", "6_Menu_UserBox/Menu_box:PushBoxList" };
+			string[] menus = { "1_Menu_Team/Menu_team:PushTeam", "2_Menu_Traning/Menu_power:PushPowerUp", "3_Menu_GradeUp/Menu_upgrade:PushUpGrade", "4_Menu_Member/Menu_view:PushIdolView", "5_Menu_Sell/Menu_sell:PushSell", "6_Menu_UserBox/Menu_box:PushBoxList", "7_Menu_Ranking/Menu_ranking:PushRanking" };
 			foreach (string m in menus) Button (root + "Top/Menu/UIGrid/" + m.Split (':') [0], "MenuOfficeManager", m.Split (':') [1]);
 
 			office.teamWindow = MenuWindow (root + "Team");
@@ -584,6 +585,12 @@ namespace Example
 			}
 			office.trainingWindow = MenuWindow (root + "Training");
 			office.rankingWindow = MenuWindow (root + "Ranking");
+			Button (root + "Ranking/Title/Button_return", "MenuOfficeManager", "PushTop");
+			Button (root + "Ranking/Button_ranking", "MenuOfficeManager", "SelectRanking");
+			Button (root + "RankingStatusWindow/Button_vote", "MenuOfficeManager", "SelectVote");
+			Button (root + "RankingStatusWindow/Button_return", "MenuOfficeManager", "ReturnRanking");
+			Button (root + "RankingVoteWindow/Button_return", "MenuOfficeManager", "ReturnVote");
+			Make (root + "RankingStatusWindow").transform.localPosition = Make (root + "RankingVoteWindow").transform.localPosition = new Vector3 (-800f, 0f, 0f);
 			UserBoxWindow (root);
 			office.boxListWindow = Make (root + "UserBox");
 			office.idolItem = listItem;
@@ -706,7 +713,7 @@ namespace Example
 			MenuEtcManager etc = Make ("MenuEtcScene/MenuEtcManager", typeof (MenuEtcManager), typeof (idol.util.ConnectManager)).GetComponent<MenuEtcManager> ();
 			const string root = "MenuEtcScene/UI Root (2D)/";
 			etc.topWindow = MenuWindow (root + "TopWindow");
-			string[] menus = { "Button_option:pushOption", "Button_policy:pushPolicy", "Button_support:pushSupport", "Button_transfer:pushTransfer", "Button_cache:resetEasySave", "Button_easySave:resetSetup" };
+			string[] menus = { "Button_option:pushOption", "Button_policy:pushPolicy", "Button_support:pushSupport", "Button_transfer:pushTransfer", "Button_cache:resetEasySave", "Button_easySave:resetSetup", "Button_title:PushTitle" };
 			foreach (string m in menus) Button (root + "TopWindow/Menu/UIGrid/" + m.Split (':') [0], "MenuEtcManager", m.Split (':') [1]);
 			etc.optionWindow = MenuWindow (root + "OptionWindow");
 			Label (root + "OptionWindow/ID/Label_id");

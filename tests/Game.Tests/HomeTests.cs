@@ -63,6 +63,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheScoutButtonOpensTheScoutMenu ()
+		{
+			Scene.Click ("Top/Button_scout");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuGachaManager") != null, 30));
+			Assert.Null (GameObject.Find ("MenuHomeScene"));
+			Assert.Equal (SceneManager.MENU_GACHA, SceneManager.nowMenuSceneName);
+		}
+
+		[Fact]
+		public void TheTitleButtonGoesBackToTheTitleWhereATapLogsInAgain ()
+		{
+			Scene.OpenMenu (SceneManager.MENU_ETC);
+			Host.loadedScenes.Clear ();
+			Scene.Click ("Button_title");
+			Host.Frames (3);
+			Assert.Equal (new[] { SceneManager.TITLE }, Host.loadedScenes);
+			Assert.Null (GameObject.Find ("MainScene"));
+			Assert.Null (GameObject.Find ("MenuEtcScene"));
+			Assert.True (Example.Scenes.RunTappingTitle (() => GameObject.Find ("MenuHomeManager") != null));
+			Assert.Equal (account.user.id, DataManager.myUser.id);
+			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
 		public void GoldRefillsApOrIsRefusedWithoutIt ()
 		{
 			account.user.cp = 5;

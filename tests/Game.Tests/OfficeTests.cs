@@ -205,6 +205,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheRankingAndItsVoteWindowSlideInAndBack ()
+		{
+			System.Func<string, float> x = window => GameObject.Find (window).transform.localPosition.x;
+			Scene.Click ("Menu_ranking");
+			Host.Frames (20);
+			Assert.Equal (0f, x ("Ranking"));
+			Assert.Equal (800f, x ("MenuOfficeScene/UI Root (2D)/Top"));
+			Scene.Click ("Ranking/Button_ranking");
+			Host.Frames (20);
+			Assert.Equal (0f, x ("RankingStatusWindow"));
+			Scene.Click ("RankingStatusWindow/Button_vote");
+			Host.Frames (20);
+			Assert.Equal (new[] { 800f, 0f }, new[] { x ("RankingStatusWindow"), x ("RankingVoteWindow") });
+			Scene.Click ("RankingVoteWindow/Button_return");
+			Host.Frames (20);
+			Assert.Equal (new[] { 0f, -800f }, new[] { x ("RankingStatusWindow"), x ("RankingVoteWindow") });
+			Scene.Click ("RankingStatusWindow/Button_return");
+			Host.Frames (20);
+			Assert.Equal (-800f, x ("RankingStatusWindow"));
+			Scene.Click ("Ranking/Title/Button_return");
+			Host.Frames (20);
+			Assert.Equal (new[] { 800f, 0f }, new[] { x ("Ranking"), x ("MenuOfficeScene/UI Root (2D)/Top") });
+			Assert.Empty (Debug.errors);
+		}
+
+		[Fact]
 		public void StatusWindowShowsTheIdolAndItsEpisodes ()
 		{
 			UserIdol aoi = account.idols [0];
