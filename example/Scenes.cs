@@ -337,8 +337,8 @@ namespace Example
 			Button (root + "Stage/Title/Button_back", "MenuStageManager", "pushBack");
 			Button (root + "Stage/Etc/Button_special", "MenuStageManager", "PushSpecial");
 			Button (root + "Stage/Etc/Button_episode", "MenuStageManager", "PushEpisode");
-			Button (root + "Stage/Etc/Button_debug", "MenuStageManager", "PushDebugSelect");
 			Button (root + "Stage/Etc/Button_edit", "MenuStageManager", "PushEditSelect");
+			Label (root + "Stage/Etc/Button_edit/Label");
 			stage.specialWindow = MenuWindow (root + "Special");
 			Make (root + "Special/Menu/UIGrid", typeof (UIGrid));
 			stage.episodeWindow = MenuWindow (root + "Episode");
@@ -377,9 +377,15 @@ namespace Example
 			foreach (string label in new[] { "Label_centerSkill", "Label_centerSkillSummary", "Label_guestCenterSkill", "Label_guestCenterSkillSummary" })
 				Label (root + "Checkwindow/TeamItem0/TeamSkill/" + label);
 			stage.selectUnitWindow = MenuWindow (root + "SelectUnit");
+			// The debug window opens over the final check; the live starts from it with the choices on.
+			Button (root + "Checkwindow/Button_debug", "MenuStageManager", "PushDebugSelect");
 			stage.debugWindow = MenuWindow (root + "Debug");
-			foreach (string label in new[] { "Label_music", "Label_model", "Label_motion", "Label_stageSelect", "Label_stageLevel", "Button_auto", "Button_edit2", "Button_motionNum" })
+			foreach (string label in new[] { "Label_music", "Label_model", "Label_motion", "Label_stageSelect", "Label_stageLevel", "Button_auto", "Button_edit2" })
 				Label (root + "Debug/" + label + "/Label");
+			Label (root + "Debug/Button_motionNum/Input/Label").text = "0";
+			string[] selectors = { "Label_music:PushMusicSelect", "Label_model:PushModelSelect", "Label_motion:PushMotionSelect", "Label_stageSelect:PushStageSelect", "Label_stageLevel:PushStageLevelSelect",
+				"Button_auto:PushAutoSelect", "Button_edit2:PushEditSelect", "Button_motionNum:setMotionStartFrame", "Button_start:PushStart", "Title/Button_back:PushDebugSelect" };
+			foreach (string s in selectors) Button (root + "Debug/" + s.Split (':') [0], "MenuStageManager", s.Split (':') [1]);
 
 			const string prefabs = root + "Prefabs/";
 			GameObject stageItem = Make (prefabs + "stageItem");

@@ -1,8 +1,8 @@
 // The game-server stand-in: a game's server is not rebuilt here. This is an HTTP server on
 // 127.0.0.1 that answers every request of the client from its in-memory state (accounts, their
 // idols, teams and items) and the request, seeded from master.json beside it. It also serves the
-// asset bundles (zip archives of blank placeholders; a music bundle holds its chart), banner images
-// and web pages. Replies use the client's envelope (idol.response.WWWResponse) and session
+// asset bundles (zip archives of blank placeholders; a music bundle holds its chart), the chart files
+// as plain files (a battle's debugPath), banner images and web pages. Replies use the client's envelope (idol.response.WWWResponse) and session
 // (JSESSIONID cookie, ";jsessionid=" in the URL).
 using System;
 using System.Collections.Generic;
@@ -110,6 +110,9 @@ namespace GameServer
 		{
 			master = JsonSerializer.Deserialize<MasterFile> (File.ReadAllText (dataFile), json);
 			url = "http://127.0.0.1:" + port;
+			// The files that a battle's debugPath names are this server's own, at its address.
+			foreach (Battle b in master.stageList.SelectMany (s => s.liveList).SelectMany (l => l.battleList).Where (b => b.debugPath != null))
+				b.debugPath = string.Join (",", b.debugPath.Split (',').Select (p => url + p));
 			routes ["/setup"] = Setup;
 			routes ["/login"] = Login;
 			routes ["/restart"] = Restart;
@@ -149,6 +152,8 @@ namespace GameServer
 			Func<Request, object> route;
 			if (path.StartsWith ("/assetbundle/")) {
 				data = Bundle (path.Substring ("/assetbundle/".Length));
+			} else if (path.StartsWith ("/music/")) {
+				data = File.ReadAllBytes (Path.Combine (AppContext.BaseDirectory, path.Substring (1)));
 			} else if (path.StartsWith ("/web/img/")) {
 				data = Png;
 			} else if (path.StartsWith ("/static_page/") || path.StartsWith ("/web")) {
@@ -239,8 +244,8 @@ namespace GameServer
 			var a = new Account ();
 			a.user = JsonSerializer.Deserialize<User> (JsonSerializer.Serialize (template, json), json);
 			a.user.id = 100000 + accounts.Count + 1;
-			a.user.userCode = Digits (9);
-			a.user.password = Digits (8);
+			a.user.userCode = template.userCode ?? Digits (9);
+			a.user.password = template.password ?? Digits (8);
 			a.user.friendCode = Digits (9);
 			foreach (int idolId in idolIds) NewIdol (a, idolId, 1);
 			// Every team has a leader (slot 1); the first team also takes the second idol.

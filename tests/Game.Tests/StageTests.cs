@@ -188,6 +188,60 @@ namespace Game.Tests
 			Assert.Empty (Debug.errors);
 		}
 
+		/// <summary>Takes the staff account over through the settings' transfer, with the ID and password
+		/// that the README gives, and opens the stage menu.</summary>
+		static void TransferToTheStaffAccount ()
+		{
+			Scene.OpenMenu (SceneManager.MENU_ETC);
+			Scene.Click ("Button_transfer");
+			GameObject.Find ("Input_ID/Label").GetComponent<UILabel> ().text = "900000001";
+			GameObject.Find ("Input_PASS/Label").GetComponent<UILabel> ().text = "staff001";
+			Scene.Click ("TransferWindow/Button_restart");
+			Assert.True (Example.Scenes.RunTappingTitle (() => GameObject.Find ("MenuHomeManager") != null));
+			Host.Frames (10);
+			Assert.Equal (1, DataManager.myUser.role);
+			OpenStageMenu ();
+		}
+
+		[Fact]
+		public void AStaffUserPlaysADebugLiveWithWhatWasPickedAndAnEditLiveFromItsDebugPath ()
+		{
+			OpenStageMenu ();
+			Assert.Null (GameObject.Find ("Button_debug"));
+			Assert.Null (GameObject.Find ("Button_edit"));
+			TransferToTheStaffAccount ();
+			ChooseLive ("Stage", 0);
+			Scene.Click ("Checkwindow/Button_debug");
+			Host.Frames (10);
+			Assert.Equal (0f, GameObject.Find ("Debug").transform.localPosition.x);
+			foreach (string selector in new[] { "Label_model", "Label_motion", "Label_stageSelect", "Label_stageLevel", "Label_stageLevel", "Button_auto" })
+				Scene.Click ("Debug/" + selector);
+			Assert.Equal (new[] { "model idol02", "motion dance02", "stage hall02", "very\nhard", "Auto_On" },
+				new[] { "Label_model", "Label_motion", "Label_stageSelect", "Label_stageLevel", "Button_auto" }.Select (l => Scene.Text ("Debug/" + l + "/Label")));
+			Scene.Click ("Debug/Button_start");
+			Scene.PlayToTheResult ();
+			Assert.Equal (new[] { "idol02(Clone)", "hall02(Clone)" }, GameObject.Find ("CharaArea").transform.Cast<Transform> ().Select (t => t.name));
+			Assert.Equal ("dance02(Clone)", GameObject.FindWithTag ("Player").GetComponent<Animation> ().clip.name);
+			Assert.Equal (24, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
+			Scene.Click ("Button_next");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
+			Scene.Click ("StoryScene/Button_next");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
+
+			// Edit mode: the normal chart of the live is replaced by the one at the battle's debugPath.
+			OpenStageMenu ();
+			DataManager.isAutoPlay = true;
+			Scene.Click ("Stage/Etc/Button_edit");
+			Assert.Equal ("edit_on", Scene.Text ("Button_edit/Label"));
+			ChooseLive ("Stage", 0);
+			Scene.Click ("Checkwindow/Button_start");
+			Scene.PlayToTheResult ();
+			Assert.EndsWith ("/music/song01/songInfoCSV_OnBeatAction_Plane_veryhard.csv", GameObject.Find ("MusicManager").GetComponent<MusicManager> ().editScore.url);
+			Assert.StartsWith (server.url, GameObject.Find ("MusicManager").GetComponent<MusicManager> ().editStaging.url);
+			Assert.Equal (24, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
+			Assert.Empty (Debug.errors);
+		}
+
 		[Fact]
 		public void SkippingTheStoryGoesStraightToTheGame ()
 		{
