@@ -66,7 +66,9 @@ public class OnPlayGUI : MonoBehaviour {
 			return;
 		}
 		double rate = judgement == ScoringManager.Judgement.Excellent ? 1.0 : judgement == ScoringManager.Judgement.Great ? 0.7 : 0.4;
-		score += (long)(battle.discScore * rate);
+		// In whole numbers, as a disc of 1300 at 0.7 in floating point would give 909.
+		long disc = (long)battle.discScore;
+		score += judgement == ScoringManager.Judgement.Excellent ? disc : judgement == ScoringManager.Judgement.Great ? disc * 7 / 10 : disc * 4 / 10;
 		isBorder = score >= battle.borderScore;
 		stamina = Mathf.Min (MAX_STAMINA, stamina + (float)battle.barUpValue);
 		for (int i = 0; i < skillValueList.Count; i++) {

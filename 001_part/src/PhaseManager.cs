@@ -228,7 +228,8 @@ public class PhaseManager : MonoBehaviour
 				DeactiveateAllGUI();
 				ActivateGUI("ShowGameOverGUI");
 				
-				if(!onPlayGUI.isBorder){
+				// The norm message when the song ended below the norm, the HP message when HP ran out.
+				if(onPlayGUI.stamina > 0f){
 					GameObject.Find("Label_gameOver").transform.FindChild("message").GetComponent<UILabel>().text = "クリアノルマを達成できないとライブ失敗！" +
 																												"\nスカウトや特訓でグループを強化して" +
 																												"\n再挑戦しよう！";

@@ -1,5 +1,5 @@
 // The game-server stand-in's office: teams (each within the level's team cost), merge training
-// (experience from the partners, more for the same element, coins by the base's level), upgrade
+// (experience from the partners, none of them in a team, more for the same element, coins by the base's level), upgrade
 // (level, materials and coins of the idol's IdolUpgrade), sale (the level's sell price), and an
 // idol's episodes with their stories.
 using System.Collections.Generic;
@@ -65,6 +65,7 @@ namespace GameServer
 			List<long> ids = Ids (r);
 			UserIdol baseIdol = a.idols.First (i => i.id == ids [0]);
 			List<UserIdol> partners = a.idols.Where (i => ids.Skip (1).Contains (i.id)).ToList ();
+			if (partners.Any (p => InTeam (a, p))) return Reply (new IdolResponse (), UserUpdate (a));
 			Idol idol = MasterIdol (baseIdol.idolId);
 			int cost = int.Parse (Config ("COMP_COST_FACTOR")) * baseIdol.lv * partners.Count;
 			if (a.user.coin < cost) return Reply (new IdolResponse { noCoin = true }, UserUpdate (a));
@@ -122,7 +123,7 @@ namespace GameServer
 		{
 			Account a = r.account;
 			List<UserIdol> sold = a.idols.Where (i => Ids (r).Contains (i.id)).ToList ();
-			if (sold.Any (i => a.teams.Any (t => new[] { t.userIdolId1, t.userIdolId2, t.userIdolId3, t.userIdolId4 }.Contains (i.id))))
+			if (sold.Any (i => InTeam (a, i)))
 				return Reply (new IdolResponse (), UserUpdate (a));
 			a.user.coin += sold.Sum (i => Level (i).sellPrice);
 			a.idols.RemoveAll (sold.Contains);

@@ -110,7 +110,9 @@ namespace GameServer
 		{
 			master = JsonSerializer.Deserialize<MasterFile> (File.ReadAllText (dataFile), json);
 			url = "http://127.0.0.1:" + port;
-			// The files that a battle's debugPath names are this server's own, at its address.
+			// The support page and the files that a battle's debugPath names are this server's own, at its address.
+			Config support = master.configList.First (c => c.keyName == "SUPPORT_URL");
+			support.configValue = url + support.configValue;
 			foreach (Battle b in master.stageList.SelectMany (s => s.liveList).SelectMany (l => l.battleList).Where (b => b.debugPath != null))
 				b.debugPath = string.Join (",", b.debugPath.Split (',').Select (p => url + p));
 			routes ["/setup"] = Setup;
@@ -217,10 +219,13 @@ namespace GameServer
 			return new UpdateData { myUser = u, friendNotifyCount = u.friendReceiveOfferCount };
 		}
 
+		/// <summary>Whether the idol is in one of the account's teams.</summary>
+		static bool InTeam (Account a, UserIdol idol) { return a.teams.Any (t => new[] { t.userIdolId1, t.userIdolId2, t.userIdolId3, t.userIdolId4 }.Contains (idol.id)); }
+
 		/// <summary>The teams with their members, as the client reads them; an idol in a team is selected.</summary>
 		List<UserTeam> Teams (Account a)
 		{
-			foreach (UserIdol i in a.idols) i.selected = a.teams.Any (t => new[] { t.userIdolId1, t.userIdolId2, t.userIdolId3, t.userIdolId4 }.Contains (i.id));
+			foreach (UserIdol i in a.idols) i.selected = InTeam (a, i);
 			foreach (UserTeam t in a.teams) {
 				t.userIdol1 = a.idols.FirstOrDefault (i => i.id == t.userIdolId1);
 				t.userIdol2 = a.idols.FirstOrDefault (i => i.id == t.userIdolId2);

@@ -139,18 +139,21 @@ namespace GameServer
 				}
 				if (play.partner != null) u.friendPoint += int.Parse (Config (play.partner.friend ? "LIVE_CLEAR_FP_FRIEND" : "LIVE_CLEAR_FP_GUEST"));
 				res.clearStorySceneList = play.live.clearStorySceneList;
-				update = UserUpdate (r.account);
+				// The user's limits at the new level; the update keeps the idols won.
+				UserUpdate (r.account);
 			}
 			return Reply (res, update);
 		}
 
-		/// <summary>Experience up to each level's nextEx raises the level, which refills AP.</summary>
+		/// <summary>Experience past each level's nextEx raises the level, which refills AP, as the client's
+		/// result screen counts it: the level's bar stays full at nextEx, and the next point starts the
+		/// next level at 0.</summary>
 		void AddEx (User u, int ex)
 		{
 			u.ex += ex;
 			PlayerLv lv;
-			while ((lv = master.playerLvList.FirstOrDefault (l => l.lv == u.lv)) != null && u.ex >= lv.nextEx && master.playerLvList.Any (l => l.lv == u.lv + 1)) {
-				u.ex -= lv.nextEx;
+			while ((lv = master.playerLvList.FirstOrDefault (l => l.lv == u.lv)) != null && u.ex > lv.nextEx && master.playerLvList.Any (l => l.lv == u.lv + 1)) {
+				u.ex -= lv.nextEx + 1;
 				u.lv++;
 				u.cp = master.playerLvList.First (l => l.lv == u.lv).maxCp;
 			}

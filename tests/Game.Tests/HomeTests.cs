@@ -154,6 +154,10 @@ namespace Game.Tests
 			GameObject.Find ("Checkbox_reverse").GetComponent<UICheckbox> ().OnClick ();
 			Assert.Equal (0, PlayerPrefs.GetInt ("Reverse"));
 			Scene.Click ("OptionWindow/Title/Button_return");
+			Scene.Click ("Button_support");
+			Scene.Click ("SupportWindow/Button_support");
+			Assert.Equal (server.url + "/static_page/html/support.html", Application.openedUrls.Last ());
+			Scene.Click ("SupportWindow/Title/Button_return");
 			Scene.Click ("Button_policy");
 			Scene.Click ("PolicyWindow/Button_kiyaku");
 			Assert.Equal (server.url + "/static_page/html/riyou.html", GameObject.Find ("WebView").GetComponent<WebViewObject> ().url);

@@ -78,20 +78,22 @@ namespace Game.Tests
 			PlayDebutLive ();
 			Assert.True (Host.RunUntil (() => Music.beatCount >= 1.81f, 300));
 			Assert.True (Music.beatCount < 1.89f);
-			GameObject.Find ("OnPlayGUI").GetComponent<OnPlayGUI> ().Tap ();
+			DataManager.selectedLive.battleList [0].discScore = 1300;
+			try {
+				GameObject.Find ("OnPlayGUI").GetComponent<OnPlayGUI> ().Tap ();
+			} finally {
+				DataManager.selectedLive.battleList [0].discScore = 1000;
+			}
 			Assert.Equal (1, Scoring.count_great);
-			Assert.Equal ("700", Scene.Text ("Value_Score"));
+			Assert.Equal ("910", Scene.Text ("Value_Score"));
 		}
 
 		[Fact]
 		public void WhenTapsStopHpRunsOutAndTheContinuePromptDecides ()
 		{
 			account.user.gold = 1;
-			DataManager.isAutoPlay = true;
 			PlayDebutLive ();
 			OnPlayGUI onPlay = GameObject.Find ("OnPlayGUI").GetComponent<OnPlayGUI> ();
-			Assert.True (Host.RunUntil (() => onPlay.isBorder, 300));
-			DataManager.isAutoPlay = false;
 			Assert.True (Host.RunUntil (() => Music.isGameOver, 600));
 			Assert.Equal (0f, onPlay.stamina);
 			Assert.NotNull (GameObject.Find ("ShowContinueGUI"));
@@ -107,6 +109,7 @@ namespace Game.Tests
 			Assert.Equal (1f, Time.timeScale);
 
 			Assert.True (Host.RunUntil (() => Music.isGameOver, 600));
+			Assert.False (onPlay.isBorder);
 			GiveUpWithoutGold ("HPが0になるとライブ失敗！\nスカウトや特訓でグループを強化して\n再挑戦しよう！");
 		}
 

@@ -105,6 +105,16 @@ namespace Game.Tests
 			Host.Frames (5);
 			Assert.Equal ("必要なコイン 200", Scene.Text ("member_powerUp/Label_coin"));
 			Assert.Equal ("得られるEXP 125", Scene.Text ("member_powerUp/Member0/Label_getExp"));
+			// A partner who is still in a team is refused, and nothing changes.
+			account.teams [1].userIdolId2 = rin2.id;
+			Scene.Click ("member_powerUp/Button");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("fukidashi") != null, 20));
+			Assert.Equal ("強化特訓できませんでした", Scene.Bubble ());
+			Assert.Equal (5, account.idols.Count);
+			Assert.Equal (coin, account.user.coin);
+			Scene.Click ("Button_navi");
+			Host.Frames (5);
+			account.teams [1].userIdolId2 = 0;
 			Scene.Click ("member_powerUp/Button");
 			Assert.True (Host.RunUntil (() => account.idols.Count == 3, 20));
 			Host.Frames (3);

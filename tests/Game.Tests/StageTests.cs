@@ -167,6 +167,9 @@ namespace Game.Tests
 			Scene.Click ("Button_next");
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 30));
 			Assert.Equal (2, account.idols.Count (i => i.idolId == 1004));
+			Assert.Equal (2, DataManager.userIdolMap.Values.Count (i => i.idolId == 1004));
+			// 300 exp from level 1: the bar of level 2 is full at its nextEx of 200, as the result screen shows it.
+			Assert.Equal (2, account.user.lv);
 			Assert.Empty (Debug.errors);
 		}
 
