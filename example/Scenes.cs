@@ -263,6 +263,12 @@ namespace Example
 			Make ("GameScene/CameraManager/Camera_front", typeof (Camera));
 			Make ("GameScene/CameraManager", typeof (CameraManager));
 			Make ("GameScene/ParticleManager/Bubbles", typeof (ParticleSystem));
+			// What the chart's staging directions act on, numbered as the chart names them.
+			Make ("GameScene/ParticleManager/FireBlast0", typeof (ParticleSystem));
+			Make ("GameScene/ParticleManager/FireWorks0", typeof (ParticleSystem));
+			for (int i = 0; i < 3; i++)
+				Make ("GameScene/Lights/Light" + i, typeof (Light), typeof (MeshRenderer), typeof (LightIntensity)).GetComponent<MeshRenderer> ().sharedMaterials = new[] { new Material () };
+			Make ("GameScene/StageItems/Item0").SetActive (false);
 			Make ("GameScene/ParticleManager", typeof (ParticleManager));
 			Make ("GameScene/cutInSprite", typeof (UITexture), typeof (CutInManager));
 			Label ("GameScene/Menu/Value_Score").text = "0";

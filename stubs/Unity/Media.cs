@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's media and networking: WWW over real HTTP, asset bundles read from
 // zip archives (blank placeholders for art), audio clips and sources on the frame clock, textures,
-// materials, renderers, cameras, colliders, particles and animations that keep their state.
+// materials, renderers, cameras, lights, colliders, particles and animations that keep their state.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -257,6 +257,8 @@ namespace UnityEngine
 		public Color backgroundColor;
 		public static Camera main { get { var g = GameObject.FindWithTag ("MainCamera"); return g == null ? null : g.GetComponent<Camera> (); } }
 	}
+
+	public class Light : Behaviour { public float intensity = 1f; }
 
 	public class Collider : Component { public bool enabled = true; }
 	public class BoxCollider : Collider { public Vector3 size, center; }

@@ -62,6 +62,14 @@ namespace Game.Tests
 			Assert.Equal ("0", Scene.Text ("Label_miss"));
 			Assert.False (GameObject.Find ("ParticleManager/Bubbles").GetComponent<ParticleSystem> ().enableEmission);
 			Assert.True (GameObject.Find ("Camera_front").GetComponent<Camera> ().enabled);
+			// Every staging kind of the chart has acted on its object.
+			Transform lights = GameObject.Find ("Lights").transform;
+			Assert.Equal ("red", lights.Find ("Light0").GetComponent<Renderer> ().sharedMaterial.name);
+			Assert.Equal (0f, lights.Find ("Light0").GetComponent<Light> ().intensity);
+			Assert.Equal (1, new[] { "Light1", "Light2" }.Count (l => lights.Find (l).gameObject.activeSelf));
+			Assert.True (GameObject.Find ("StageItems/Item0") != null);
+			Assert.True (GameObject.Find ("ParticleManager/FireBlast0").GetComponent<ParticleSystem> ().isPlaying);
+			Assert.True (GameObject.Find ("ParticleManager/FireWorks0").GetComponent<ParticleSystem> ().isPlaying);
 
 			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));
 			Scene.Click ("Button_next");
@@ -190,9 +198,11 @@ namespace Game.Tests
 			Assert.Equal (PlayerActionEnum.Left, song.onBeatActionSequence [3].playerActionType);
 			Assert.Equal (MakerTypeEnum.STAR, song.onBeatActionSequence [3].element);
 			Assert.Equal (16f, song.onBeatActionRegionSequence.Single ().totalBeatCount);
-			Assert.Equal (new[] { StagingDirectionEnum.Bubbles, StagingDirectionEnum.LightFlash, StagingDirectionEnum.Applause, StagingDirectionEnum.Bubbles },
-				song.stagingDirectionSequence.Select (d => d.GetEnum ()));
-			Assert.Equal (8f, song.stagingDirectionSequence [2].triggerBeatTiming);
+			// CameraPosition reports itself as LightFlash.
+			Assert.Equal (new[] { StagingDirectionEnum.Bubbles, StagingDirectionEnum.LightFlash, StagingDirectionEnum.LightFlash, StagingDirectionEnum.LightShuffle, StagingDirectionEnum.FireBlast,
+				StagingDirectionEnum.SetBandMemberAction, StagingDirectionEnum.Item, StagingDirectionEnum.LightFade, StagingDirectionEnum.Applause, StagingDirectionEnum.FireWorks,
+				StagingDirectionEnum.SetBandMemberDefaultAnimation, StagingDirectionEnum.Bubbles }, song.stagingDirectionSequence.Select (d => d.GetEnum ()));
+			Assert.Equal (8f, song.stagingDirectionSequence [8].triggerBeatTiming);
 
 			var written = new StringWriter ();
 			SongInfoExporter_CSV.GetOnBeatActionInfo (song, written);
