@@ -27,7 +27,7 @@ namespace Game.Tests
 		/// <summary>Starts the debut live through the network component, as the stage menu does, and loads the game scene.</summary>
 		void PlayDebutLive ()
 		{
-			Live live = server.master.stageList [0].liveList [0];
+			Live live = server.master.stageList [0].liveList [1];
 			StartProbe probe = Example.Scenes.Make ("Probe", typeof (StartProbe), typeof (idol.util.ConnectManager)).GetComponent<StartProbe> ();
 			probe.SendMessage ("connectStageStart", new long[] { live.id, 0, 0, 0, 0, 0, 0 });
 			Assert.True (Host.RunUntil (() => probe.response != null, 10));
@@ -141,7 +141,7 @@ namespace Game.Tests
 		[Fact]
 		public void BelowTheNormAtTheEndContinuingRestartsTheLiveAndGivingUpFailsIt ()
 		{
-			Battle battle = server.master.stageList [0].liveList [0].battleList [0];
+			Battle battle = server.master.stageList [0].liveList [1].battleList [0];
 			battle.borderScore = 20000;
 			try {
 				account.user.gold = 1;

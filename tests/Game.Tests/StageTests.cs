@@ -45,7 +45,7 @@ namespace Game.Tests
 		{
 			OpenStageMenu ();
 			Assert.Equal ("First stage", GameObject.Find ("Stage/Menu/UIGrid/stageItem(Clone)/Label").GetComponent<UILabel> ().text);
-			ChooseLive ("Stage", 0);
+			ChooseLive ("Stage", 1);
 			Assert.Equal ("Debut live", Scene.Text ("Label_liveTitle"));
 			Assert.Equal ("Mio", DataManager.selectPartnerData.userMeta.name);
 			Assert.Same (DataManager.selectPartnerData.userMeta.selectLeaderUserIdol, GameObject.Find ("Member4").GetComponentInChildren<IdolStatus> ().userIdol);
@@ -62,7 +62,7 @@ namespace Game.Tests
 		public void ALiveWithScenesBeforeItStartsWithTheStory ()
 		{
 			OpenStageMenu ();
-			ChooseLive ("Stage", 1);
+			ChooseLive ("Stage", 2);
 			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.STORY, 20));
 			Assert.Equal (102, DataManager.selectedLive.id);
@@ -74,7 +74,7 @@ namespace Game.Tests
 			int coin = account.user.coin;
 			OpenStageMenu ();
 			DataManager.isAutoPlay = true;
-			ChooseLive ("Stage", 0);
+			ChooseLive ("Stage", 1);
 			Scene.Click ("Checkwindow/Button_start");
 			Scene.PlayToTheResult ();
 			DataManager.isAutoPlay = false;
@@ -151,7 +151,7 @@ namespace Game.Tests
 		{
 			OpenStageMenu ();
 			DataManager.isAutoPlay = true;
-			ChooseLive ("Stage", 1);
+			ChooseLive ("Stage", 2);
 			Scene.Click ("Checkwindow/Button_start");
 			Color[] tints = { Color.white, Color.black, Color.gray };
 			ReadTheStory (new[] { "Are you ready?", "Let's go!", "The curtain rises." }, page => {
@@ -213,7 +213,7 @@ namespace Game.Tests
 			Assert.Null (GameObject.Find ("Button_debug"));
 			Assert.Null (GameObject.Find ("Button_edit"));
 			TransferToTheStaffAccount ();
-			ChooseLive ("Stage", 0);
+			ChooseLive ("Stage", 1);
 			Scene.Click ("Checkwindow/Button_debug");
 			Host.Frames (10);
 			Assert.Equal (0f, GameObject.Find ("Debug").transform.localPosition.x);
@@ -236,7 +236,7 @@ namespace Game.Tests
 			DataManager.isAutoPlay = true;
 			Scene.Click ("Stage/Etc/Button_edit");
 			Assert.Equal ("edit_on", Scene.Text ("Button_edit/Label"));
-			ChooseLive ("Stage", 0);
+			ChooseLive ("Stage", 1);
 			Scene.Click ("Checkwindow/Button_start");
 			Scene.PlayToTheResult ();
 			Assert.EndsWith ("/music/song01/songInfoCSV_OnBeatAction_Plane_veryhard.csv", GameObject.Find ("MusicManager").GetComponent<MusicManager> ().editScore.url);
@@ -248,7 +248,7 @@ namespace Game.Tests
 		[Fact]
 		public void SkippingTheStoryGoesStraightToTheGame ()
 		{
-			DataManager.storySceneList = server.master.stageList [0].liveList [1].beforeStorySceneList;
+			DataManager.storySceneList = server.master.stageList [0].liveList [2].beforeStorySceneList;
 			SceneManager.changeScene (SceneManager.STORY);
 			Assert.True (Host.RunUntil (() => GameObject.Find ("StoryScene/Button_skip") != null, 10));
 			Host.Frame ();
@@ -261,7 +261,7 @@ namespace Game.Tests
 		{
 			account.user.cp = 0;
 			OpenStageMenu ();
-			ChooseLive ("Stage", 0);
+			ChooseLive ("Stage", 1);
 			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => GameObject.Find ("fukidashi_yes_no") != null, 20));
 			Assert.StartsWith ("APが不足しています", GameObject.Find ("fukidashi_yes_no/Label").GetComponent<UILabel> ().text);

@@ -16,6 +16,14 @@ namespace Game.Tests
 			Assert.NotEqual (0f, GameObject.Find ("NaviManager").transform.localPosition.x);
 		}
 
+		/// <summary>The hint that the guide's bubble shows (0 when none is up).</summary>
+		static int Hint ()
+		{
+			if (GameObject.Find ("NaviManager").transform.localPosition.x != 0f || GameObject.Find ("fukidashi_multi") == null) return 0;
+			string text = GameObject.Find ("fukidashi_multi/Label").GetComponent<UILabel> ().text;
+			return TutorialMessageManager.tutorialMessageDic.FirstOrDefault (h => h.Value [0] == text).Key;
+		}
+
 		static int Story { get { return PlayerPrefs.GetInt (PlayerPrefsManager.STORY); } }
 
 		/// <summary>Presses a main menu tab and waits for its menu's manager.</summary>
@@ -54,12 +62,20 @@ namespace Game.Tests
 			Scene.Click ("Guest/Menu/UIGrid/guestItem(Clone)");
 			Host.Frames (5);
 			Scene.Click ("Checkwindow/Button_start");
-			Scene.PlayToTheResult ();
-			Scene.Click ("Button_next");
-			Assert.True (Host.RunUntil (() => GameObject.Find ("StoryScene/Button_next") != null, 200));
-			Host.Frames (30);
-			Scene.Click ("StoryScene/Button_next");
-			Scene.Click ("StoryScene/Button_next");
+			// The tutorial's live: before each of its battles a hint that holds the play until it is read,
+			// after each battle hint 800.
+			foreach (int hint in new[] { 600, 1000, 1500, 1700 }) {
+				Assert.True (Host.RunUntil (() => Hint () == hint, 600));
+				Host.Frames (60);
+				Assert.False (GameObject.Find ("MusicManager").GetComponent<MusicManager> ().m_musicLoaded);
+				ReadTheGuide ();
+				Scene.PlayToTheResult ();
+				Assert.True (Host.RunUntil (() => Hint () == 800, 30));
+				Assert.Equal (OnPlayGUI.MAX_STAMINA, GameObject.Find ("PhaseManager").GetComponent<PhaseManager> ().guiList [0].GetComponent<OnPlayGUI> ().stamina);
+				ReadTheGuide ();
+				Scene.Click ("Button_next");
+			}
+			Assert.Equal (90101, DataManager.selectedLive.id);
 			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
 			Host.Frames (10);
 			Assert.Equal (2600, Story);
