@@ -1,7 +1,7 @@
 // The game-server stand-in's office: teams (each within the level's team cost), merge training
-// (experience from the partners, none of them in a team, more for the same element, coins by the base's level), upgrade
-// (level, materials and coins of the idol's IdolUpgrade), sale (the level's sell price), and an
-// idol's episodes with their stories.
+// (experience from the partners, none of them in a team, more for the same element, coins by the
+// base's level), upgrade (level, materials and coins of the idol's IdolUpgrade), sale (the level's
+// sell price), and an idol's episodes with their stories.
 using System.Collections.Generic;
 using System.Linq;
 using idol.entity;

@@ -2,8 +2,8 @@
 // 127.0.0.1 that answers every request of the client from its in-memory state (accounts, their
 // idols, teams and items) and the request, seeded from master.json beside it. It also serves the
 // asset bundles (zip archives of blank placeholders; a music bundle holds its chart), the chart files
-// as plain files (a battle's debugPath), banner images and web pages. Replies use the client's envelope (idol.response.WWWResponse) and session
-// (JSESSIONID cookie, ";jsessionid=" in the URL).
+// as plain files (a battle's debugPath), banner images and web pages. Replies use the client's
+// envelope (idol.response.WWWResponse) and session (JSESSIONID cookie, ";jsessionid=" in the URL).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -110,7 +110,8 @@ namespace GameServer
 		{
 			master = JsonSerializer.Deserialize<MasterFile> (File.ReadAllText (dataFile), json);
 			url = "http://127.0.0.1:" + port;
-			// The support page and the files that a battle's debugPath names are this server's own, at its address.
+			// The support page and the files that a battle's debugPath names are this server's own, at its
+			// address.
 			Config support = master.configList.First (c => c.keyName == "SUPPORT_URL");
 			support.configValue = url + support.configValue;
 			foreach (Battle b in master.stageList.SelectMany (s => s.liveList).SelectMany (l => l.battleList).Where (b => b.debugPath != null))
