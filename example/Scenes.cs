@@ -599,10 +599,10 @@ namespace Example
 			office.rankingWindow = MenuWindow (root + "Ranking");
 			Button (root + "Ranking/Title/Button_return", "MenuOfficeManager", "PushTop");
 			Button (root + "Ranking/Button_ranking", "MenuOfficeManager", "SelectRanking");
-			Button (root + "RankingStatusWindow/Button_vote", "MenuOfficeManager", "SelectVote");
-			Button (root + "RankingStatusWindow/Button_return", "MenuOfficeManager", "ReturnRanking");
-			Button (root + "RankingVoteWindow/Button_return", "MenuOfficeManager", "ReturnVote");
-			Make (root + "RankingStatusWindow").transform.localPosition = Make (root + "RankingVoteWindow").transform.localPosition = new Vector3 (-800f, 0f, 0f);
+			Button (root + "Ranking/RankingStatusWindow/Button_vote", "MenuOfficeManager", "SelectVote");
+			Button (root + "Ranking/RankingStatusWindow/Button_return", "MenuOfficeManager", "ReturnRanking");
+			Button (root + "Ranking/RankingVoteWindow/Button_return", "MenuOfficeManager", "ReturnVote");
+			Make (root + "Ranking/RankingStatusWindow").transform.localPosition = Make (root + "Ranking/RankingVoteWindow").transform.localPosition = new Vector3 (-800f, 0f, 0f);
 			UserBoxWindow (root);
 			office.boxListWindow = Make (root + "UserBox");
 			office.idolItem = listItem;

@@ -450,12 +450,12 @@ public class MenuManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Replays the experience gain one point per frame step. The loop runs exp+1 times, so ex grows
-	/// by exp+1 in all. On level-up ex resets to 0 and lv goes up by one.
+	/// Replays the experience gain one point per frame step, so ex grows by exp in all. On level-up
+	/// ex resets to 0 and lv goes up by one.
 	/// </summary>
 	private IEnumerator getExpAnimation(int exp){
 		UILabel gotLabel = GameObject.Find("Label_exp").GetComponent<UILabel>();
-		for(int i = 0; i <= exp; i++){
+		for(int i = 1; i <= exp; i++){
 			gotLabel.text = i.ToString();
 			DataManager.myUser.ex++;
 			// A level-up triggers only once ex is strictly greater than nextEx, so a bar exactly

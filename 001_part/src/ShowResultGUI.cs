@@ -159,7 +159,7 @@ public class ShowResultGUI : MonoBehaviour
     // The id is padded to 8 digits, so id 123 gives "icon_00000123".
     idolPrefab.transform.GetChild(0).FindChild( "Sprite_chara" ).gameObject.GetComponent<UISprite>().spriteName = "icon_" + reward.idolId.ToString().PadLeft(8, '0');
     idolPrefab.transform.GetChild(0).FindChild( "Sprite_frame" ).gameObject.GetComponent<UISprite>().spriteName = atlasmanager.serElementFrameName(idol.getElementLabel());
-    idolPrefab.transform.GetChild(0).FindChild( "Sprite_frame_back" ).gameObject.GetComponent<UISprite>().spriteName = atlasmanager.serElementFrameName(idol.getElementLabel());
+    idolPrefab.transform.GetChild(0).FindChild( "Sprite_frame_back" ).gameObject.GetComponent<UISprite>().spriteName = atlasmanager.serElementFrameName(idol.getElementLabel()) + "_back";
     idolPrefab.transform.GetChild(0).FindChild( "Sprite_rare" ).GetComponentInChildren<UISprite>().spriteName = "star" + idol.rare.ToString();
     // The stars are 20 units wide each, so rare 3 gives a width of 60.
     idolPrefab.transform.GetChild(0).FindChild( "Sprite_rare" ).transform.localScale = new Vector3( (float)(idol.rare * 20), 20.0f, 1.0f );

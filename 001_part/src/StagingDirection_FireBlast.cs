@@ -11,11 +11,10 @@ public class StagingDirection_FireBlast : StagingDirection {
     }
 
     public override void OnBegin() {
-        // The emitter "FireBlast" + number under ParticleManager fires count times.
+        // The emitter "FireBlast" + number under ParticleManager fires count bursts.
         ParticleSystem fire = GameObject.Find( "ParticleManager" ).transform.FindChild( "FireBlast" + m_emitterNo ).GetComponent<ParticleSystem>();
-        for( int i = 0; i < m_count; i++ ) {
-            fire.Play();
-        }
+        fire.Play();
+        fire.Emit( m_count );
     }
 
     public override void ReadCustomParameterFromString( string[] parameters ) {

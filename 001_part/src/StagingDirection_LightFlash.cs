@@ -17,6 +17,10 @@ public class StagingDirection_LightFlash : StagingDirection {
         light.SetActive( m_isOn );
         if( m_colorName != null ) {
             light.GetComponent<Renderer>().material.name = m_colorName;
+            Color color;
+            if( ColorUtility.TryParseHtmlString( m_colorName, out color ) ) {
+                light.GetComponent<Renderer>().material.color = color;
+            }
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's value types (Vector2/3/4, Quaternion, Color, Mathf).
+// Stand-in for the Unity engine's value types (Vector2/3/4, Quaternion, Color, ColorUtility, Mathf).
 using System;
 
 namespace UnityEngine
@@ -68,6 +68,22 @@ namespace UnityEngine
 		public override bool Equals (object o) { return o is Color && this == (Color)o; }
 		public override int GetHashCode () { return r.GetHashCode () ^ g.GetHashCode () ^ b.GetHashCode () ^ a.GetHashCode (); }
 		public override string ToString () { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
+	}
+
+	public static class ColorUtility
+	{
+		// A colour name that Color has (red, white, ...) or #RRGGBB / #RRGGBBAA.
+		public static bool TryParseHtmlString (string html, out Color color)
+		{
+			color = Color.white;
+			var named = typeof (Color).GetProperty (html ?? "", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+			if (named != null) { color = (Color)named.GetValue (null); return true; }
+			uint v;
+			if (html == null || !html.StartsWith ("#") || (html.Length != 7 && html.Length != 9) || !uint.TryParse (html.Substring (1), System.Globalization.NumberStyles.HexNumber, null, out v)) return false;
+			if (html.Length == 7) v = v << 8 | 0xff;
+			color = new Color ((v >> 24) / 255f, (v >> 16 & 0xff) / 255f, (v >> 8 & 0xff) / 255f, (v & 0xff) / 255f);
+			return true;
+		}
 	}
 
 	public static class Mathf

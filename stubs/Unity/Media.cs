@@ -267,8 +267,10 @@ namespace UnityEngine
 	{
 		public bool enableEmission = true;
 		public bool isPlaying { get; private set; }
+		public int particleCount { get; private set; }
 		public void Play () { isPlaying = true; }
 		public void Stop () { isPlaying = false; }
+		public void Emit (int count) { particleCount += count; }
 	}
 
 	public class AnimationClip : Object { public float length; }

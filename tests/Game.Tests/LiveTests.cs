@@ -65,10 +65,11 @@ namespace Game.Tests
 			// Every staging kind of the chart has acted on its object.
 			Transform lights = GameObject.Find ("Lights").transform;
 			Assert.Equal ("red", lights.Find ("Light0").GetComponent<Renderer> ().sharedMaterial.name);
+			Assert.Equal (Color.red, lights.Find ("Light0").GetComponent<Renderer> ().sharedMaterial.color);
 			Assert.Equal (0f, lights.Find ("Light0").GetComponent<Light> ().intensity);
 			Assert.Equal (1, new[] { "Light1", "Light2" }.Count (l => lights.Find (l).gameObject.activeSelf));
 			Assert.True (GameObject.Find ("StageItems/Item0") != null);
-			Assert.True (GameObject.Find ("ParticleManager/FireBlast0").GetComponent<ParticleSystem> ().isPlaying);
+			Assert.Equal (2, GameObject.Find ("ParticleManager/FireBlast0").GetComponent<ParticleSystem> ().particleCount);
 			Assert.True (GameObject.Find ("ParticleManager/FireWorks0").GetComponent<ParticleSystem> ().isPlaying);
 
 			Assert.True (Host.RunUntil (() => GameObject.Find ("Button_next").GetComponent<UIButtonMessage> ().enabled, 200));

@@ -234,9 +234,13 @@ namespace Game.Tests
 			Scene.Click ("RankingStatusWindow/Button_return");
 			Host.Frames (20);
 			Assert.Equal (-800f, x ("RankingStatusWindow"));
+			// Left by its title with the status window in: the status window leaves with the ranking.
+			Scene.Click ("Ranking/Button_ranking");
+			Host.Frames (20);
 			Scene.Click ("Ranking/Title/Button_return");
 			Host.Frames (20);
 			Assert.Equal (new[] { 800f, 0f }, new[] { x ("Ranking"), x ("MenuOfficeScene/UI Root (2D)/Top") });
+			Assert.Equal (800f, GameObject.Find ("RankingStatusWindow").transform.position.x);
 			Assert.Empty (Debug.errors);
 		}
 

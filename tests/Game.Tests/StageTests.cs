@@ -69,36 +69,44 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AClearedLiveShowsItsRewardsCoinAndLevelUpOnTheResultScreen ()
+		public void AClearedLiveShowsItsRewardsCoinAndLevelOnTheResultScreen ()
 		{
-			int coin = account.user.coin;
-			OpenStageMenu ();
-			DataManager.isAutoPlay = true;
-			ChooseLive ("Stage", 1);
-			Scene.Click ("Checkwindow/Button_start");
-			Scene.PlayToTheResult ();
-			DataManager.isAutoPlay = false;
-			Scene.Click ("Button_next");
-			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
-			Scene.Click ("StoryScene/Button_next");
-			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
-			Host.Frames (200);
+			// Exactly level 1's nextEx of 100: the bar is full and the level stays.
+			Reward exReward = server.master.stageList.SelectMany (s => s.liveList).Single (l => l.id == 101).rewardList.Single (r => r.ex > 0);
+			exReward.ex = 100;
+			try {
+				int coin = account.user.coin;
+				OpenStageMenu ();
+				DataManager.isAutoPlay = true;
+				ChooseLive ("Stage", 1);
+				Scene.Click ("Checkwindow/Button_start");
+				Scene.PlayToTheResult ();
+				DataManager.isAutoPlay = false;
+				Scene.Click ("Button_next");
+				Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
+				Scene.Click ("StoryScene/Button_next");
+				Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
+				Host.Frames (200);
 
-			Assert.Equal (coin + 300, DataManager.myUser.coin);
-			Assert.Equal ((coin + 300).ToString (), Scene.Text ("Header/Label_coin"));
-			Assert.Equal ("300", Scene.Text ("ResultWindow/Label/Label_getcoin"));
-			Assert.Equal ("120", Scene.Text ("ResultWindow/Label/Label_exp"));
-			Assert.Equal ("2", Scene.Text ("Header/Label_lv"));
-			Assert.Equal ("x 120", GameObject.Find ("ResultWindow/Menu/UIGrid").transform.GetChild (0).Find ("Label").GetComponent<UILabel> ().text);
-			Assert.Equal ("loginRewardIcon_1", GameObject.Find ("ResultWindow/Menu/UIGrid").transform.GetChild (0).Find ("sprite_item").GetComponent<UISprite> ().spriteName);
-			Assert.Equal (2, account.user.lv);
+				Assert.Equal (coin + 300, DataManager.myUser.coin);
+				Assert.Equal ((coin + 300).ToString (), Scene.Text ("Header/Label_coin"));
+				Assert.Equal ("300", Scene.Text ("ResultWindow/Label/Label_getcoin"));
+				Assert.Equal ("100", Scene.Text ("ResultWindow/Label/Label_exp"));
+				Assert.Equal ("1", Scene.Text ("Header/Label_lv"));
+				Assert.Equal ("x 100", GameObject.Find ("ResultWindow/Menu/UIGrid").transform.GetChild (0).Find ("Label").GetComponent<UILabel> ().text);
+				Assert.Equal ("loginRewardIcon_1", GameObject.Find ("ResultWindow/Menu/UIGrid").transform.GetChild (0).Find ("sprite_item").GetComponent<UISprite> ().spriteName);
+				Assert.Equal (new[] { 1, 100 }, new[] { account.user.lv, account.user.ex });
+				Assert.Equal (new[] { 1, 100 }, new[] { DataManager.myUser.lv, DataManager.myUser.ex });
 
-			Scene.Click ("ResultWindow/Button_next");
-			Host.Frames (10);
-			Assert.Equal ("獲得　10", Scene.Text ("ResultWindow2/Label/Label_fp"));
-			Assert.Equal ("Mio", GameObject.Find ("ResultWindow2/guestItem/Button/Label_name").GetComponent<UILabel> ().text);
-			Assert.Equal (10, account.user.friendPoint);
-			Assert.Empty (Debug.errors);
+				Scene.Click ("ResultWindow/Button_next");
+				Host.Frames (10);
+				Assert.Equal ("獲得　10", Scene.Text ("ResultWindow2/Label/Label_fp"));
+				Assert.Equal ("Mio", GameObject.Find ("ResultWindow2/guestItem/Button/Label_name").GetComponent<UILabel> ().text);
+				Assert.Equal (10, account.user.friendPoint);
+				Assert.Empty (Debug.errors);
+			} finally {
+				exReward.ex = 120;
+			}
 		}
 
 		[Fact]
@@ -163,13 +171,19 @@ namespace Game.Tests
 			// The hard chart, to the result with the coin and the idol of the rewards.
 			Scene.PlayToTheResult ();
 			Assert.Equal (16, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
-			Assert.Equal (2, GameObject.Find ("resultWindow/Menu/UIGrid").transform.childCount);
+			Transform rewards = GameObject.Find ("resultWindow/Menu/UIGrid").transform;
+			Assert.Equal (2, rewards.childCount);
+			Transform idolTile = rewards.Cast<Transform> ().Select (t => t.GetChild (0)).Single (t => t.Find ("Sprite_frame_back") != null);
+			Assert.Equal (idolTile.Find ("Sprite_frame").GetComponent<UISprite> ().spriteName + "_back", idolTile.Find ("Sprite_frame_back").GetComponent<UISprite> ().spriteName);
 			Scene.Click ("Button_next");
 			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 30));
 			Assert.Equal (2, account.idols.Count (i => i.idolId == 1004));
 			Assert.Equal (2, DataManager.userIdolMap.Values.Count (i => i.idolId == 1004));
-			// 300 exp from level 1: the bar of level 2 is full at its nextEx of 200, as the result screen shows it.
-			Assert.Equal (2, account.user.lv);
+			// 300 exp from level 1: level 2 at 199 after the 101 points of level 1, on the result screen as on the server.
+			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
+			Host.Frames (400);
+			Assert.Equal (new[] { 2, 199 }, new[] { account.user.lv, account.user.ex });
+			Assert.Equal (new[] { 2, 199 }, new[] { DataManager.myUser.lv, DataManager.myUser.ex });
 			Assert.Empty (Debug.errors);
 		}
 
