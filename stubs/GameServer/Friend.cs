@@ -90,7 +90,7 @@ namespace GameServer
 		{
 			var res = new FriendResponse ();
 			Friendship f = FindFriendship (r, "userFriendId");
-			if (f == null || f.friend || f.to != r.account) res.alreadyChangeState = true;
+			if (f == null || f.friend || f.to != r.account) res.success = res.alreadyChangeState = true;
 			else if (r.Field ("accept") != "true") { friendships.Remove (f); res.success = true; }
 			else if (Friends (r.account) >= MaxFriends (r.account)) res.maxFriendByFrom = true;
 			else if (Friends (f.from) >= MaxFriends (f.from)) res.maxFriendByTargetUser = true;
@@ -110,7 +110,7 @@ namespace GameServer
 			Friendship f = FindFriendship (r, "userFriendId");
 			if (f != null && f.from == r.account) f.fromCheck = r.Field ("check") == "true";
 			else if (f != null) f.toCheck = r.Field ("check") == "true";
-			return FriendReply (r.account, new FriendResponse { success = f != null, alreadyChangeState = f == null });
+			return FriendReply (r.account, new FriendResponse { success = true, alreadyChangeState = f == null });
 		}
 	}
 }

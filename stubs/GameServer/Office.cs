@@ -1,7 +1,7 @@
 // The game-server stand-in's office: teams (each within the level's team cost), merge training
 // (experience from the partners, none of them in a team, more for the same element, coins by the
-// base's level), upgrade (level, materials and coins of the idol's IdolUpgrade), sale (the level's
-// sell price), and an idol's episodes with their stories.
+// base's level), upgrade (level, materials out of teams and coins of the idol's IdolUpgrade), sale
+// (the level's sell price), and an idol's episodes with their stories.
 using System.Collections.Generic;
 using System.Linq;
 using idol.entity;
@@ -97,6 +97,7 @@ namespace GameServer
 			UserIdol baseIdol = a.idols.First (i => i.id == ids [0]);
 			IdolUpgrade upgrade = MasterIdol (baseIdol.idolId).idolUpgradeList.First (u => u.id == ids [1]);
 			List<UserIdol> materials = a.idols.Where (i => ids.Skip (2).Contains (i.id)).ToList ();
+			if (materials.Any (m => InTeam (a, m))) return Reply (new IdolResponse (), UserUpdate (a));
 			var needed = new[] { upgrade.targetIdolId1, upgrade.targetIdolId2, upgrade.targetIdolId3, upgrade.targetIdolId4, upgrade.targetIdolId5 }.Where (id => id != 0).ToList ();
 			var res = new IdolResponse ();
 			if (baseIdol.lv < upgrade.reqLv || a.user.lv < upgrade.reqPlayerLv) res.noLv = true;
@@ -105,11 +106,6 @@ namespace GameServer
 			if (res.noLv || res.noMaterial || res.noCoin) return Reply (res, UserUpdate (a));
 			a.user.coin -= upgrade.coinPrice;
 			a.idols.RemoveAll (materials.Contains);
-			foreach (UserTeam t in a.teams) {
-				if (materials.Any (m => m.id == t.userIdolId2)) t.userIdolId2 = 0;
-				if (materials.Any (m => m.id == t.userIdolId3)) t.userIdolId3 = 0;
-				if (materials.Any (m => m.id == t.userIdolId4)) t.userIdolId4 = 0;
-			}
 			// The upgraded idol keeps its id, so it stays in its team slots.
 			baseIdol.idolId = upgrade.toIdolId;
 			baseIdol.lv = 1;

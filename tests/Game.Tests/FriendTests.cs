@@ -45,29 +45,39 @@ namespace Game.Tests
 		[Fact]
 		public void AnOfferIsAcceptedIntoBothListsOrRefusedAway ()
 		{
-			GameServer.Account a = NewAccount (), b = NewAccount (), c = NewAccount ();
+			GameServer.Account a = NewAccount (), b = NewAccount (), c = NewAccount (), d = NewAccount ();
 			Scene.LoginAs (a);
 			OpenFriendMenu ();
 			Offer (b);
 			Assert.Equal ("申請しました", Scene.Bubble ());
-			Scene.LoginAs (c);
-			OpenFriendMenu ();
-			Offer (b);
+			foreach (GameServer.Account from in new[] { c, d }) {
+				Scene.LoginAs (from);
+				OpenFriendMenu ();
+				Offer (b);
+			}
 
 			Scene.LoginAs (b);
 			OpenFriendMenu ();
-			Assert.Equal ("2", Scene.Text ("Label_friendCount"));
-			Assert.Equal (2, Rows ("FriendAccept").childCount);
+			Assert.Equal ("3", Scene.Text ("Label_friendCount"));
+			Assert.Equal (3, Rows ("FriendAccept").childCount);
 			Assert.Equal (0, Rows ("FriendList").childCount);
-			Transform fromA = Rows ("FriendAccept").Cast<Transform> ().First (r => r.Find ("Button/Label_name").GetComponent<UILabel> ().text == a.user.name && r.Find ("Button/Label_userId").GetComponent<UILabel> ().text == a.user.id.ToString ());
-			fromA.Find ("Button/Button_accept").GetComponent<UIButtonMessage> ().OnClick ();
+			System.Func<GameServer.Account, Transform> row = from => Rows ("FriendAccept").Cast<Transform> ().First (r => r.Find ("Button/Label_name").GetComponent<UILabel> ().text == from.user.name && r.Find ("Button/Label_userId").GetComponent<UILabel> ().text == from.user.id.ToString ());
+			row (a).Find ("Button/Button_accept").GetComponent<UIButtonMessage> ().OnClick ();
 			Host.Frames (5);
 			Assert.Equal ("完了しました", Scene.Bubble ());
 			Assert.Equal (1, Rows ("FriendList").childCount);
-			Assert.Equal ("1", Scene.Text ("Label_friendCount"));
-			Rows ("FriendAccept").GetChild (0).Find ("Button/Button_cancel").GetComponent<UIButtonMessage> ().OnClick ();
+			Assert.Equal ("2", Scene.Text ("Label_friendCount"));
+			row (c).Find ("Button/Button_cancel").GetComponent<UIButtonMessage> ().OnClick ();
 			Host.Frames (5);
-			Assert.Equal (0, Rows ("FriendAccept").childCount);
+			Assert.Equal (1, Rows ("FriendAccept").childCount);
+			// D's offer, refused on another phone, is accepted here: the client's own message.
+			var refuse = new WWWForm ();
+			refuse.AddField ("userFriendId", row (d).Find ("Button/Label_userFriendId").GetComponent<UILabel> ().text);
+			refuse.AddField ("accept", "false");
+			Assert.Contains ("\"success\":true", new WWW (server.url + "/friend/accept" + util.HttpJson.getSessionUrlReWriteString (), refuse).text);
+			row (d).Find ("Button/Button_accept").GetComponent<UIButtonMessage> ().OnClick ();
+			Host.Frames (5);
+			Assert.Equal ("申請済みです", Scene.Bubble ());
 			Assert.False (GameObject.Find ("Label_friendCount").GetComponent<UILabel> ().enabled);
 
 			Scene.LoginAs (a);

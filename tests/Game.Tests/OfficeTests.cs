@@ -147,6 +147,19 @@ namespace Game.Tests
 		{
 			UserIdol aoi = account.idols [0];
 			int coin = account.user.coin;
+			// A material that leads a team that this phone does not show is refused, and the stage menu still opens.
+			ChooseBase ("Menu_upgrade", aoi.id);
+			UserIdol material = GameObject.Find ("member_upGrade/Member1").GetComponent<IdolStatus> ().userIdol;
+			account.teams [1].userIdolId1 = material.id;
+			Scene.Click ("member_upGrade/Button");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("fukidashi") != null, 20));
+			Assert.Equal ("エラーです", Scene.Bubble ());
+			Assert.Contains (account.idols, i => i.id == material.id);
+			Scene.Click ("Button_navi");
+			Scene.OpenMenu (SceneManager.MENU_STAGE);
+			Assert.True (Host.RunUntil (() => GameObject.Find ("Stage/Menu/UIGrid") != null && GameObject.Find ("Stage/Menu/UIGrid").transform.childCount > 0, 10));
+			account.teams [1].userIdolId1 = aoi.id;
+			Scene.OpenMenu (SceneManager.MENU_OFFICE);
 			ChooseBase ("Menu_upgrade", aoi.id);
 			Assert.Equal ("必要なコイン 300", Scene.Text ("UpGrade/Label_coin"));
 			Assert.True (GameObject.Find ("member_upGrade/Button").GetComponent<UIButton> ().isEnabled);
