@@ -111,11 +111,11 @@ namespace GameServer
 			master = JsonSerializer.Deserialize<MasterFile> (File.ReadAllText (dataFile), json);
 			url = "http://127.0.0.1:" + port;
 			// The support page and the files that a battle's debugPath names are this server's own, at its
-			// address.
+			// address; a battle with no files has an empty debugPath.
 			Config support = master.configList.First (c => c.keyName == "SUPPORT_URL");
 			support.configValue = url + support.configValue;
-			foreach (Battle b in master.stageList.SelectMany (s => s.liveList).SelectMany (l => l.battleList).Where (b => b.debugPath != null))
-				b.debugPath = string.Join (",", b.debugPath.Split (',').Select (p => url + p));
+			foreach (Battle b in master.stageList.SelectMany (s => s.liveList).SelectMany (l => l.battleList))
+				b.debugPath = b.debugPath == null ? "" : string.Join (",", b.debugPath.Split (',').Select (p => url + p));
 			routes ["/setup"] = Setup;
 			routes ["/login"] = Login;
 			routes ["/restart"] = Restart;

@@ -1,4 +1,4 @@
-// The game-server stand-in's lives: a live is started (its AP checked, its rewards drawn), played
+// The game-server stand-in's lives: a live is started (if ready, its AP checked, its rewards drawn), played
 // (AP taken), continued for gold, and finished (cleared lives recorded, rewards and experience
 // granted, the clear story returned).
 using System;
@@ -69,6 +69,8 @@ namespace GameServer
 			return Reply (new StageResponse { stageList = master.stageList, partnerList = Partners (r.account), userLiveList = r.account.lives }, UserUpdate (r.account));
 		}
 
+		const int START_RESULT_NOT_READY = 3;
+
 		object StageStart (Request r)
 		{
 			Live live = FindLive (int.Parse (r.Field ("liveId")));
@@ -77,6 +79,9 @@ namespace GameServer
 			var res = new StageResponse { userLiveList = r.account.lives };
 			if (stage.endDate.Year >= 2001 && stage.endDate < DateTime.Now) {
 				res.startResult = StageResponse.START_RESULT_EXPIRE;
+			} else if (!live.ready) {
+				// A live still to come: no result of the client's names it, so it shows its general error.
+				res.startResult = START_RESULT_NOT_READY;
 			} else if (r.account.user.cp < live.cpCost) {
 				res.startResult = StageResponse.START_RESULT_NO_CP;
 			} else {

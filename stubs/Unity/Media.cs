@@ -26,6 +26,8 @@ namespace UnityEngine
 		public WWW (string url, byte[] postData, Dictionary<string, string> requestHeaders)
 		{
 			this.url = url;
+			Uri uri;
+			if (!Uri.TryCreate (url, UriKind.Absolute, out uri)) { failure = "Malformed URL"; return; }
 			var message = new HttpRequestMessage (postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null) {
 				message.Content = new ByteArrayContent (postData);
@@ -304,7 +306,6 @@ namespace UnityEngine
 			var state = this [name];
 			if (state == null) return false;
 			foreach (AnimationState s in states) s.enabled = s == state;
-			state.time = 0;
 			return true;
 		}
 		public void CrossFade (string name) { Play (name); }

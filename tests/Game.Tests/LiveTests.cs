@@ -52,6 +52,9 @@ namespace Game.Tests
 			int coin = account.user.coin, cp = account.user.cp;
 			PlayDebutLive ();
 			Assert.Equal (cp - 5, account.user.cp);
+			// The motion starts at the battle's motionStartFrame.
+			Assert.True (Host.RunUntil (() => Music.audioSource.isPlaying, 300));
+			Assert.Equal (1.5f, GameObject.FindWithTag ("Player").GetComponent<Animation> () ["001"].time);
 			Assert.True (Host.RunUntil (() => GameObject.Find ("ShowResultGUI") != null, 900));
 			Host.Frame ();
 			Assert.Equal (12, Scoring.count_excellent);

@@ -235,7 +235,11 @@ namespace Game.Tests
 				Scene.Click ("Debug/" + selector);
 			Assert.Equal (new[] { "model idol02", "motion dance02", "stage hall02", "very\nhard", "Auto_On" },
 				new[] { "Label_model", "Label_motion", "Label_stageSelect", "Label_stageLevel", "Button_auto" }.Select (l => Scene.Text ("Debug/" + l + "/Label")));
+			GameObject.Find ("Debug/Button_motionNum/Input/Label").GetComponent<UILabel> ().text = "2.5";
+			Scene.Click ("Debug/Button_motionNum");
 			Scene.Click ("Debug/Button_start");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("MusicManager")?.GetComponent<MusicManager> ().audioSource?.isPlaying == true, 300));
+			Assert.Equal (2.5f, GameObject.FindWithTag ("Player").GetComponent<Animation> () ["001"].time);
 			Scene.PlayToTheResult ();
 			Assert.Equal (new[] { "idol02(Clone)", "hall02(Clone)" }, GameObject.Find ("CharaArea").transform.Cast<Transform> ().Select (t => t.name));
 			Assert.Equal ("dance02(Clone)", GameObject.FindWithTag ("Player").GetComponent<Animation> ().clip.name);
@@ -256,6 +260,16 @@ namespace Game.Tests
 			Assert.EndsWith ("/music/song01/songInfoCSV_OnBeatAction_Plane_veryhard.csv", GameObject.Find ("MusicManager").GetComponent<MusicManager> ().editScore.url);
 			Assert.StartsWith (server.url, GameObject.Find ("MusicManager").GetComponent<MusicManager> ().editStaging.url);
 			Assert.Equal (24, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
+
+			// A battle without a debugPath: the bubble of the empty setting.
+			Scene.Click ("Button_next");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
+			Scene.Click ("StoryScene/Button_next");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
+			OpenStageMenu ();
+			ChooseLive ("Episode", 1);
+			Scene.Click ("Checkwindow/Button_start");
+			Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.GAME && Scene.Bubble () == "外部ファイルの設定が空です", 200));
 			Assert.Empty (Debug.errors);
 		}
 
@@ -271,7 +285,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WithoutApTheApWindowOpensAndAnExpiredLiveIsRefused ()
+		public void WithoutApTheApWindowOpensAndAnExpiredOrUnreadyLiveIsRefused ()
 		{
 			account.user.cp = 0;
 			OpenStageMenu ();
@@ -289,6 +303,18 @@ namespace Game.Tests
 			ChooseLive ("Special", 0);
 			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => Scene.Bubble () == "ライブの期限切れです", 20));
+			Assert.DoesNotContain (SceneManager.GAME, Host.loadedScenes);
+
+			// A live that is not ready yet (Aoi's future, with no battles) is refused too.
+			Scene.Click ("Button_navi");
+			Scene.Click ("Checkwindow/Title/Button_back");
+			Scene.Click ("Guest/Title/Button_back");
+			Scene.Click ("Live/Title/Button_back");
+			Host.Frames (2);
+			ChooseLive ("Episode", 2);
+			Assert.Equal ("Aoi's future", Scene.Text ("Label_liveTitle"));
+			Scene.Click ("Checkwindow/Button_start");
+			Assert.True (Host.RunUntil (() => Scene.Bubble () == "エラーが発生しました", 20));
 			Assert.DoesNotContain (SceneManager.GAME, Host.loadedScenes);
 		}
 	}
