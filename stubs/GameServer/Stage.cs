@@ -1,6 +1,6 @@
-// The game-server stand-in's lives: a live is started (if ready, its AP checked, its rewards drawn), played
-// (AP taken), continued for gold, and finished (cleared lives recorded, rewards and experience
-// granted, the clear story returned).
+// The game-server stand-in's lives: a live is started (if ready, its AP checked, its rewards
+// drawn), played (AP taken), continued for gold, and finished (cleared lives recorded, rewards and
+// experience granted, the clear story returned).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -28,7 +28,7 @@ namespace UnityEngine
 			this.url = url;
 			Uri uri;
 			if (!Uri.TryCreate (url, UriKind.Absolute, out uri)) { failure = "Malformed URL"; return; }
-			var message = new HttpRequestMessage (postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+			var message = new HttpRequestMessage (postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
 			if (postData != null) {
 				message.Content = new ByteArrayContent (postData);
 				message.Content.Headers.TryAddWithoutValidation ("Content-Type", "application/x-www-form-urlencoded");
