@@ -40,6 +40,24 @@ namespace Game.Tests
 			Host.Frames (2);
 		}
 
+		/// <summary>Goes on from the live's result through the clear story of live 101 to the menu's result window.</summary>
+		static void ReadTheClearStoryToTheResultWindow ()
+		{
+			Scene.Click ("Button_next");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
+			Scene.Click ("StoryScene/Button_next");
+			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
+		}
+
+		/// <summary>From the final check back to the list of stages.</summary>
+		static void BackToTheStages ()
+		{
+			Scene.Click ("Checkwindow/Title/Button_back");
+			Scene.Click ("Guest/Title/Button_back");
+			Scene.Click ("Live/Title/Button_back");
+			Host.Frames (2);
+		}
+
 		[Fact]
 		public void StartingALiveLoadsItsSceneOrRefuses ()
 		{
@@ -82,10 +100,7 @@ namespace Game.Tests
 				Scene.Click ("Checkwindow/Button_start");
 				Scene.PlayToTheResult ();
 				DataManager.isAutoPlay = false;
-				Scene.Click ("Button_next");
-				Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
-				Scene.Click ("StoryScene/Button_next");
-				Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
+				ReadTheClearStoryToTheResultWindow ();
 				Host.Frames (200);
 
 				Assert.Equal (coin + 300, DataManager.myUser.coin);
@@ -244,10 +259,7 @@ namespace Game.Tests
 			Assert.Equal (new[] { "idol02(Clone)", "hall02(Clone)" }, GameObject.Find ("CharaArea").transform.Cast<Transform> ().Select (t => t.name));
 			Assert.Equal ("dance02(Clone)", GameObject.FindWithTag ("Player").GetComponent<Animation> ().clip.name);
 			Assert.Equal (24, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
-			Scene.Click ("Button_next");
-			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
-			Scene.Click ("StoryScene/Button_next");
-			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
+			ReadTheClearStoryToTheResultWindow ();
 
 			// Edit mode: the normal chart of the live is replaced by the one at the battle's debugPath.
 			OpenStageMenu ();
@@ -262,10 +274,7 @@ namespace Game.Tests
 			Assert.Equal (24, GameObject.Find ("ScoringManager").GetComponent<ScoringManager> ().count_excellent);
 
 			// A battle without a debugPath: the bubble of the empty setting.
-			Scene.Click ("Button_next");
-			Assert.True (Host.RunUntil (() => GameObject.Find ("messageLabel") != null && GameObject.Find ("messageLabel").GetComponent<UILabel> ().text == "We did it!", 200));
-			Scene.Click ("StoryScene/Button_next");
-			Assert.True (Host.RunUntil (() => GameObject.Find ("ResultWindow") != null && GameObject.Find ("ResultWindow").transform.localPosition.x == 0f, 200));
+			ReadTheClearStoryToTheResultWindow ();
 			OpenStageMenu ();
 			ChooseLive ("Episode", 1);
 			Scene.Click ("Checkwindow/Button_start");
@@ -296,10 +305,7 @@ namespace Game.Tests
 			Assert.DoesNotContain (SceneManager.GAME, Host.loadedScenes);
 
 			account.user.cp = 20;
-			Scene.Click ("Checkwindow/Title/Button_back");
-			Scene.Click ("Guest/Title/Button_back");
-			Scene.Click ("Live/Title/Button_back");
-			Host.Frames (2);
+			BackToTheStages ();
 			ChooseLive ("Special", 0);
 			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => Scene.Bubble () == "ライブの期限切れです", 20));
@@ -307,10 +313,7 @@ namespace Game.Tests
 
 			// A live that is not ready yet (Aoi's future, with no battles) is refused too.
 			Scene.Click ("Button_navi");
-			Scene.Click ("Checkwindow/Title/Button_back");
-			Scene.Click ("Guest/Title/Button_back");
-			Scene.Click ("Live/Title/Button_back");
-			Host.Frames (2);
+			BackToTheStages ();
 			ChooseLive ("Episode", 2);
 			Assert.Equal ("Aoi's future", Scene.Text ("Label_liveTitle"));
 			Scene.Click ("Checkwindow/Button_start");
