@@ -451,7 +451,7 @@ public class MenuManager : MonoBehaviour {
 
 	/// <summary>
 	/// Replays the experience gain one point per frame step, so ex grows by exp in all. On level-up
-	/// ex resets to 0 and lv goes up by one.
+	/// ex resets to 0 and lv goes up by one, below the top level.
 	/// </summary>
 	private IEnumerator getExpAnimation(int exp){
 		UILabel gotLabel = GameObject.Find("Label_exp").GetComponent<UILabel>();
@@ -459,8 +459,9 @@ public class MenuManager : MonoBehaviour {
 			gotLabel.text = i.ToString();
 			DataManager.myUser.ex++;
 			// A level-up triggers only once ex is strictly greater than nextEx, so a bar exactly
-			// equal to nextEx shows 100% and stays on the current level.
-			if(DataManager.myUser.ex > DataManager.getPlayerLvData(DataManager.myUser.lv).nextEx){
+			// equal to nextEx shows 100% and stays on the current level. The top level, as updateExp
+			// counts it, never levels up.
+			if(DataManager.myUser.lv < DataManager.playerLvList.Count && DataManager.myUser.ex > DataManager.getPlayerLvData(DataManager.myUser.lv).nextEx){
 				Debug.Log("**** lv up!!!!");
 
 				GameObject.Find("LevelUpEffect").GetComponent<EffectManager>().PlayAnimation(0);

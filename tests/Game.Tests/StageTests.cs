@@ -119,6 +119,24 @@ namespace Game.Tests
 				Assert.Equal ("Mio", GameObject.Find ("ResultWindow2/guestItem/Button/Label_name").GetComponent<UILabel> ().text);
 				Assert.Equal (10, account.user.friendPoint);
 				Assert.Empty (Debug.errors);
+
+				// At the top level, 5 of 5, ex passes nextEx: the level stays and ex grows, on both sides.
+				account.user.lv = 5;
+				account.user.ex = 450;
+				Scene.LoginAs (account);
+				OpenStageMenu ();
+				DataManager.isAutoPlay = true;
+				ChooseLive ("Stage", 1);
+				Scene.Click ("Checkwindow/Button_start");
+				Scene.PlayToTheResult ();
+				DataManager.isAutoPlay = false;
+				ReadTheClearStoryToTheResultWindow ();
+				Host.Frames (200);
+				Assert.Equal ("100", Scene.Text ("ResultWindow/Label/Label_exp"));
+				Assert.Equal ("5", Scene.Text ("Header/Label_lv"));
+				Assert.Equal (new[] { 5, 550 }, new[] { account.user.lv, account.user.ex });
+				Assert.Equal (new[] { 5, 550 }, new[] { DataManager.myUser.lv, DataManager.myUser.ex });
+				Assert.Empty (Debug.errors);
 			} finally {
 				exReward.ex = 120;
 			}
