@@ -92,8 +92,7 @@ namespace Game.Tests
 			// Exactly level 1's nextEx of 100: the bar is full and the level stays.
 			Reward exReward = server.master.stageList.SelectMany (s => s.liveList).Single (l => l.id == 101).rewardList.Single (r => r.ex > 0);
 			exReward.ex = 100;
-			try {
-				int coin = account.user.coin;
+			System.Action clearTheDebutLive = () => {
 				OpenStageMenu ();
 				DataManager.isAutoPlay = true;
 				ChooseLive ("Stage", 1);
@@ -102,6 +101,10 @@ namespace Game.Tests
 				DataManager.isAutoPlay = false;
 				ReadTheClearStoryToTheResultWindow ();
 				Host.Frames (200);
+			};
+			try {
+				int coin = account.user.coin;
+				clearTheDebutLive ();
 
 				Assert.Equal (coin + 300, DataManager.myUser.coin);
 				Assert.Equal ((coin + 300).ToString (), Scene.Text ("Header/Label_coin"));
@@ -124,14 +127,7 @@ namespace Game.Tests
 				account.user.lv = 5;
 				account.user.ex = 450;
 				Scene.LoginAs (account);
-				OpenStageMenu ();
-				DataManager.isAutoPlay = true;
-				ChooseLive ("Stage", 1);
-				Scene.Click ("Checkwindow/Button_start");
-				Scene.PlayToTheResult ();
-				DataManager.isAutoPlay = false;
-				ReadTheClearStoryToTheResultWindow ();
-				Host.Frames (200);
+				clearTheDebutLive ();
 				Assert.Equal ("100", Scene.Text ("ResultWindow/Label/Label_exp"));
 				Assert.Equal ("5", Scene.Text ("Header/Label_lv"));
 				Assert.Equal (new[] { 5, 550 }, new[] { account.user.lv, account.user.ex });
