@@ -396,7 +396,6 @@ namespace Example
 			const string prefabs = root + "Prefabs/";
 			GameObject stageItem = Make (prefabs + "stageItem");
 			Make (prefabs + "stageItem/Button", typeof (StageItem), typeof (UIButtonMessage)).GetComponent<UIButtonMessage> ().functionName = "setLiveList";
-			Sprite (prefabs + "stageItem/Button/sprite_label").enabled = false;
 			Label (prefabs + "stageItem/Label");
 			Sprite (prefabs + "stageItem/sprite_label").enabled = false;
 			Label (prefabs + "stageItem/Label_date");

@@ -128,12 +128,13 @@ public class IdolStatusManager : MonoBehaviour
 
 			GameObject.Find("MenuManager").SendMessage("SwitchMenuButton",false);
 
-			// No voices hides the button entirely. Another user's idol keeps it visible but
-			// disabled and also blocks episodes. Only the owner's own idol enables both.
+			// No voices hides the voice button entirely. Another user's idol keeps it visible but
+			// disabled. Episodes open only for the owner's own idol, with voices or without.
 			if(idolVoiceList.Count == 0)
 			{
 				transform.FindChild("Button_voice").GetComponent<UIButton>().isEnabled = false;
 				transform.FindChild("Button_voice").GetComponentInChildren<UISprite>().enabled = false;
+				transform.FindChild("Button_episode").GetComponent<UIButton>().isEnabled = userIdol.userId == DataManager.myUser.id;
 			}else if(userIdol.userId != DataManager.myUser.id)
 			{
 				transform.FindChild("Button_voice").GetComponent<UIButton>().isEnabled = false;
@@ -203,8 +204,10 @@ public class IdolStatusManager : MonoBehaviour
 			window.FindChild ("Label_skill").GetComponent<UILabel> ().text = "無し";
 			window.FindChild ("Label_skillLv").GetComponent<UILabel> ().text = "無し";
 			window.FindChild ("Label_skill_text").GetComponent<UILabel> ().text = string.Empty;
-		}else if(idol.skill.skillLvList.Count == 0 && DataManager.myUser.role == 1){
-			GameObject.Find("NaviManager").SendMessage("SetNaviWindow","エラー\nLV別スキル情報が設定されていません");
+		}else if(idol.skill.skillLvList.Count == 0){
+			if(DataManager.myUser != null && DataManager.myUser.role == 1){
+				GameObject.Find("NaviManager").SendMessage("SetNaviWindow","エラー\nLV別スキル情報が設定されていません");
+			}
 		}else {
 			// skillName and summary are format strings: {0} takes value and {1} takes value2 of
 			// the current skill level.

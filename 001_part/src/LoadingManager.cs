@@ -84,7 +84,9 @@ public class LoadingManager : MonoBehaviour {
 	public void endLoadiong()
 	{
 		isLoading = false;
-		AssetBundleManager.www.Dispose();
+		if(null != AssetBundleManager.www){
+			AssetBundleManager.www.Dispose();
+		}
 		AssetBundleManager.www =null;
 	}
 

@@ -272,7 +272,7 @@ public class MemberListManager : MonoBehaviour {
           // Idols that are already picked keep their dimmed look and number badge across rebuilds,
           // for example after re-sorting.
           int number = 0;
-          foreach(int id in selectUserIdolList){
+          foreach(long id in selectUserIdolList){
             number++;
             if(id == myUserIdol.id){
               instance.transform.GetChild (0).FindChild ("Sprite_chara").gameObject.GetComponent<UISprite> ().color = noSelectColor;

@@ -75,6 +75,7 @@ public class MenuEtcManager : MonoBehaviour
     private void PushTop()
     {
         SceneManager.slideWindow(nowMenuWindow, topWindow);
+        isMenuList = true;
         nowMenuWindow = topWindow;
     }
 
@@ -122,7 +123,7 @@ public class MenuEtcManager : MonoBehaviour
 
     private void CloseWindow()
     {
-        iTween.ScaleTo(optionWindow, iTween.Hash("x", 0.01f, "y", 0.01f, "z", 0.01f,
+        iTween.ScaleTo(MessageWindow, iTween.Hash("x", 0.01f, "y", 0.01f, "z", 0.01f,
         "time", 0.2f, "islocal", true, "easetype", iTween.EaseType.easeOutCubic, "oncomplete", "onComplete"));
     }
 

@@ -57,9 +57,9 @@ public class MenuFriendManager : MonoBehaviour {
 	}
 
 	private void PushTop(){
-		// Only slides the offer window back if it is on screen; an x below 10 is treated as shown,
-		// since tweenMenuOut parks it at -800.
-		if(GameObject.Find("FriendOfferWindow").transform.localPosition.x < 10){
+		// Only slides the offer window back if it is on screen, at x near 0; tweenMenuOut parks it
+		// at -800.
+		if(Mathf.Abs(GameObject.Find("FriendOfferWindow").transform.localPosition.x) < 10){
 			SceneManager.slideBackWindow(GameObject.Find("FriendOfferWindow") , null);
 		}
 		pushReturn();

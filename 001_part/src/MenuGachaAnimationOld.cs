@@ -67,7 +67,7 @@ public class MenuGachaAnimationOld : MonoBehaviour {
 		
 		NGUITools.PlaySound ( funfale, DataManager.SE_VOLUME );
 		
-		GameObject.Find ("Stars").GetComponent<ParticleSystem>().enableEmission = true;
+		GameObject.Find ("Stars2").GetComponent<ParticleSystem>().enableEmission = true;
 		StartCoroutine("endAnimation");
 	}
 	

@@ -177,7 +177,6 @@ public class MenuGachaManager : MonoBehaviour {
 						if(gachaCount > DataManager.getUserItemData(gacha.itemPriceId).quantity/gacha.itemPriceNumber){
 							gachaCount = DataManager.getUserItemData(gacha.itemPriceId).quantity/gacha.itemPriceNumber;
 						}
-						gachaCount = DataManager.getUserItemData(gacha.itemPriceId).quantity/gacha.itemPriceNumber;
 					}
 					gachaPrefab.transform.FindChild("Button_10").gameObject.SetActive(true);
 					gachaPrefab.transform.FindChild("Button_nomal").GetComponent<UIButton>().isEnabled = true;
@@ -231,6 +230,13 @@ public class MenuGachaManager : MonoBehaviour {
 			Debug.Log("gacha URL:"+DataManager.AssetbundleBaseURL+path);
 		}else{
 			GameObject.Find("NaviManager").GetComponent<NaviManager>().SetNaviWindow("スカウト画像が登録されていません");
+			// The chain goes on to the next offer, as after a bundle that failed to load.
+			gachaImageCount ++;
+			if (gachaImageCount < responce.gachaList.Count) {
+				setGachaImage ();
+			} else {
+				tweenMenuIn();
+			}
 		}
 
 	}

@@ -140,7 +140,8 @@ public class MenuHomeManager : MonoBehaviour {
 			UserTeam team = DataManager.userTeamList[DataManager.myUser.selectTeamNo - 1];
 			
 			// Slot 0 loads the full card and picks the greeting voice; slots 1 to 3 load cut
-			// images. Empty slots 1 and 2 skip ahead by recursion.
+			// images. Empty slots 1 and 2 skip ahead by recursion, moving the field on too, since
+			// DownloadCard goes on from the field.
 			if (team.userIdolId1 != 0 && loadCount == 0) {
 				userIdol = DataManager.getUseridolData(team.userIdolId1);
 				idol = DataManager.getIdolData(userIdol.idolId);
@@ -153,14 +154,14 @@ public class MenuHomeManager : MonoBehaviour {
 				idol = DataManager.getIdolData(userIdol.idolId);
 				StartCoroutine(DownloadCard(AssetBundleResourceManager.getCutPath(idol.id), AssetBundleResourceManager.getCutVersion(idol.id), 1, idol));
 			} else if (team.userIdolId2 == 0 && loadCount == 1) {
-				loadCount++;
+				loadCount = ++this.loadCount;
 				setTeamMember(loadCount);
 			} else if (team.userIdolId3 != 0 && loadCount == 2) {
 				userIdol = DataManager.getUseridolData(team.userIdolId3);
 				idol = DataManager.getIdolData(userIdol.idolId);
 				StartCoroutine(DownloadCard(AssetBundleResourceManager.getCutPath(idol.id), AssetBundleResourceManager.getCutVersion(idol.id), 2, idol));
 			} else if (team.userIdolId3 == 0 && loadCount == 2) {
-				loadCount++;
+				loadCount = ++this.loadCount;
 				setTeamMember(loadCount);
 			} else if (team.userIdolId4 != 0 && loadCount == 3) {
 				userIdol = DataManager.getUseridolData(team.userIdolId4);

@@ -108,9 +108,9 @@ public class MenuManager : MonoBehaviour {
 	}
 
 	private void Update(){
-		// The refill countdown runs only while cp differs from maxCp. One second of real time
+		// The refill countdown runs only while cp is below maxCp. One second of real time
 		// takes one off currentAp.
-		if( DataManager.myUser.cp != DataManager.myUser.maxCp ){
+		if( DataManager.myUser.cp < DataManager.myUser.maxCp ){
 			timer += Time.deltaTime;
 			if(timer>1){
 				timer = 0;
@@ -121,10 +121,10 @@ public class MenuManager : MonoBehaviour {
 				TimeSpan ts=new TimeSpan(0,0,currentAp);	// こちらでも引数を秒に直して行っている。
 				string time = ts.Minutes.ToString()+":" + ts.Seconds.ToString().PadLeft(2,'0');
 				header.FindChild("Label_ap").GetComponent<UILabel>().text = "あと " + time;
-				// When the countdown reaches zero, nextCpValue is added to cp and the count
-				// restarts from nextMaxCpSec, which updateAp reads as nextCpSec.
+				// When the countdown reaches zero, nextCpValue is added to cp, up to maxCp, and the
+				// count restarts from nextMaxCpSec, which updateAp reads as nextCpSec.
 				if(currentAp < 1){//回復
-					DataManager.myUser.cp = DataManager.myUser.cp + DataManager.myUser.nextCpValue;
+					DataManager.myUser.cp = Math.Min(DataManager.myUser.cp + DataManager.myUser.nextCpValue, DataManager.myUser.maxCp);
 					DataManager.myUser.nextCpSec = DataManager.myUser.nextMaxCpSec;
 					updateAp();
 				}
@@ -134,14 +134,14 @@ public class MenuManager : MonoBehaviour {
 
 	/// <summary>
 	/// Redraws the stamina label and slider and resets the countdown. Example: cp 30, maxCp 60
-	/// gives a slider of 0.5. The countdown text is cleared when cp is at max.
+	/// gives a slider of 0.5. The countdown text is cleared when cp is at or above max.
 	/// </summary>
 	private void updateAp(){
 		header.FindChild("Label_ap_value").GetComponent<UILabel>().text = DataManager.myUser.cp + "/" + DataManager.myUser.maxCp;
 		header.FindChild("ApSlider").GetComponent<UISlider>().sliderValue = (float)DataManager.myUser.cp/(float)DataManager.myUser.maxCp;
 		currentAp = DataManager.myUser.nextCpSec;
 		
-		if(DataManager.myUser.cp != DataManager.myUser.maxCp){
+		if(DataManager.myUser.cp < DataManager.myUser.maxCp){
 			TimeSpan ts=new TimeSpan(0,0,currentAp);	// こちらでも引数を秒に直して行っている。
 			string time = ts.Minutes.ToString()+":" + ts.Seconds.ToString().PadLeft(2,'0');
 			header.FindChild("Label_ap").GetComponent<UILabel>().text = "あと "+time;
@@ -418,20 +418,20 @@ public class MenuManager : MonoBehaviour {
 	/// <summary>
 	/// Adds coin/50 fifty times, then the remainder. Example: coin 123 gives 2 per step (100 in
 	/// total), then 23, so the header ends 123 higher. For coin under 50 the label stays at 0 and
-	/// the whole amount arrives at the end.
+	/// the whole amount arrives at the end; the label ends on the whole amount.
 	/// </summary>
 	private IEnumerator getCoinAnimation(int coin){
 		int amari = coin % 50;
 		UILabel gotLabel = GameObject.Find("Label_getcoin").GetComponent<UILabel>();
 		for(int i = 1; i < 51; i++){
 			DataManager.myUser.coin += coin / 50;
-			// This label shows i*(coin/50), so it never includes the remainder. For 123 it stops
-			// at 100, not 123.
+			// This label shows i*(coin/50) while it counts; the remainder joins it at the end.
 			gotLabel.text = (i * (coin / 50)).ToString();
 			header.FindChild("Label_coin").GetComponent<UILabel>().text = DataManager.myUser.coin.ToString();
 			yield return new WaitForSeconds(0.01f);
 		}
 		DataManager.myUser.coin += amari;
+		gotLabel.text = coin.ToString();
 		header.FindChild("Label_coin").GetComponent<UILabel>().text = DataManager.myUser.coin.ToString();
 	}
 
@@ -547,9 +547,10 @@ public class MenuManager : MonoBehaviour {
 				child.localPosition = new Vector3(moveValue, child.localPosition.y, child.localPosition.z);
 			}
 			if(nowMenuWindow.transform.FindChild("Etc") != null){
-				// Etc is pushed out again after its slide-in tween has started. iTween then moves
-				// it towards local x 0 from this new position.
-				nowMenuWindow.transform.FindChild("Etc").gameObject.transform.localPosition +=  new Vector3(moveValue, 0f, 0f);
+				// Etc is put at moveValue after its slide-in tween has started. iTween then moves
+				// it towards local x 0 from there.
+				Transform etc = nowMenuWindow.transform.FindChild("Etc");
+				etc.localPosition = new Vector3(moveValue, etc.localPosition.y, etc.localPosition.z);
 			}
 			
 			nowMenuWindow.transform.FindChild("Menu").localPosition = new Vector3(0f, nowMenuWindow.transform.FindChild("Menu").localPosition.y, 0);

@@ -1071,7 +1071,7 @@ public class MenuOfficeManager : MonoBehaviour
 	{
 		GameObject power = GameObject.Find ("member_upGrade");
 		Transform member = null;
-		for (int i = 1; i < 5; i++) {
+		for (int i = 1; i < 6; i++) {
 			// Only the Button child of each material slot is hidden, so the slot frames stay.
 			member = power.transform.FindChild ("Member"+i.ToString ()).FindChild ("Button");
 			member.gameObject.SetActive (false);

@@ -197,8 +197,7 @@ public class MenuShopManager : MonoBehaviour
 				// sends them the other way round.
 				param.Add ("false");
 				param.Add ("true");
-				// The number shown adds a fixed 5, not IDOL_EXTEND_VALUE.
-				param.Add ("アイドル所持枠が" + (DataManager.myUser.maxIdolSize + 5) + "人に\n拡張されました");
+				param.Add ("アイドル所持枠が" + (DataManager.myUser.maxIdolSize + int.Parse (DataManager.configDataMap ["IDOL_EXTEND_VALUE"])) + "人に\n拡張されました");
 				SendMessage ("connectUseGold", param);
 		}
 

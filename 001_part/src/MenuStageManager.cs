@@ -231,7 +231,7 @@ public class MenuStageManager : MonoBehaviour {
 					obj.transform.FindChild("Label").gameObject.GetComponent<UILabel>().text = s.name;
 				}
 				if ( s.newly ) {
-					buttonObj.FindChild("sprite_label").gameObject.GetComponent<UISprite>().enabled = true;
+					obj.transform.FindChild("sprite_label").gameObject.GetComponent<UISprite>().enabled = true;
 				}
 				System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("ja-JP");
 				if ( s.endDate.Year < 2001 ) {
@@ -795,7 +795,7 @@ public class MenuStageManager : MonoBehaviour {
 	/// </summary>
 	private void SelectGuest(GameObject obj) {
 		if ( !this.isBlockGuest ) {
-			this.isBlockLive = true;
+			this.isBlockGuest = true;
 			// The loading voice plays at most once per VoiceManager because of its isStart flag.
 			// Without a manager, one is created from the clip downloaded here.
 			if ( GameObject.Find("LoadingWindow").GetComponent<VoiceManager>() != null ) {

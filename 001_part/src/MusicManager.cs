@@ -138,6 +138,12 @@ public class MusicManager : MonoBehaviour {
 		yield return StartCoroutine(AssetBundleManager.downloadAssetBundle (url, version));
 		
 		bundle = AssetBundleManager.getAssetBundle (url, version);
+		if(!bundle){
+			GameObject.Find("NaviManager").GetComponent<NaviManager>().SetNaviWindow("エラーが発生しました:" + 
+				DataManager.selectedLive.battleList[DataManager.playingBattleCount].modelId);
+				SceneManager.changeScene(SceneManager.MAIN);
+			yield break;
+		}
 
 		// The bundle is unloaded with false after Instantiate, so the loaded objects stay alive
 		// while the bundle's data is freed.
@@ -182,6 +188,12 @@ public class MusicManager : MonoBehaviour {
 		yield return StartCoroutine(AssetBundleManager.downloadAssetBundle (url, version));		
 		
 		bundle = AssetBundleManager.getAssetBundle (url, version);
+		if(!bundle){
+			GameObject.Find("NaviManager").GetComponent<NaviManager>().SetNaviWindow("エラーが発生しました:" + 
+				DataManager.selectedLive.battleList[DataManager.playingBattleCount].motionId);
+				SceneManager.changeScene(SceneManager.MAIN);
+			yield break;
+		}
 
 		AnimationClip motion = (AnimationClip)Instantiate(bundle.mainAsset);
 		AssetBundleManager.Unload (url, version,false);
@@ -237,6 +249,12 @@ public class MusicManager : MonoBehaviour {
 		yield return StartCoroutine(AssetBundleManager.downloadAssetBundle (url, version));
 
 		bundle = AssetBundleManager.getAssetBundle (url, version);
+		if(!bundle){
+			GameObject.Find("NaviManager").GetComponent<NaviManager>().SetNaviWindow("エラーが発生しました:" + 
+				DataManager.selectedLive.battleList[DataManager.playingBattleCount].placeId);
+				SceneManager.changeScene(SceneManager.MAIN);
+			yield break;
+		}
 		
 		GameObject stage = (GameObject)Instantiate(bundle.mainAsset);
 		AssetBundleManager.Unload (url, version,false);
@@ -406,7 +424,8 @@ public class MusicManager : MonoBehaviour {
 
 			yield return www;
 
-			if(www.error != null){
+			// A score file that could not be fetched stops the load as a missing staging file does.
+			if(www.error != null || editScore.error != null){
 				GameObject.Find("NaviManager").GetComponent<NaviManager>().SetNaviWindow("外部ファイルが見つかりません\nパスが正しいかご確認ください\n"+
 				 DataManager.selectedLive.battleList[DataManager.playingBattleCount].debugPath);
 			}else{

@@ -167,7 +167,8 @@ public class ResultManager : MonoBehaviour {
 		}
 
 		if(nowMenuWindow.transform.FindChild("Etc") != null){
-			nowMenuWindow.transform.FindChild("Etc").gameObject.transform.localPosition += new Vector3(moveValue, 0, 0);
+			Transform etc = nowMenuWindow.transform.FindChild("Etc");
+			etc.localPosition = new Vector3(moveValue, etc.localPosition.y, etc.localPosition.z);
 		}
 
 

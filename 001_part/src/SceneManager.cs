@@ -345,6 +345,9 @@ public class SceneManager : MonoBehaviour {
 			
 		}else{
 			Debug.Log("scene null");
+			// With no menu scene to slide out, the switch goes straight on to the new one.
+			isPlaying=false;
+			GameObject.Find("SceneManager").SendMessage("readyMenuTweenIn");
 		}
 		
 		}

@@ -42,7 +42,7 @@ public class StagingDirection_CameraPosition : StagingDirection {
     }
 
     public override StagingDirectionEnum GetEnum() {
-        return StagingDirectionEnum.LightFlash;
+        return StagingDirectionEnum.CameraPosition;
     }
 
     /// <summary>

@@ -116,7 +116,7 @@ public class TeamSkillManager : MonoBehaviour {
         }
 
         //●3属性一緒の場合
-        if(teamSkill.type==0){
+        if(teamSkill.type==1){
 
             List<int> elementList = new List<int> ();
             bool is3Same = false;
@@ -129,6 +129,7 @@ public class TeamSkillManager : MonoBehaviour {
                     elementList.Add(tgtUserIdol.idol.element);
                 }
             }
+            is3Same = elementList.Count == 1;
             if (is3Same) {
 
                 foreach (idol.entity.UserIdol tgtUserIdol in teamStatus.userIdolList) {
@@ -270,11 +271,9 @@ public class TeamSkillManager : MonoBehaviour {
                                 += (int)(tgtUserIdol.idol.idolLvList[tgtUserIdol.lv-1].attack* (float)(teamSkill.value-1));
 
                             }else{
-                                // When set is false, the base stat is divided by (value - 1) and
-                                // the result is added. With value 1, the float division gives
-                                // infinity, and casting that to int has no defined result.
+                                // When set is false, the same (value - 1) bonus is taken off again.
                                 teamStatus.appealDic [TeamSkillManager.changeElementType (tgtUserIdol.idol.element)] 
-                                += (int)(tgtUserIdol.idol.idolLvList[tgtUserIdol.lv-1].attack /(float)(teamSkill.value-1));
+                                -= (int)(tgtUserIdol.idol.idolLvList[tgtUserIdol.lv-1].attack* (float)(teamSkill.value-1));
 
                             }
 
@@ -285,7 +284,7 @@ public class TeamSkillManager : MonoBehaviour {
                                 += (int)(tgtUserIdol.idol.idolLvList[tgtUserIdol.lv-1].defence * (float)(teamSkill.value-1));
                             }else{
                                 teamStatus.mental 
-                                += (int)(tgtUserIdol.idol.idolLvList[tgtUserIdol.lv-1].defence /(float)(teamSkill.value-1));
+                                -= (int)(tgtUserIdol.idol.idolLvList[tgtUserIdol.lv-1].defence * (float)(teamSkill.value-1));
                             }
 
                         } else if (data == "HP" || data =="HP") {
@@ -295,7 +294,7 @@ public class TeamSkillManager : MonoBehaviour {
                                 += (int)(tgtUserIdol.idol.idolLvList[tgtUserIdol.lv-1].hp  * (float)(teamSkill.value-1));
                             }else{
                                 teamStatus.maxStaminaValue 
-                                += (int)(tgtUserIdol.idol.idolLvList[tgtUserIdol.lv-1].hp /  (float)(teamSkill.value-1));
+                                -= (int)(tgtUserIdol.idol.idolLvList[tgtUserIdol.lv-1].hp  * (float)(teamSkill.value-1));
 
                             }
 

@@ -3,13 +3,13 @@ using UnityEngine;
 
 /// <summary>
 /// Holds the assistant's tutorial lines for each story step, keyed by step number, and fills the
-/// shared table once in Awake.
+/// shared table in Awake.
 /// </summary>
 public class TutorialMessageManager : MonoBehaviour {
 
 	/// <summary>
-	/// Static and shared by every instance, so a second Awake on any instance would call Add with
-	/// keys already present and throw ArgumentException.
+	/// Static and shared by every instance; a second Awake on any instance sets the same lines
+	/// again.
 	/// </summary>
 	public static readonly Dictionary<int, List<string>> tutorialMessageDic =
 			new Dictionary<int, List<string>>();
@@ -37,36 +37,36 @@ public class TutorialMessageManager : MonoBehaviour {
 		list.Add("あ！もうアイドルたちが集まっているみたい\nステージの準備にとりかからないと！");
 		// Keys 700 and above some hundreds are never added here, so reading one of them with the
 		// indexer throws KeyNotFoundException.
-		dic.Add(100, list);
+		dic[100] = list;
 		
 		list = new List<string>();
 		list.Add("さあプロデューサー！\nステージに行きましょう");
-		dic.Add(200, list);
+		dic[200] = list;
 		
 		list = new List<string>();
 		list.Add("最初のステージを選んでください");
-		dic.Add(300, list);
+		dic[300] = list;
 		
 		list = new List<string>();
 		list.Add("ステージでは各地で行われているライブに\n参加することができます\n");
 		list.Add("最初のライブを選んでください");
-		dic.Add(400, list);
+		dic[400] = list;
 		
 		list = new List<string>();
 		list.Add("あなたのグループを助ける\nゲストを選んでください\nゲストは毎回選ぶことができますよ");
-		dic.Add(500, list);
+		dic[500] = list;
 
 		list = new List<string>();
 		list.Add("演奏中はアイドルの曲に合わせて\nディスクをタップします");
 		list.Add("ディスクが３つのサークルに重なった\nタイミングでサークルをタップしてください");
-		dic.Add(600, list);
+		dic[600] = list;
 		
 
 		// Key 800 comes directly after 600 because 700 is not added.
 		list = new List<string>();
 		list.Add("クリアです！　おめでとうございます！");
 		list.Add("演奏で手に入れたアイドルがリザーブされます\nリザーブはライブをクリアすると手に入りますよ");
-		dic.Add(800, list);
+		dic[800] = list;
 
 		// Key 1000 holds three themes in order: HP loss, the clear quota, and the note that this
 		// tutorial live has no HP loss.
@@ -85,12 +85,12 @@ public class TutorialMessageManager : MonoBehaviour {
 		
 		list.Add("ちなみに　今回のチュートリアルでは\nHPの減少はありません");
 		list.Add("このライブでは演奏失敗はないので\n落ち着いて　基本操作を覚えましょうね");
-		dic.Add(1000, list);
+		dic[1000] = list;
 
 		list = new List<string>();
 		list.Add("「長押しディスク」はつながったディスクが\n終わるまでサークルを押したままにします");
 		list.Add("「やじるしディスク」は　やじるしの方向に\nディスクをフリックします（画面を押した\nまま、指をやじるしの方向にずらす）");
-		dic.Add(1500, list);
+		dic[1500] = list;
 		
 		list = new List<string>();
 		list.Add("ライブの最後は　ロングバージョンの曲\nを演奏してライバルと勝負します");
@@ -110,50 +110,50 @@ public class TutorialMessageManager : MonoBehaviour {
 		list.Add("ピンチの時は　スキルを使って大逆転！");
 		list.Add("ということになります");
 		list.Add("大丈夫！　プロデューサーの育てた\nアイドルなら　どんなライバルが\n出てきてもへっちゃらですよ！");
-		dic.Add(1700, list);
+		dic[1700] = list;
 
 		list = new List<string>();
 		list.Add("ライブクリア！　やりましたね！");
 		list.Add("リザーブされていたアイドルが\n手に入りましたよ！");
 		list.Add("「ステージ」でライブをクリアすると\nリザーブされたアイドルやアイテムが\n手に入ります");
 		list.Add("ライブも成功して\nアイドルとも出会えるなんて\nなんだかお得な気分です");
-		dic.Add(2300, list);
+		dic[2300] = list;
 
 		list = new List<string>();
 		list.Add("ライブで勝ち抜くには　もっと才能のある\nアイドルが必要かもしれません");
 		list.Add("そこでプロデューサー、\n「スカウト」をやってみませんか？");
 		list.Add("「スカウト」は、眠れる才能を見つけ出す\nアイドルのスカウトオーディションです");
 		list.Add("準備は私が整えておきました\nさあ、「スカウト」に行ってみましょう");
-		dic.Add(2600, list);
+		dic[2600] = list;
 
 		list = new List<string>();
 		list.Add("スカウトには\nアイドロップを使うレアスカウトと\nフレンドポイントを使う\nノーマルスカウトがあります");
 		list.Add("他にもスペシャルなスカウトが\nあるということですが");
 		list.Add("難しいことは置いといて\nスカウトをやってみましょう");
-		dic.Add(2700, list);
+		dic[2700] = list;
 
 		list = new List<string>();
 		list.Add("ななななな！　なんと！\nこんなすてきなアイドルがいたなんて！");
 		list.Add("スカウト恐るべしですね");
 		list.Add("これで我がオフィスも戦力アップ間違いなしですよ");
-		dic.Add(2800, list);
+		dic[2800] = list;
 
 		list = new List<string>();
 		list.Add("ホームを選択してください");
-		dic.Add(2900,list);
+		dic[2900] = list;
 
 		list = new List<string>();
 		list.Add("新しいアイドルをグループに入れましょう\nグループ編成を行うには\nオフィスを選択してください");
-		dic.Add(3000, list);
+		dic[3000] = list;
 
 		list = new List<string>();
 		list.Add("グループ編成を選択してください");
-		dic.Add(3100, list);
+		dic[3100] = list;
 
 		list = new List<string>();
 		list.Add("グループ編成では\nオフィスにいるアイドル同士で\nグループを組ませることができます");
 		list.Add("４人より少ないグループだと\nライブに負けやすくなります\nなるべく４人でグループを組みましょう");
-		dic.Add(3200,list);
+		dic[3200] = list;
 
 		list = new List<string>();
 		list.Add("グループ編成ができました");
@@ -165,64 +165,64 @@ public class TutorialMessageManager : MonoBehaviour {
 		list.Add("ほかに　何かわからないことや\n困ったことがあったら「メニュー」の\nヘルプも読んでくださいね");
 		list.Add("プロデューサーのアイドルを\n育成して　アイドル界の星を\n目指しちゃいましょう！");
 		list.Add("私も　お手伝いしますから\nいっしょに　がんばりましょうね！");
-		dic.Add(3300, list);
+		dic[3300] = list;
 		
 		// Keys from 3400 onward are single-screen introductions to each menu area rather than
 		// story steps.
 		list = new List<string>();
 		list.Add("スペシャルステージでは\n曜日限定や期間限定の特別なステージに\nチャレンジすることができます");
-		dic.Add(3400, list);
+		dic[3400] = list;
 
 		list = new List<string>();
 		list.Add("オフィスでは　アイドルのグループを\n組んだり特訓によって育成を\n行うことができます");
-		dic.Add(3500, list);
+		dic[3500] = list;
 
 		list = new List<string>();
 		list.Add("グループ編成では\nアイドルのグループを組み替えることができます");
-		dic.Add(3600, list);
+		dic[3600] = list;
 
 		list = new List<string>();
 		list.Add("強化特訓では\n他のアイドルを使って\nアイドルのレベルアップができます");
-		dic.Add(3700, list);
+		dic[3700] = list;
 		
 		list = new List<string>();
 		list.Add("ベースとなるアイドルが成長する代わりに\n使用されたアイドルはいなくなってしまいます\nよく確認してから特訓を開始してくださいね");
-		dic.Add(3800, list);
+		dic[3800] = list;
 
 		list = new List<string>();
 		list.Add("進化特訓では\n特定のアイドルを使ってベースのアイドルを\n一段上のアイドルにすることができます");
-		dic.Add(3900, list);
+		dic[3900] = list;
 
 		list = new List<string>();
 		list.Add("ベースとなるアイドルが進化する代わりに\n使用されたアイドルはいなくなってしまいます\nよく確認してから特訓を開始してくださいね");
-		dic.Add(4000, list);
+		dic[4000] = list;
 
 		list = new List<string>();
 		list.Add("所属確認は\nオフィスにいるアイドルを見ることができます");
-		dic.Add(4100, list);
+		dic[4100] = list;
 
 		list = new List<string>();
 		list.Add("アイドル移籍は\nアイドルを手放して代わりにコインを得ることができます");
-		dic.Add(4200, list);
+		dic[4200] = list;
 
 		list = new List<string>();
 		list.Add("プレゼントボックスには\n様々なプレゼントが届きます");
 		list.Add("新しいプレゼントが届いてたら\n確認してみてくださいね");
-		dic.Add(4300, list);
+		dic[4300] = list;
 
 		list = new List<string>();
 		list.Add("ショップでは\nAPを回復させるアイドロップを\n購入することができます");
 		list.Add("アイドロップを使うことで\nAPを回復したり\nレアスカウトをすることができます");
-		dic.Add(4400, list);
+		dic[4400] = list;
 
 		list = new List<string>();
 		list.Add("スカウトでは\n新しいアイドルをスカウトオーディションで\n手に入れることができます");
-		dic.Add(4500, list);
+		dic[4500] = list;
 
 		// The menu screen shows this entry the first time it opens.
 		list = new List<string>();
 		list.Add("メニューでは\nアイドリズムの設定を変更したり\n操作方法を確認することができます");
-		dic.Add(4600, list);
+		dic[4600] = list;
 	}
 
 }

@@ -73,7 +73,7 @@ public class WebViewManager : MonoBehaviour
 	}
 	
 	public string convertUrl2(string url){
-		url = url + "&userId=" +DataManager.myUser.id+ "&p=" +DataManager.myUser.userCode.Substring(0,3)+DataManager.myUser.password.Substring(0,3);
+		url = url + "&userId=" +DataManager.myUser.id;
 		Debug.Log("Info url="+url.Split('?', ';')[0]);
 		return url;
 	}

@@ -66,8 +66,10 @@ public class WhiteOut : MonoBehaviour {
 		isEndAnimation = true;
         deleteCharaCard();
 		// Parks the first card of the second list off to the side so it is out of view until
-		// setCharaCard places it.
-		GameObject.Find("CharaCardList2").transform.GetChild(0).localPosition = new Vector3(0f,-500f,1100f);
+		// setCharaCard places it; a card not loaded yet is parked off screen by DownloadCard.
+		if(GameObject.Find("CharaCardList2").transform.childCount > 0){
+			GameObject.Find("CharaCardList2").transform.GetChild(0).localPosition = new Vector3(0f,-500f,1100f);
+		}
 
 	}
     private void onComplete2()
@@ -145,8 +147,9 @@ public class WhiteOut : MonoBehaviour {
 		if (bundle) {
 			voiceClip = (AudioClip)bundle.mainAsset;
 			AssetBundleManager.Unload(url,version,false);
-			isLoading = true;
 		}
+		// A voice that fails to load leaves the reveal silent but lets it finish.
+		isLoading = true;
 	}
 
 	public IEnumerator setCharaCard(){

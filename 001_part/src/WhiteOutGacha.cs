@@ -179,8 +179,9 @@ public class WhiteOutGacha : MonoBehaviour {
 		if (bundle) {
 			voiceClip = (AudioClip)bundle.mainAsset;
 			AssetBundleManager.Unload(url,version,false);
-			isLoading = true;
 		}
+		// A voice that fails to load leaves the reveal silent but lets it finish.
+		isLoading = true;
 	}
 
 	public IEnumerator setCharaCard(){

@@ -177,7 +177,7 @@ namespace Game.Tests
 			WebViewObject web = GameObject.Find ("WebView").GetComponent<WebViewObject> ();
 			Assert.True (web.visible);
 			Assert.Equal (server.url + "/web/information;jsessionid=" + util.HttpJson.sessionId + "?sid=" + util.HttpJson.sid
-				+ "&userId=" + account.user.id + "&p=" + account.user.userCode.Substring (0, 3) + account.user.password.Substring (0, 3), web.url);
+				+ "&userId=" + account.user.id, web.url);
 			Assert.False (GameObject.Find ("Button_stage").GetComponent<UIButton> ().isEnabled);
 			Assert.Equal (200, new System.Net.Http.HttpClient ().GetAsync (web.url).Result.StatusCode.GetHashCode ());
 			Assert.True (account.infoRead);

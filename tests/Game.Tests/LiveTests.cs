@@ -202,8 +202,7 @@ namespace Game.Tests
 			Assert.Equal (PlayerActionEnum.Left, song.onBeatActionSequence [3].playerActionType);
 			Assert.Equal (MakerTypeEnum.STAR, song.onBeatActionSequence [3].element);
 			Assert.Equal (16f, song.onBeatActionRegionSequence.Single ().totalBeatCount);
-			// CameraPosition reports itself as LightFlash.
-			Assert.Equal (new[] { StagingDirectionEnum.Bubbles, StagingDirectionEnum.LightFlash, StagingDirectionEnum.LightFlash, StagingDirectionEnum.LightShuffle, StagingDirectionEnum.FireBlast,
+			Assert.Equal (new[] { StagingDirectionEnum.Bubbles, StagingDirectionEnum.CameraPosition, StagingDirectionEnum.LightFlash, StagingDirectionEnum.LightShuffle, StagingDirectionEnum.FireBlast,
 				StagingDirectionEnum.SetBandMemberAction, StagingDirectionEnum.Item, StagingDirectionEnum.LightFade, StagingDirectionEnum.Applause, StagingDirectionEnum.FireWorks,
 				StagingDirectionEnum.SetBandMemberDefaultAnimation, StagingDirectionEnum.Bubbles }, song.stagingDirectionSequence.Select (d => d.GetEnum ()));
 			Assert.Equal (8f, song.stagingDirectionSequence [8].triggerBeatTiming);

@@ -19,7 +19,6 @@ namespace Game.Tests
 		public static void Launch ()
 		{
 			Host.Reset ();
-			TutorialMessageManager.tutorialMessageDic.Clear ();
 			Example.Scenes.Start ();
 			Assert.True (Example.Scenes.RunTappingTitle (() => GameObject.Find ("MenuHomeManager") != null));
 			Host.Frames (10);
@@ -95,7 +94,6 @@ namespace Game.Tests
 			PlayerPrefs.DeleteAll ();
 			ES2.folder = Path.Combine (Path.GetTempPath (), "es2-" + Guid.NewGuid ().ToString ("N"));
 			AudioSource.oneShots.Clear ();
-			TutorialMessageManager.tutorialMessageDic.Clear ();
 		}
 	}
 

@@ -169,7 +169,7 @@ namespace util {
 						if (updateData.pulsUserIdolList != null) {
 							Debug.Log ("plusUserIdolList Update count:" + updateData.pulsUserIdolList.Count);
 							foreach (UserIdol u in updateData.pulsUserIdolList) {
-								DataManager.userIdolMap.Add (u.id, u);
+								DataManager.userIdolMap [u.id] = u;
 								Debug.Log ("addUserIdol:"+u.id);
 							}
 							Debug.Log ("plusUserIdolList Update");
