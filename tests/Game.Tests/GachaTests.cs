@@ -50,12 +50,19 @@ namespace Game.Tests
 			Assert.Equal ("x 100 / 250", Scene.Text ("GachaItem0/Label_value_1"));
 
 			Assert.Equal ("2連続", Scene.Text ("GachaItem0/Button_10/Label"));
+			Host.Frames (40);
 			Scene.Click ("GachaItem0/Button_10");
 			Assert.StartsWith ("スカウトを実行しますか？\n消費フレンドポイント 200P", GameObject.Find ("fukidashi_yes_no/Label").GetComponent<UILabel> ().text);
-			Scene.Yes ();
-			Host.Frames (3);
-			Assert.Equal (50, account.user.friendPoint);
-			Assert.Equal (8, account.idols.Count);
+			// With the cards and voices gone from their host, the reveal still comes to its end.
+			using (var http = new TestHttp ()) {
+				DataManager.resUrl = http.url;
+				Scene.Yes ();
+				Host.Frames (3);
+				Assert.Equal (50, account.user.friendPoint);
+				Assert.Equal (8, account.idols.Count);
+				WatchTheReveal ();
+			}
+			DataManager.resUrl = null;
 			Assert.Empty (Debug.errors);
 		}
 
@@ -79,7 +86,11 @@ namespace Game.Tests
 		[Fact]
 		public void DrawsOverTheSlotsOrWithoutThePriceAreRefusedAndChangeNothing ()
 		{
+			// An offer without its image says so, and the next offers' images still load.
+			DataManager.masterResourceMap.Remove (60001);
 			OpenScout (0, 1);
+			Assert.Equal ("スカウト画像が登録されていません", Scene.Bubble ());
+			Assert.NotNull (GameObject.Find ("GachaItem2/texture").GetComponent<UITexture> ().mainTexture);
 			Scene.Click ("GachaItem1/Button_nomal");
 			Scene.Yes ();
 			Assert.Equal ("アイドロップが足りません", Scene.Bubble ());

@@ -35,6 +35,14 @@ namespace Game.Tests
 			Scene.Press (banners.GetChild (1).GetChild (0).gameObject);
 			Assert.True (GameObject.Find ("WebView").GetComponent<WebViewObject> ().visible);
 			Assert.StartsWith (server.url + "/web/detailEvent", GameObject.Find ("WebView").GetComponent<WebViewObject> ().url);
+
+			// With the team's second slot empty, the third member's cut is loaded and shrunk once.
+			account.teams [0].userIdolId3 = account.teams [0].userIdolId2;
+			account.teams [0].userIdolId4 = account.idols [2].id;
+			account.teams [0].userIdolId2 = 0;
+			Scene.LoginAs (account);
+			Host.Frames (30);
+			Assert.Equal (new[] { 1f, 0.5f, 0.5f }, new[] { 1, 2, 3 }.Select (i => GameObject.Find ("chara_" + i).transform.localScale.x));
 		}
 
 		[Fact]

@@ -41,8 +41,14 @@ namespace Game.Tests
 			Host.Build (Scenes.MenuEtcScene);
 			SceneManager.nowMenuSceneName = SceneManager.MENU_ETC;
 			Host.Frame ();
+			// Back on the settings' list from one of its windows: the list slides out with its scroll bar.
+			Scene.Click ("Button_option");
+			Scene.Click ("OptionWindow/Title/Button_return");
+			Host.Frames (5);
 
 			GameObject.Find ("Button1_Stage").GetComponent<UIButtonMessage> ().OnClick ();
+			Host.Frame ();
+			Assert.True (GameObject.Find ("TopWindow/ScrollBar").transform.localPosition.x > 0f);
 			Assert.True (Host.RunUntil (() => GameObject.Find ("MenuStageManager") != null, 30));
 
 			Assert.Null (GameObject.Find ("MenuEtcScene"));
@@ -72,6 +78,10 @@ namespace Game.Tests
 			Assert.Equal ("あと 0:03", Scene.Text ("Header/Label_ap"));
 			Host.Frames (96);
 			Assert.Equal ("9/10", Scene.Text ("Header/Label_ap_value"));
+			// The last refill stops at the maximum, and the countdown with it.
+			Host.Frames (128);
+			Assert.Equal ("10/10", Scene.Text ("Header/Label_ap_value"));
+			Assert.Equal ("", Scene.Text ("Header/Label_ap"));
 		}
 	}
 }

@@ -271,6 +271,17 @@ namespace Game.Tests
 			Assert.Equal ("17", Scene.Text ("3_Profile_window/Label_age"));
 			Assert.Null (GameObject.Find ("MenuOfficeScene/UI Root (2D)"));
 			Assert.True (GameObject.Find ("IdolDataWindow/CharaCard").GetComponent<UITexture> ().enabled);
+
+			// Right after, another user's idol with neither voices nor skill levels: it shows, with its episodes shut.
+			Idol hina = DataManager.getIdolData (1002);
+			hina.idolVoiceList.Clear ();
+			hina.skill.skillLvList.Clear ();
+			SceneManager.viewIdolData (server.accounts.Values.First (a => a.user.name == "Sora").idols [0]);
+			Host.Frames (3);
+			Assert.Equal ("Hina", Scene.Text ("1_Status_window/Label_name"));
+			Assert.False (GameObject.Find ("IdolDataWindow/Button_episode").GetComponent<UIButton> ().isEnabled);
+			SceneManager.viewIdolData (DataManager.getUseridolData (aoi.id));
+			Host.Frames (3);
 			Scene.Click ("IdolDataWindow/Button_voice");
 			Host.Frames (2);
 			Assert.Contains (AudioSource.oneShots, c => c.name == "voice_1001_5");

@@ -61,8 +61,12 @@ namespace Game.Tests
 		[Fact]
 		public void StartingALiveLoadsItsSceneOrRefuses ()
 		{
+			// A new special stage is badged as a new normal one is.
+			server.master.stageList [1].newly = true;
 			OpenStageMenu ();
+			server.master.stageList [1].newly = false;
 			Assert.Equal ("First stage", GameObject.Find ("Stage/Menu/UIGrid/stageItem(Clone)/Label").GetComponent<UILabel> ().text);
+			Assert.True (GameObject.Find ("Special/Menu/UIGrid/stageItem(Clone)/sprite_label").GetComponent<UISprite> ().enabled);
 			ChooseLive ("Stage", 1);
 			Assert.Equal ("Debut live", Scene.Text ("Label_liveTitle"));
 			Assert.Equal ("Mio", DataManager.selectPartnerData.userMeta.name);
@@ -333,6 +337,19 @@ namespace Game.Tests
 			Scene.Click ("Checkwindow/Button_start");
 			Assert.True (Host.RunUntil (() => Scene.Bubble () == "エラーが発生しました", 20));
 			Assert.DoesNotContain (SceneManager.GAME, Host.loadedScenes);
+
+			// A live whose model is gone from the bundle host says so and goes back to the menu.
+			Scene.Click ("Button_navi");
+			BackToTheStages ();
+			ChooseLive ("Stage", 1);
+			using (var http = new TestHttp ()) {
+				DataManager.resUrl = http.url;
+				Scene.Click ("Checkwindow/Button_start");
+				Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 200));
+			}
+			DataManager.resUrl = null;
+			Assert.Equal ("エラーが発生しました:" + DataManager.selectedLive.battleList [0].modelId, Scene.Bubble ());
+			Assert.Empty (Debug.errors);
 		}
 	}
 }
