@@ -65,6 +65,7 @@ public class MenuFriendManager : MonoBehaviour {
 		pushReturn();
 		Debug.Log("pushTop");
 		SceneManager.slideWindow(nowMenuWindow , topWindow);
+		isMenuList = true;
 		nowMenuWindow = topWindow;
 	}
 	

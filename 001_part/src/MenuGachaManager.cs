@@ -93,6 +93,7 @@ public class MenuGachaManager : MonoBehaviour {
 	}
 	private void PushTop(){
 		SceneManager.slideWindow (nowMenuWindow, topWindow);
+		isMenuList = true;
 		nowMenuWindow = topWindow;
 	}
 	

@@ -326,6 +326,7 @@ public class MenuOfficeManager : MonoBehaviour
 		topWindow.transform.localPosition = new Vector3 (0f, 0f, 0f);
 		topWindow.GetComponentInChildren<UIPanel>().clipRange = new Vector4 (0f, 0f, 640f, 620f);
 		menuManager.tweenMenuIn (topWindow);
+		isMenuList = true;
 		nowMenuWindow = topWindow;
 	}
 

@@ -139,6 +139,15 @@ namespace Game.Tests
 				server.master.playerLvList [0].maxFriendSize = 11;
 			}
 			Assert.Equal ("相手のフレンド数が一杯です", Scene.Bubble ());
+
+			// Back on the top list, a tab slides the list out with its scroll bar.
+			Scene.Click ("Button_navi");
+			Scene.Click ("FriendSearch/Title/Button_return");
+			Host.Frames (20);
+			float bar = GameObject.Find ("TopWindow/ScrollBar").transform.localPosition.x;
+			Scene.Click ("Button1_Stage");
+			Host.Frame ();
+			Assert.True (GameObject.Find ("TopWindow/ScrollBar").transform.localPosition.x > bar);
 		}
 	}
 }

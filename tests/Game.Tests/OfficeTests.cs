@@ -230,6 +230,15 @@ namespace Game.Tests
 				Assert.Equal (MemberListManager.typeConstDictionary [sort.Key], Scene.Text ("Label_sort"));
 				Assert.Equal (sort.Value, GameObject.Find ("UIGrid_IdolList").transform.Cast<Transform> ().Select (i => i.GetComponent<IdolStatus> ().userIdol.id));
 			}
+
+			// Back on the top list, a tab slides the list out with its scroll bar.
+			Scene.Click ("MemberList/Title/Button_return");
+			Host.Frames (20);
+			Transform bar = GameObject.Find ("MenuOfficeScene/UI Root (2D)/Top/ScrollBar").transform;
+			float barX = bar.localPosition.x;
+			Scene.Click ("Button1_Stage");
+			Host.Frame ();
+			Assert.True (bar.localPosition.x > barX);
 		}
 
 		[Fact]
