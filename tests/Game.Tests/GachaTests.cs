@@ -54,15 +54,13 @@ namespace Game.Tests
 			Scene.Click ("GachaItem0/Button_10");
 			Assert.StartsWith ("スカウトを実行しますか？\n消費フレンドポイント 200P", GameObject.Find ("fukidashi_yes_no/Label").GetComponent<UILabel> ().text);
 			// With the cards and voices gone from their host, the reveal still comes to its end.
-			using (var http = new TestHttp ()) {
-				DataManager.resUrl = http.url;
+			Scene.WithTheBundlesGone (() => {
 				Scene.Yes ();
 				Host.Frames (3);
 				Assert.Equal (50, account.user.friendPoint);
 				Assert.Equal (8, account.idols.Count);
 				WatchTheReveal ();
-			}
-			DataManager.resUrl = null;
+			});
 			Assert.Empty (Debug.errors);
 		}
 

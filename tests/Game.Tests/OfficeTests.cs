@@ -164,13 +164,11 @@ namespace Game.Tests
 			Assert.Equal ("必要なコイン 300", Scene.Text ("UpGrade/Label_coin"));
 			Assert.True (GameObject.Find ("member_upGrade/Button").GetComponent<UIButton> ().isEnabled);
 			// With the cards and voices gone from their host, the reveal still comes to its end.
-			using (var http = new TestHttp ()) {
-				DataManager.resUrl = http.url;
+			Scene.WithTheBundlesGone (() => {
 				Scene.Click ("member_upGrade/Button");
 				Assert.True (Host.RunUntil (() => aoi.idolId == 1004, 20));
 				Assert.True (Host.RunUntil (() => GameObject.Find ("GetLabel").GetComponent<UISprite> ().enabled, 300));
-			}
-			DataManager.resUrl = null;
+			});
 			Assert.Equal (coin - 300, account.user.coin);
 			Assert.Equal (4, account.idols.Count);
 			Assert.Equal (aoi.id, account.teams [0].userIdolId1);

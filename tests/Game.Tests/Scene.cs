@@ -82,6 +82,20 @@ namespace Game.Tests
 
 		public static string Text (string name) { return GameObject.Find (name).GetComponent<UILabel> ().text; }
 
+		/// <summary>Runs the steps with the bundles' and images' host answering every request with 404,
+		/// as a host that has lost its files, and points the player back at the server after them.</summary>
+		public static void WithTheBundlesGone (Action steps)
+		{
+			using (var http = new TestHttp ()) {
+				DataManager.resUrl = http.url;
+				try {
+					steps ();
+				} finally {
+					DataManager.resUrl = null;
+				}
+			}
+		}
+
 		/// <summary>A clean engine, state and save folder for each test, as a new process has.</summary>
 		public static void Reset ()
 		{

@@ -342,12 +342,10 @@ namespace Game.Tests
 			Scene.Click ("Button_navi");
 			BackToTheStages ();
 			ChooseLive ("Stage", 1);
-			using (var http = new TestHttp ()) {
-				DataManager.resUrl = http.url;
+			Scene.WithTheBundlesGone (() => {
 				Scene.Click ("Checkwindow/Button_start");
 				Assert.True (Host.RunUntil (() => Host.loadedScenes.Last () == SceneManager.MAIN, 200));
-			}
-			DataManager.resUrl = null;
+			});
 			Assert.Equal ("エラーが発生しました:" + DataManager.selectedLive.battleList [0].modelId, Scene.Bubble ());
 			Assert.Empty (Debug.errors);
 		}
